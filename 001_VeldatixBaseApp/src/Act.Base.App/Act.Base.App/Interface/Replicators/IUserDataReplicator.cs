@@ -1,0 +1,11 @@
+using Veldatix.Base.Shared.Model.ReplicatorObject.ReplicatorObjects;
+
+namespace Veldatix.Base.App.Interface.Replicators
+{
+    public interface IUserDataReplicator
+    {
+        void PushAppVersion();
+        void PushLastCommonDataSync();
+        void PushClientInformation();
+    }
+}

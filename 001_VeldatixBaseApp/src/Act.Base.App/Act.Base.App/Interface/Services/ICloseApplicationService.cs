@@ -1,0 +1,9 @@
+namespace Veldatix.Base.App.Interface.Services
+{
+    public interface ICloseApplicationService
+    {
+        bool IsRequested { get; }
+
+        void CloseApplication();
+    }
+}

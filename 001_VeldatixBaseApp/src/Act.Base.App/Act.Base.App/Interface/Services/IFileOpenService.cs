@@ -1,0 +1,10 @@
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+
+namespace Veldatix.Base.App.Interface.Services
+{
+    public interface IFileOpenService
+    {
+        Task<bool> OpenFile(string fileName, byte[] bytes);
+    }
+}

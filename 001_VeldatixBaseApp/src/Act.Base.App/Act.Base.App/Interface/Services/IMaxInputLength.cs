@@ -1,0 +1,8 @@
+namespace Veldatix.Base.App.Interface.Services
+{
+
+    public interface IMaxInputLength
+    {
+        int Get(string propertyName);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Veldatix.Base.App.Interface.Services
+{
+    public interface INetworkConnectivityChecker
+    {
+        bool InternetConnectionAvailable();
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Veldatix.Base.App.Interface.Services
+{
+    public interface IStartUpUri
+    {
+        void SetUri(Uri uri);
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veldatix.Base.App.Interface.Services
+{
+    public interface IVersionService
+    {
+        string Version { get; }
+
+        long GetPID();
+    }
+}

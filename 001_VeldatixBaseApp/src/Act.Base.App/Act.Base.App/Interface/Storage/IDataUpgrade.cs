@@ -1,0 +1,7 @@
+namespace Veldatix.Base.App.Interface.Storage
+{
+    public interface IDataUpgrade
+    {
+        void Execute();
+    }
+}

@@ -1,0 +1,10 @@
+namespace Veldatix.Base.App.Interface.Storage
+{
+    public interface IDatabaseNamesService
+    {
+         string DatabaseName { get; }
+         string BlobStoreName { get; }
+         string EventlogStoreName { get; }
+
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veldatix.Base.App.Model.Interfaces
+{
+    public interface IBlobContaining
+    {
+
+        public int? BlobIdx { get; set; } 
+        string ParentNo { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Base.App.Views
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class DocumentOverviewPage : VisibilityAwareContentTab
+	{
+		public DocumentOverviewPage()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Veldatix.Base.App.Themes
+{
+    public partial class BaseTheme : ResourceDictionary
+    {
+    }
+}

@@ -1,0 +1,63 @@
+using System.Threading.Tasks;
+using Veldatix.Base.App.Interface.Services;
+using Prism;
+using Prism.Ioc;
+using Xamarin.Forms;
+
+namespace Veldatix.Base.App.Controls
+{
+    public class PageCarryingEntry : ExtendedEntry
+    {
+        private const int _delayBeforeKeyboardOpen = 20;
+        private Thickness _defaultBottomPadding;
+        private Page _parentPage;
+        private IKeyboardHeightService _keyboardHeightService;
+
+        private IKeyboardHeightService keyboardHeightService =>
+            _keyboardHeightService ?? (_keyboardHeightService = getKeyboardHeightService());
+
+        public PageCarryingEntry()
+        {
+            if (Device.RuntimePlatform == Device.iOS)
+            {
+                var _ = keyboardHeightService;
+
+                Focused += onFocused;
+                Unfocused += onUnfocused;
+            }
+        }
+
+        private IKeyboardHeightService getKeyboardHeightService()
+        {
+            var app = Application.Current as PrismApplicationBase;
+            return app.Container.Resolve<IKeyboardHeightService>();
+        }
+
+        private void onUnfocused(object sender, FocusEventArgs focusEventArgs)
+        {
+            if (_parentPage != null)
+                _parentPage.Padding = _defaultBottomPadding;
+        }
+
+        private async void onFocused(object sender, FocusEventArgs focusEventArgs)
+        {
+            await Task.Delay(_delayBeforeKeyboardOpen);
+            if (_parentPage == null)
+                _parentPage = GetParentPage();
+
+            _defaultBottomPadding = _parentPage.Padding;
+            var padding = _defaultBottomPadding;
+            padding.Bottom = keyboardHeightService.GetKeyboardHeight(_parentPage.Bounds);
+            _parentPage.Padding = padding;
+        }
+
+        protected virtual Page GetParentPage()
+        {
+            Element element = this;
+            while (!(element.Parent is NavigationPage))
+                element = element.Parent;
+
+            return (Page) element;
+        }
+    }
+}

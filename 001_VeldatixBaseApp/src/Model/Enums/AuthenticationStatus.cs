@@ -1,0 +1,10 @@
+namespace Veldatix.Base.App.Model.Enums
+{
+    public enum AuthenticationStatus
+    {
+        None,
+        Authenticated,
+        LoggedOut
+
+    }
+}

@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace Veldatix.Base.App.Interface.Services
+{
+    public interface IKeyboardHeightService
+    {
+        double GetKeyboardHeight(Rectangle pageRectangle);
+    }
+}

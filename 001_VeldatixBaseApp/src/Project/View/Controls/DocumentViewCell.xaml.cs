@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Base.App.Controls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DocumentViewCell : ViewCell
+    {
+        public DocumentViewCell()
+        {
+            this.InitializeComponent();
+        }
+    }
+}

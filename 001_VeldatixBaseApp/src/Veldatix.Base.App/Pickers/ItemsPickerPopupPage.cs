@@ -1,0 +1,10 @@
+namespace Veldatix.Base.App.Pickers
+{
+	public class ItemsPickerPopupPage : EnumsPickerPopupPage
+	{
+		public ItemsPickerPopupPage()
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace Veldatix.Base.App.Interface.Enums
+{
+    public enum FileDownloadStatus
+    {
+        NotStarted,
+        Started,
+        Finished,
+    }
+}

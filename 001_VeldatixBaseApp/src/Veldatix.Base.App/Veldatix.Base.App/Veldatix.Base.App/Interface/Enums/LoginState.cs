@@ -1,0 +1,8 @@
+namespace Veldatix.Base.App.Interface.Enums
+{
+    public enum LoginState
+    {
+        LoggedOutDone,
+        LoggedInDone,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Veldatix.Base.App.Interface.Enums
+{
+    public enum ValidationResultType
+    {
+        Pass,
+        Warning,
+        Error,
+        CriticalError
+    }
+}

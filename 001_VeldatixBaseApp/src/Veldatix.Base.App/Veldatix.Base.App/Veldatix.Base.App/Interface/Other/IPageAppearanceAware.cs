@@ -1,0 +1,8 @@
+namespace Veldatix.Base.App.Interface.Other
+{
+    public interface IPageAppearanceAware
+    {
+        void OnPageDisappearing();
+        void OnPageAppearing();
+    }
+}

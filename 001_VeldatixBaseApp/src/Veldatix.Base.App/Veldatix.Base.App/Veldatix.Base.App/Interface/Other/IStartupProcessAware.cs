@@ -1,0 +1,7 @@
+namespace Veldatix.Base.App.Interface.Other
+{
+    public interface IStartupProcessAware
+    {
+        void PostProcessParams(string deeplink);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Veldatix.Base.App.Interface.Other
+{
+    public interface IVisibilityAware
+    {
+        bool IsVisible { get; }
+    }
+}

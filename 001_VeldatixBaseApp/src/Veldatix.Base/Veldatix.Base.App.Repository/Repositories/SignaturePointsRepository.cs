@@ -1,0 +1,24 @@
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Base.App.Interface.Storage;
+using Veldatix.Base.App.Model.Models;
+
+namespace Veldatix.Base.App.Repository.Repositories
+{
+    public class SignaturePointsRepository : RepositoryBase<SignaturePoints>, ISignaturePointsRepository
+    {
+        private readonly IBlobExtensionFactory _blobExtensionFactory;
+
+        public SignaturePointsRepository(ISqliteStorage storage, IBlobExtensionFactory blobExtensionFactory) : base(storage)
+        {
+            _blobExtensionFactory = blobExtensionFactory;
+        }
+
+        public override void Delete(SignaturePoints entity)
+        {
+            var blobStorage = _blobExtensionFactory.GetBlobExtension(entity, this);
+            blobStorage.DeleteBlob();
+
+            base.Delete(entity);
+        }
+    }
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Veldatix.Base.App.Interface.ExceptionHandlers;
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Base.App.Interface.Services;
+using Veldatix.Base.App.Model.Enums;
+using Veldatix.Base.App.Model.Interfaces;
+using Veldatix.Base.App.Model.Models;
+using Veldatix.Base.Shared.Model.Constants;
+
+namespace Veldatix.Base.App.Service.Exceptions.ErrorCodeProcessors
+{
+    public class NoDataChunksProcessor : IQueueItemErrorCodeProcessor
+    {
+        private readonly IDocumentLinkRepository _documentLinkRepository;
+        private readonly IDocumentRepository _documentRepository;
+        private readonly IDataChunkRepository _dataChunkRepository;
+        private readonly IQueueItemRepository _queueItemRepository;
+        private readonly IDataChunkService _dataChunkService;
+
+        public NoDataChunksProcessor(
+            IDocumentLinkRepository documentLinkRepository,
+            IDocumentRepository documentRepository,
+            IDataChunkRepository dataChunkRepository, 
+            IQueueItemRepository queueItemRepository,
+            IDataChunkService dataChunkService)
+        {
+            _documentLinkRepository = documentLinkRepository;
+            _documentRepository = documentRepository;
+            _dataChunkRepository = dataChunkRepository;
+            _queueItemRepository = queueItemRepository;
+            _dataChunkService = dataChunkService;
+        }
+
+        public bool IsMatch(string errorCode)
+        {
+            return string.Equals(ErrorCodes.NoDataChunks, errorCode);
+        }
+
+        public bool Process(IQueueItem queueItem, ErrorCodeException exception)
+        {
+            var documentLink = _documentLinkRepository.GetByIdx(queueItem.RelatedEntityIdx);
+            var document = _documentRepository.GetByIdx(documentLink.DocumentIdx);
+            var dataId = new Guid(document.Guid);
+            var queueItems = _queueItemRepository.FindSet(x => x.TransactionId == queueItem.TransactionId).OrderBy(x => x.SequenceNo).ToList();
+
+            var existingDataChunks = _dataChunkRepository.FindSet(x => x.DataId == dataId).ToList();
+
+            if (existingDataChunks.Any())
+            {
+                // Remove all data chunks which are no longer in a queued document
+                _dataChunkRepository.DeleteSet(existingDataChunks.Where(dataChunk => queueItems.All(qi => !(qi.RelatedEntityIdx == dataChunk.Idx && qi.RelatedEntityName == nameof(DataChunk)))));
+            }
+
+            var dataChunks = _dataChunkService.SplitDocument(document);
+            var lastItem = queueItems.LastOrDefault();
+            var sequenceNumber = lastItem?.SequenceNo ?? 0;
+            var addedDataChunks = new List<QueueItem>();
+            foreach (var dataChunk in dataChunks)
+            {
+                _dataChunkRepository.Insert(dataChunk, InsertOptions.UpdateIdx);
+
+                var dataChunkQueue = new QueueItem
+                {
+                    RelatedEntityIdx = dataChunk.Idx.Value,
+                    LastModified = dataChunk.LastModified,
+                    TransactionId = queueItem.TransactionId,
+                    IsTransactionPart = true,
+                    RelatedEntityName = dataChunk.GetType().Name,
+                    CompanyName = queueItem.CompanyName,
+                    Command = BaseQueueCommands.SendDataChunk.ToString(),
+                    PrimaryKey = dataChunk.GetSerializedPublicKey(),
+                    Guid = Guid.NewGuid().ToString(),
+                    SequenceNo = sequenceNumber++
+                };
+                addedDataChunks.Add(dataChunkQueue);
+            }
+
+            queueItem.SequenceNo = sequenceNumber;
+            var queueItemChanges = new Dictionary<int, Dictionary<string, object>>
+            {
+                [queueItem.Idx.Value] = new Dictionary<string, object>
+                {
+                    { "SequenceNo", queueItem.SequenceNo },
+                }
+            };
+
+            var eotQueueItem = lastItem.IsEot() ? lastItem : queueItems.Find(x => x.IsEot());
+            if (eotQueueItem != null && eotQueueItem.Idx != queueItem.Idx)
+            {
+                sequenceNumber++;
+                queueItemChanges[eotQueueItem.Idx.Value] = new Dictionary<string, object>
+                {
+                    { "SequenceNo", sequenceNumber },
+                };
+            }
+
+            _queueItemRepository.ModifySet(queueItemChanges);
+            _queueItemRepository.InsertSet(addedDataChunks);
+            return true;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System.Linq;
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Base.App.Interface.Storage;
+using Veldatix.Base.App.Model.Models;
+
+namespace Veldatix.Base.App.Repository.Repositories
+{
+    public class QueueItemRepository : RepositoryBase<QueueItem>, IQueueItemRepository
+    {
+        public QueueItemRepository(ISqliteStorage storage) : base(storage)
+        {
+        }
+
+        public QueueItem Get(int relatedEntityIdx)
+        {
+            return Get(e => e.RelatedEntityIdx == relatedEntityIdx);
+        }
+
+        public bool TryGet(int relatedEntityIdx, out QueueItem result)
+        {
+            result = FindSet(e => e.RelatedEntityIdx == relatedEntityIdx)
+                .FirstOrDefault();
+            if (result != null)
+                return true;
+
+            result = new QueueItem();
+            return false;
+        }
+    }
+}

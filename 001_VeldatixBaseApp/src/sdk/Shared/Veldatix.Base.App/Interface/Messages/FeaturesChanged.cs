@@ -1,0 +1,8 @@
+using Prism.Events;
+
+namespace Veldatix.Base.App.Interface.Messages
+{
+    public class FeaturesChanged : PubSubEvent
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using Veldatix.Base.App.Interface.Enums;
+using Prism.Events;
+
+namespace Veldatix.Base.App.Interface.Messages
+{
+    public class NotificationReceived : PubSubEvent<StartupIssue>
+    {
+    }
+}

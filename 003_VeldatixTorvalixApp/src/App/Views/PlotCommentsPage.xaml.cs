@@ -1,0 +1,10 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class PlotCommentsPage : CommentsPage
+    {
+        public PlotCommentsPage()
+            : base()
+        {
+        }
+    }
+}

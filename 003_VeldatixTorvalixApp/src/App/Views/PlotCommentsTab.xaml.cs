@@ -1,0 +1,10 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class PlotCommentsTab : CommentsPage
+    {
+        public PlotCommentsTab()
+            : base()
+        {
+        }
+    }
+}

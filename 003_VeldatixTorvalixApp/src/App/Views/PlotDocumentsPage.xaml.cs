@@ -1,0 +1,10 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class PlotDocumentsPage : TorvalixDocumentsPage
+    {
+        public PlotDocumentsPage()
+            : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class PlotDocumentsTab : TorvalixDocumentsPage
+    {
+        public PlotDocumentsTab()
+            : base()
+        {
+        }
+    }
+}

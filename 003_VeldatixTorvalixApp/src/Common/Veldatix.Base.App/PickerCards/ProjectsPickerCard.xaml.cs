@@ -1,0 +1,15 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Pickers
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProjectsPickerCard : Grid
+    {
+        public ProjectsPickerCard()
+        {
+            InitializeComponent();
+        }
+    }
+
+}

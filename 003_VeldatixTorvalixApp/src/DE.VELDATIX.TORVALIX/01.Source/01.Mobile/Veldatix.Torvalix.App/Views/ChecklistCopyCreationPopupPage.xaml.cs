@@ -1,0 +1,17 @@
+using Veldatix.Torvalix.App.Controls;
+using Veldatix.Torvalix.App.Service.Localization;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ChecklistCopyCreationPopupPage : PopupBasePage
+    {
+        public ChecklistCopyCreationPopupPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

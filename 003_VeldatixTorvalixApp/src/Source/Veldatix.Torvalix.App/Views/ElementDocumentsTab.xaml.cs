@@ -1,0 +1,8 @@
+using Veldatix.Torvalix.App.UserControls;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    public class ElementDocumentsTab : TorvalixDocumentsPage
+    {
+    }
+}

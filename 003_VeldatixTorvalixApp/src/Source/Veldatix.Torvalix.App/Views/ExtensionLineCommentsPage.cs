@@ -1,0 +1,5 @@
+namespace Veldatix.Torvalix.App.Views;
+
+public class ExtensionLineCommentsPage : GroupedCommentsPage
+{
+}

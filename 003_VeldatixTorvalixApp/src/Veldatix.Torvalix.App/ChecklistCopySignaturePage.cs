@@ -1,0 +1,9 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class ChecklistCopySignaturePage : SignaturePage
+    {
+        public ChecklistCopySignaturePage() : base()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Pickers
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ExtensionsPickerPopupPage : Base.App.Views.PickerPopupBasePage
+    {
+        public ExtensionsPickerPopupPage()
+        {
+        InitializeComponent();
+        }
+
+
+    }
+}

@@ -1,0 +1,16 @@
+using Veldatix.Base.App.Interface.Services;
+using Veldatix.Torvalix.App.Service.Localization;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class GetOrderLineCreationPopupPage : PopupBasePage
+    {
+        public GetOrderLineCreationPopupPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

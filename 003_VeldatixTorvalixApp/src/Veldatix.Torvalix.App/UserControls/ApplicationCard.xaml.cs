@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.UserControls
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ApplicationCard : Grid
+	{
+		public ApplicationCard ()
+		{
+			InitializeComponent ();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.UserControls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DocumentPickerTextCard : Grid
+    {
+        public DocumentPickerTextCard(){InitializeComponent();}
+    }
+}

@@ -1,0 +1,18 @@
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+
+
+namespace Veldatix.Torvalix.App.UserControls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IssueDrawingCard : Grid
+    {
+        public IssueDrawingCard()
+        {
+            InitializeComponent();
+        }
+
+    }
+}

@@ -1,0 +1,21 @@
+using Veldatix.Base.App.Handler;
+using Veldatix.Base.App.Infrastructure;
+using Veldatix.Base.Shared.Constants;
+using Veldatix.Torvalix.App.ViewModels;
+using Veldatix.Torvalix.Shared.Constants;
+using Veldatix.Torvalix.Shared.Model;
+using Prism.Commands;
+using Prism.Navigation;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    public class ExtensionLinesTab : ExtensionLinesPage
+    {
+
+        public ExtensionLinesTab() : base() { }
+
+    }
+}

@@ -1,0 +1,7 @@
+namespace Veldatix.Torvalix.App.Views
+{
+	public class IssueCommentsTab : CommentsPage
+	{
+		public IssueCommentsTab () {}
+	}
+}

@@ -1,0 +1,12 @@
+using Veldatix.Torvalix.App.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ProjectDetailsPage : EventAwareContentPage
+    {
+        public ProjectDetailsPage() => InitializeComponent();
+    }
+}

@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    public class SettlementLineDocumentsPage : TorvalixDocumentsPage
+    {
+        public SettlementLineDocumentsPage()
+        {
+        }
+    }
+}

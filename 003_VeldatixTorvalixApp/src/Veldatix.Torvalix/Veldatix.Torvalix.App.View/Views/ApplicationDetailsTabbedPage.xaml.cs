@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ApplicationDetailsTabbedPage
+    {
+        #region Constructor
+
+        public ApplicationDetailsTabbedPage()
+        {
+            InitializeComponent();
+        }
+
+        #endregion Constructor
+    }
+}

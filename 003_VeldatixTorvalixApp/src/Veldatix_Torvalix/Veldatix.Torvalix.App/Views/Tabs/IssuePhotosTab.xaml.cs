@@ -1,0 +1,9 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class IssuePhotosTab : TorvalixDocumentsPage
+    {
+        public IssuePhotosTab()
+        {
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using Veldatix.Base.App.Controls;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeliveryDetailsTabbedPage : ExtendedTabbedPage
+    {
+        public DeliveryDetailsTabbedPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veldatix.Torvalix.App.Views
+{
+    public class DeliverySignaturePage : SignaturePage
+    {
+        public DeliverySignaturePage()
+        {
+        }
+    }
+}

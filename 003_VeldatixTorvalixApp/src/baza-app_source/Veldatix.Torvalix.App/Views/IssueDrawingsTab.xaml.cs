@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class IssueDrawingsTab : EventAwareContentPage
+    {
+        public IssueDrawingsTab()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PurchaseLinesPage
+    {
+        public PurchaseLinesPage() => InitializeComponent();
+    }
+}

@@ -1,0 +1,15 @@
+using Veldatix.Base.App.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.UserControls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DocumentCard : Grid
+    {
+        public DocumentCard()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Veldatix.Torvalix.App.UserControls
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class DeliveryGroupHeaderCard : Grid 
+    {
+        public DeliveryGroupHeaderCard()
+        {
+            InitializeComponent();
+        }
+    }
+}

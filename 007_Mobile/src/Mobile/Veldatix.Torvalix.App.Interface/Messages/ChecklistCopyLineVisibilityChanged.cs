@@ -1,0 +1,9 @@
+using System;
+using Prism.Events;
+
+namespace Veldatix.Torvalix.App.Interface.Messages
+{
+    public class ChecklistCopyLineVisibilityChanged : PubSubEvent<Guid?>
+    {
+    }
+}

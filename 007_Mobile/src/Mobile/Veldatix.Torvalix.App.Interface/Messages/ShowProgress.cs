@@ -1,0 +1,8 @@
+using Prism.Events;
+
+namespace Veldatix.Torvalix.App.Interface.Messages
+{
+    public class ShowProgress : PubSubEvent<ProgressInfo>
+    {
+    }
+}

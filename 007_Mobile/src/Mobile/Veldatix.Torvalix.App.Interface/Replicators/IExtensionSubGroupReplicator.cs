@@ -1,0 +1,16 @@
+using System;
+using Veldatix.Torvalix.App.Model.Models;
+
+#pragma warning disable 108, 114
+
+namespace Veldatix.Torvalix.App.Interface.Replicators
+{
+    public interface IExtensionSubGroupReplicator
+    {
+        void FlushExtensionSubGroups(
+            Guid? projectIdRefresh,
+            ProjectDataComposite projectDataComposite);
+
+
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Veldatix.Base.App.Interface.Replicators;
+using Veldatix.Torvalix.App.Model.Models;
+
+#pragma warning disable 108, 114
+
+namespace Veldatix.Torvalix.App.Interface.Replicators
+{
+    public interface IGetOrderReplicator : IDataPuller
+    {
+        Task PullAsync(
+            Project project
+        );
+
+        void FlushSingleGetOrder(
+            GetOrderDataComposite getOrderDataComposite);
+
+        void Post(Guid? getOrderId);
+
+        void DeleteOrphans(
+            Guid? projectIdRefresh,
+            DateTime lastModifiedBefore,
+            HashSet<ProjectEntity> linkedToEntities);
+    }
+}

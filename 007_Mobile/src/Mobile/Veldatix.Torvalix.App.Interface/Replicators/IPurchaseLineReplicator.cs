@@ -1,0 +1,15 @@
+using System;
+using Veldatix.Torvalix.App.Model.Models;
+
+#pragma warning disable 108, 114
+
+namespace Veldatix.Torvalix.App.Interface.Replicators
+{
+    public interface IPurchaseLineReplicator
+    {
+        void FlushPurchaseLines(
+            Guid? projectIdRefresh,
+            ApplicationDataComposite applicationDataComposite);
+    }
+
+}

@@ -1,0 +1,17 @@
+using System;
+using Veldatix.Torvalix.App.Model.Models;
+
+#pragma warning disable 108, 114
+
+namespace Veldatix.Torvalix.App.Interface.Replicators
+{
+    public interface IPurchaseOrderReplicator
+    {
+        void FlushPurchaseOrders(
+            Guid? projectIdRefresh,
+            ApplicationDataComposite applicationDataComposite);
+
+        void Post(Guid? purchaseOrderId);
+    }
+
+}

@@ -1,0 +1,14 @@
+using System;
+using Veldatix.Torvalix.App.Model.Models;
+
+#pragma warning disable 108, 114
+
+namespace Veldatix.Torvalix.App.Interface.Replicators
+{
+    public interface IRoomReplicator
+    {
+        void FlushRooms(
+            Guid? projectIdRefresh,
+            ProjectDataComposite projectDataComposite);
+    }
+}

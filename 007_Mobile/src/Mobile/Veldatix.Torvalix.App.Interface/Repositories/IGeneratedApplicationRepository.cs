@@ -1,0 +1,11 @@
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Model.Models;
+
+namespace Veldatix.Torvalix.App.Interface.Repositories
+{
+    public partial interface IGeneratedApplicationRepository : IRepository<Application>
+    {
+        Application Get(string no);
+        bool TryGet(string no, out Application result);
+    }
+}

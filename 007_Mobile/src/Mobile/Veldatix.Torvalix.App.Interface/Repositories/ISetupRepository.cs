@@ -1,0 +1,12 @@
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Model.Models;
+
+namespace Veldatix.Torvalix.App.Interface.Repositories
+{
+    public interface ISetupRepository : IGeneratedSetupRepository, IRepository<Setup>
+
+    {
+
+        Setup Get();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Veldatix.Torvalix.App.Model.Models
+{
+  public class CommonDataComposite : GeneratedCommonDataComposite
+  {
+  }
+}

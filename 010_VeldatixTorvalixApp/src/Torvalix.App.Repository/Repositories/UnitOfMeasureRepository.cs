@@ -1,0 +1,13 @@
+using Veldatix.Base.App.Interface.Storage;
+using Veldatix.Torvalix.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Model.Models;
+
+namespace Veldatix.Torvalix.App.Repository.Repositories
+{
+    public class UnitOfMeasureRepository : GeneratedUnitOfMeasureRepository, IUnitOfMeasureRepository
+    {
+        public UnitOfMeasureRepository(ISqliteStorage storage) : base(storage)
+        {
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Veldatix.Torvalix.App.Model.Models;
+using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
+using Prism.Navigation;
+using System;
+
+namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
+{
+    public interface IElementViewModelFactory
+    {
+        ElementViewModel GetElementViewModel(Element element, INavigationService navigationService, bool isEditable, Action<string> onDetailsNavigated);
+    }
+}

@@ -1,0 +1,13 @@
+using Veldatix.Torvalix.App.Model.Models;
+using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
+using Prism.Navigation;
+using System;
+
+namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
+{
+    public interface IGetOrderLineViewModelFactory
+    {
+        GetOrderLineViewModel GetGetOrderLineViewModel(GetOrderLine getOrderLine, INavigationService navigationService, bool isEditable, 
+            Action<int?> onAfterDeleteAction);
+    }
+}

@@ -1,0 +1,11 @@
+using Veldatix.Torvalix.App.Model.Models;
+using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
+using Prism.Navigation;
+
+namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
+{
+    public interface IPurchaseOrderViewModelFactory
+    {
+        PurchaseOrderViewModel GetPurchaseOrderViewModel(PurchaseOrder purchaseOrder, INavigationService navigationService);
+    }
+}

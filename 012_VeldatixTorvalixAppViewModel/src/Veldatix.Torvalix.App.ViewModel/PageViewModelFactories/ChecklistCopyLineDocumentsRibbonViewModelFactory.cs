@@ -1,0 +1,79 @@
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Base.App.Interface.Replicators;
+using Veldatix.Base.App.Interface.Services;
+using Veldatix.Base.App.ViewModel.Other;
+using Veldatix.Torvalix.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Interface.Replicators;
+using Veldatix.Torvalix.App.Interface.Services;
+using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
+using Veldatix.Torvalix.App.ViewModel.Interfaces.PageViewModelFactories;
+using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
+using Veldatix.Torvalix.App.ViewModel.PageViewModels;
+using Veldatix.Torvalix.App.ViewModel.Services;
+using Prism.Navigation;
+using System;
+
+namespace Veldatix.Torvalix.App.ViewModel.PageViewModelFactories
+{
+   public class ChecklistCopyLineDocumentsRibbonViewModelFactory : IChecklistCopyLineDocumentsRibbonViewModelFactory
+   {
+      private readonly IViewModelEssentials _viewModelEssentials;
+      private readonly ITorvalixDocumentRepository _documentRepository;
+      private readonly IDocumentLinkRepository _documentLinkRepository;
+      private readonly IChecklistCopyLineRepository _checklistCopyLineRepository;
+      private readonly IUserSettingsRepository _userSettingsRepository;
+      private readonly Lazy<IDocumentReplicator> _documentReplicator;
+      private readonly IMessageQueueChecker _messageQueueChecker;
+      private readonly ITorvalixDocumentViewModelFactory _documentViewModelFactory;
+      private readonly IPhotoService _photoService;
+      private readonly IDocumentFilterService _documentFilterService;
+      private readonly IEventSubscriber _eventSubscriber;
+
+      public ChecklistCopyLineDocumentsRibbonViewModelFactory(IViewModelEssentials viewModelEssentials,
+                                                              ITorvalixDocumentRepository documentRepository,
+                                                              IDocumentLinkRepository documentLinkRepository,
+                                                              IChecklistCopyLineRepository checklistCopyLineRepository,
+                                                              IUserSettingsRepository userSettingsRepository,
+                                                              Lazy<IDocumentReplicator> documentReplicator,
+                                                              IMessageQueueChecker messageQueueChecker,
+                                                              ITorvalixDocumentViewModelFactory documentViewModelFactory,
+                                                              IPhotoService photoService,
+                                                              IDocumentFilterService documentFilterService,
+                                                              IEventSubscriber eventSubscriber)
+      {
+         _viewModelEssentials = viewModelEssentials;
+         _documentRepository = documentRepository;
+         _documentLinkRepository = documentLinkRepository;
+         _checklistCopyLineRepository = checklistCopyLineRepository;
+         _userSettingsRepository = userSettingsRepository;
+         _documentReplicator = documentReplicator;
+         _messageQueueChecker = messageQueueChecker;
+         _documentViewModelFactory = documentViewModelFactory;
+         _photoService = photoService;
+         _documentFilterService = documentFilterService;
+         _eventSubscriber = eventSubscriber;
+      }
+
+      public ChecklistCopyLineDocumentsRibbonViewModel GetDocumentsRibbonViewModel(INavigationService navigationService,
+                                                                                   Guid? projectId,
+                                                                                   Guid? checklistCopyLineId,
+                                                                                   bool isEditable)
+      {
+         return new ChecklistCopyLineDocumentsRibbonViewModel(_viewModelEssentials,
+                                                              navigationService,
+                                                              _documentRepository,
+                                                              _documentLinkRepository,
+                                                              _checklistCopyLineRepository,
+                                                              _userSettingsRepository,
+                                                              _documentReplicator,
+                                                              _messageQueueChecker,
+                                                              _documentViewModelFactory,
+                                                              _photoService,
+                                                              _documentFilterService,
+                                                              _eventSubscriber,
+                                                              projectId,
+                                                              checklistCopyLineId,
+                                                              isEditable);
+      }
+   }
+}

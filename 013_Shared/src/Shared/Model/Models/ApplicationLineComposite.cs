@@ -1,0 +1,7 @@
+namespace Veldatix.Torvalix.Shared.Model.Models
+{
+	public class ApplicationLineComposite
+	{
+		public ApplicationLine					ApplicationLine;
+	}
+}

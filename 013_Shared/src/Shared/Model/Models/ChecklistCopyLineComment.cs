@@ -1,0 +1,15 @@
+using System;
+
+namespace Veldatix.Torvalix.Shared.Model.Models
+{
+	public class ChecklistCopyLineComment
+	{
+		public Nullable<Guid>                ChecklistCopyLineId;
+		public Nullable<Int32>                       SeqNo;
+		public string                                   Comment;
+		public DateTime                              CreationDate;
+		public string                                  CreatedBy;
+		public string                              CreatedByName;
+		public Guid										CorrelationId;
+	}
+}

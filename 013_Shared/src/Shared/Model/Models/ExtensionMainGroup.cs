@@ -1,0 +1,12 @@
+using System;
+
+namespace Veldatix.Torvalix.Shared.Model.Models
+{
+    public class ExtensionMainGroup
+    {
+        public Nullable<Guid> SystemId;
+        public Nullable<Guid> ProjectId;
+        public string Code;
+        public string Description;
+    }
+}

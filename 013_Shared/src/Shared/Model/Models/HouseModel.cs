@@ -1,0 +1,12 @@
+using System;
+
+namespace Veldatix.Torvalix.Shared.Model.Models
+{
+	public class HouseModel
+	{
+		public Nullable<Guid>	SystemId;
+		public Nullable<Guid>	ProjectId;
+		public string			Code;
+		public string			Description;
+	}
+}

@@ -1,0 +1,12 @@
+namespace Veldatix.Torvalix.Shared.Model.Enums
+{
+    public enum ChecklistFieldType
+    {
+        Empty,
+        Text,
+        Numeric,
+        Date,
+        Option,
+        DateTime
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veldatix.Torvalix.Shared.Model.Enums
+{
+    public enum DependencyEffectType
+    {
+        Empty,
+        ShowLine,
+        HideLine
+    }
+}

@@ -1,0 +1,8 @@
+namespace Veldatix.Torvalix.Shared.Model.Enums
+{
+    public enum IssueFilterSortingType
+    {
+        Deadline,
+        CreatedOn
+    }
+}

@@ -1,0 +1,9 @@
+namespace Veldatix.Torvalix.Shared.Model.Enums
+{
+    public enum MaintenanceAndRenovationPhaseType
+    {
+        PreRecording,
+        Recording,
+        ProductionRecording
+    }
+}

@@ -1,0 +1,8 @@
+namespace Veldatix.Torvalix.Shared.Model.Enums
+{
+    public enum MaintenanceAndRenovationStatusType
+    {
+        Open = 0,
+        Finished = 3
+    }
+}

@@ -1,0 +1,8 @@
+namespace Veldatix.Torvalix.Shared.Model.Enums
+{
+    public enum ChecklistCopyStatusType
+    {
+        Open = 2,
+        Finished = 7
+    }
+}

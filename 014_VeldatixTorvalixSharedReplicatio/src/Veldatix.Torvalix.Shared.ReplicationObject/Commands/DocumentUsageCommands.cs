@@ -1,0 +1,6 @@
+namespace Veldatix.Torvalix.Shared.ReplicationObject;
+
+public static class DocumentUsageCommands
+{
+    public static string Post => "DocumentUsagePost";
+}

@@ -1,0 +1,6 @@
+namespace Veldatix.Torvalix.Shared.ReplicationObject.Enums;
+public enum GetOrderStatusType
+{
+    Open = 0,
+    Posted = 4
+}

@@ -1,0 +1,7 @@
+namespace Veldatix.Torvalix.Shared.ReplicationObject.Enums;
+
+public enum MaintenanceAndRenovationStatusType
+{
+    Open = 0,
+    Finished = 3
+}

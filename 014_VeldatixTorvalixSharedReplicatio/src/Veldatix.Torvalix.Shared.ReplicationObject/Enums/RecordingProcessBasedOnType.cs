@@ -1,0 +1,7 @@
+namespace Veldatix.Torvalix.Shared.ReplicationObject.Enums;
+
+public enum RecordingProcessBasedOnType
+{
+    Plot = 0,
+    SettlementQuantity = 1
+}

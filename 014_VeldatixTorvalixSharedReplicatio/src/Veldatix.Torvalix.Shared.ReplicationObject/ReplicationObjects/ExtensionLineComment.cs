@@ -1,0 +1,17 @@
+using System;
+using Veldatix.Base.Shared.ReplicationObject.Enums;
+using Veldatix.Torvalix.Shared.ReplicationObject.Enums;
+
+namespace Veldatix.Torvalix.Shared.ReplicationObject.ReplicationObjects;
+public class ExtensionLineComment
+{
+    public Guid? OptionId { get; set; }
+    public Int32? SeqNo { get; set; }
+    public ExtensionCommentType Type { get; set; }
+    public String Comment { get; set; }
+    public DateTime CreationDate { get; set; }
+    public String CreatedBy { get; set; }
+    public String CreatedByName { get; set; }
+    public Guid CorrelationId { get; set; }
+    public ModificationStatus ModificationStatus { get; set; }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+
+namespace Veldatix.Torvalix.Shared.ReplicationObject.ReplicationObjects;
+
+public class ProjectComposite
+{
+    public Project Project { get; set; }
+
+    public IList<PlotComposite> Plots { get; set; }
+    public IList<ElementComposite> Elements { get; set; }
+
+    public IList<ChecklistCopyLinkComposite> ChecklistCopyLinks { get; set; }
+
+    public IList<IssueLinkComposite> IssueLinks { get; set; }
+
+}
