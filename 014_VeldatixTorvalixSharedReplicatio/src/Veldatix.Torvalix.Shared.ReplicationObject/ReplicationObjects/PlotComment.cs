@@ -1,5 +1,5 @@
 using System;
-using Veldatix.Base.Shared.ReplicationObject.Enums;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.Shared.ReplicationObject.ReplicationObjects;
 

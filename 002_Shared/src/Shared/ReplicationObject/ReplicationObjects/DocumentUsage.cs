@@ -1,5 +1,4 @@
 using Veldatix.Base.Shared.Model.Enums;
-using Veldatix.Base.Shared.ReplicationObject.Enums;
 using Veldatix.Base.Shared.ReplicationObject.ReplicationObjects.Extensions;
 using System;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using Veldatix.Base.Shared.Model.Models;
+using Veldatix.Base.Shared.ReplicationObject.ReplicationObjects;
 
 namespace Veldatix.Torvalix.Shared.Model.Models
 {

@@ -6,7 +6,7 @@ namespace Veldatix.Torvalix.Shared.Model.Models
 	{
 		public IList<GetOrder>							GetOrders;
 		public IList<GetOrderLine>						GetOrderLines;
-		public IList<Base.Shared.Model.Models.Document>	Documents;
+		public IList<Base.Shared.ReplicationObject.ReplicationObjects.Document>	Documents;
 		public IList<TORVALIXDocumentLink>					DocumentLinks;
     }
 }

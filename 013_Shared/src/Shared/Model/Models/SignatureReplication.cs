@@ -1,6 +1,6 @@
 using System;
 
-using Veldatix.Base.Shared.ReplicationObject.Enums;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.Shared.Model.Models
 {

@@ -1,0 +1,15 @@
+namespace Veldatix.Base.Shared.Model.Enums
+{
+    public enum LinkedToType
+    {
+        Project = 0,
+        Plot = 1,
+        Element = 2,
+        Delivery = 3,
+        Issue = 4,
+        ChecklistCopyLine = 5,
+        GetOrder = 6,
+        GetOrderLines = 7,
+        PlotReport = 8
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Veldatix.Base.Shared.Model.Services
+{
+    [Flags]
+    public enum AdditionalInformationFlags
+    {
+        SlimTelemetry = 1,
+        All = ~0
+    }
+}

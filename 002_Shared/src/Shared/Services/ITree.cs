@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Veldatix.Base.Shared.Model.Services
+{
+    public interface ITree<T> : IEnumerable<T>
+    {
+    }
+}
