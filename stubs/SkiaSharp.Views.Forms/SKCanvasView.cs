@@ -1,0 +1,82 @@
+// Stand-in for SkiaSharp.Views.Forms (not the library): a canvas view over the real SkiaSharp.
+// InvalidateSurface raises PaintSurface with a real surface of the view's size, so drawing code runs;
+// touches are handed to the view by its host.
+using System;
+using Xamarin.Forms;
+
+namespace SkiaSharp.Views.Forms
+{
+    public enum SKTouchAction
+    {
+        Entered,
+        Pressed,
+        Moved,
+        Released,
+        Cancelled,
+        Exited,
+        WheelChanged
+    }
+
+    public class SKPaintSurfaceEventArgs : EventArgs
+    {
+        public SKPaintSurfaceEventArgs(SKSurface surface, SKImageInfo info)
+        {
+            Surface = surface;
+            Info = info;
+        }
+
+        public SKSurface Surface { get; }
+
+        public SKImageInfo Info { get; }
+    }
+
+    public class SKTouchEventArgs : EventArgs
+    {
+        public SKTouchEventArgs(long id, SKTouchAction type, SKPoint location, bool inContact)
+        {
+            Id = id;
+            ActionType = type;
+            Location = location;
+            InContact = inContact;
+        }
+
+        public long Id { get; }
+
+        public SKTouchAction ActionType { get; }
+
+        public SKPoint Location { get; }
+
+        public bool InContact { get; }
+
+        public bool Handled { get; set; }
+    }
+
+    public class SKCanvasView : View
+    {
+        public event EventHandler<SKPaintSurfaceEventArgs> PaintSurface;
+
+        public event EventHandler<SKTouchEventArgs> Touch;
+
+        public bool EnableTouchEvents { get; set; }
+
+        /// <summary>The size drawn into: the view's size, else its requested size, else 1x1.</summary>
+        public SKSize CanvasSize => new SKSize((float)Math.Max(1, Width > 0 ? Width : WidthRequest),
+            (float)Math.Max(1, Height > 0 ? Height : HeightRequest));
+
+        public void InvalidateSurface()
+        {
+            var info = new SKImageInfo((int)CanvasSize.Width, (int)CanvasSize.Height);
+            using var surface = SKSurface.Create(info);
+            PaintSurface?.Invoke(this, new SKPaintSurfaceEventArgs(surface, info));
+        }
+
+        /// <summary>Called by the host for a touch on the view.</summary>
+        public void SendTouch(SKTouchEventArgs e)
+        {
+            if (EnableTouchEvents)
+            {
+                Touch?.Invoke(this, e);
+            }
+        }
+    }
+}
