@@ -75,7 +75,23 @@ namespace Xamarin.Forms
 
     public class InputView : View
     {
-        public string Text { get; set; }
+        private string _text;
+
+        public event EventHandler<TextChangedEventArgs> TextChanged;
+
+        public string Text
+        {
+            get => _text;
+            set
+            {
+                var oldText = _text;
+                _text = value;
+                if (oldText != value)
+                {
+                    TextChanged?.Invoke(this, new TextChangedEventArgs(oldText, value));
+                }
+            }
+        }
 
         public Color TextColor { get; set; }
 

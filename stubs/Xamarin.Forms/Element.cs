@@ -14,6 +14,8 @@ namespace Xamarin.Forms
 
         public string AutomationId { get; set; }
 
+        public IList<Effect> Effects { get; } = new List<Effect>();
+
         public IReadOnlyList<Element> LogicalChildren => _logicalChildren;
 
         protected internal void AddLogicalChild(Element child)

@@ -104,6 +104,12 @@ namespace Xamarin.Forms
 
         public double X { get; set; }
         public double Y { get; set; }
+
+        public void Deconstruct(out double x, out double y)
+        {
+            x = X;
+            y = Y;
+        }
     }
 
     public struct Rectangle
@@ -297,5 +303,35 @@ namespace Xamarin.Forms
         Cancel,
         Timeout,
         Failure
+    }
+
+    public class Effect
+    {
+    }
+
+    /// <summary>An effect that a platform would resolve by its id; here it only carries its settings.</summary>
+    public class RoutingEffect : Effect
+    {
+        protected RoutingEffect(string effectId)
+        {
+            EffectId = effectId;
+        }
+
+        public string EffectId { get; }
+    }
+
+    public abstract class TypeConverter
+    {
+        public abstract object ConvertFromInvariantString(string value);
+    }
+
+    public class FontSizeConverter : TypeConverter
+    {
+        public override object ConvertFromInvariantString(string value)
+        {
+            return Enum.TryParse(value, out NamedSize namedSize)
+                ? Device.GetNamedSize(namedSize, typeof(Label))
+                : double.Parse(value, CultureInfo.InvariantCulture);
+        }
     }
 }

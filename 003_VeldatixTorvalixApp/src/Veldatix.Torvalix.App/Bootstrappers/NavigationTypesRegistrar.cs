@@ -1,9 +1,7 @@
 using Veldatix.Base.App.Service.Other;
-using Veldatix.Torvalix.App.Models;
 using Veldatix.Torvalix.App.Pickers;
 using Prism.Ioc;
 using Veldatix.Torvalix.App.Service.Other;
-using Veldatix.Torvalix.App.Service.Other.EntryDialogs;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Veldatix.Torvalix.App.ViewModel.Pickers;
 using Veldatix.Torvalix.App.Views;

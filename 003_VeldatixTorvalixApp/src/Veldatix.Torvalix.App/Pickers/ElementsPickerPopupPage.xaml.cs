@@ -1,4 +1,3 @@
-using Veldatix.Base.App.Resources.Locales;
 using Veldatix.Base.App.Views;
 using Veldatix.Torvalix.App.Service.Localization;
 using Xamarin.Forms;

@@ -1,5 +1,4 @@
 using Veldatix.Base.App.Behaviors;
-using Veldatix.Torvalix.App.Converters;
 using Veldatix.Torvalix.App.UserControls;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using Veldatix.Base.App.Controls;
-using Veldatix.Torvalix.App.Interface.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

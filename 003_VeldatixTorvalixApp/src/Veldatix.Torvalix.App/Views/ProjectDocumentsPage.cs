@@ -1,7 +1,6 @@
 #region Using Directives
 
 using Veldatix.Base.App.Views;
-using Veldatix.Torvalix.App.ViewModels;
 
 #endregion
 

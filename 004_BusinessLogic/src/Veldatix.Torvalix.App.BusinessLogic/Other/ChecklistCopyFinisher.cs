@@ -6,7 +6,6 @@ using Veldatix.Torvalix.App.Interface.Validators;
 using Veldatix.Torvalix.App.Interface.Other;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
-using Veldatix.Torvalix.App.Service.Repositories;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Prism.Commands;
 using Veldatix.Base.App.Interface.Enums;

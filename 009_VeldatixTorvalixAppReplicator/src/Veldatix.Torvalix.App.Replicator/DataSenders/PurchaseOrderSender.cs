@@ -1,16 +1,12 @@
-using Veldatix.Base.App.Exceptions;
-using Veldatix.Base.App.Interface.Exceptions;
 using Veldatix.Base.App.Interface.ExceptionHandlers;
 using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Model.Interfaces;
 using Veldatix.Base.App.Replicator.DataSenders;
 using Veldatix.Base.Shared.ReplicationObject.ReplicationObjects;
-using Veldatix.Torvalix.App.Interface.Caches;
 using Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Model.Models;
-using Veldatix.Torvalix.App.Replicator.ExceptionHandlers;
 using Veldatix.Torvalix.App.Service.Localization;
 using Mapster;
 using Newtonsoft.Json;

@@ -14,7 +14,6 @@ using Veldatix.Torvalix.App.Interface.Communicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Services;
-using Veldatix.Torvalix.App.Interface.Services.Navigation;
 using Veldatix.Torvalix.App.Model.Enums;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Base.Shared.Model.Services;

@@ -9,7 +9,6 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.PageViewModelFactories;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
-using Veldatix.Torvalix.App.ViewModel.Services;
 using Prism.Navigation;
 using System;
 

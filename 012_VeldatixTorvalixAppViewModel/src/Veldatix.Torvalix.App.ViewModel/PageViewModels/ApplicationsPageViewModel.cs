@@ -7,7 +7,6 @@ using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
-using Veldatix.Base.App.ViewModel.Enums;
 using Veldatix.Base.App.ViewModel.Interfaces.Other;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Base.Shared.Model.Services;

@@ -1,7 +1,6 @@
 using System;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Service.Other;
-using Veldatix.Base.App.ViewModel.Enums;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Torvalix.App.Interface.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;

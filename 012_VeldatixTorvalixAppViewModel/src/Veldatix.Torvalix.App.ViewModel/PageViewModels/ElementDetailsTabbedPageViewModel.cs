@@ -6,7 +6,6 @@ using Veldatix.Base.Shared.Model.Services;
 using Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Torvalix.App.Interface.Services;
 using Veldatix.Torvalix.App.Model.Enums;
-using Veldatix.Torvalix.App.Model.Messages;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.PageViewModelFactories;

@@ -11,7 +11,6 @@ using Veldatix.Torvalix.App.Model.Enums;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
-using Veldatix.Torvalix.App.Service.Repositories;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.Shared.Model.Enums;

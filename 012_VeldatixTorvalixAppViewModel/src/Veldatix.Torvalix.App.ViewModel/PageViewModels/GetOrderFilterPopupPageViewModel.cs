@@ -6,7 +6,6 @@ using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Base.Shared.Model.Services;
 using Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Torvalix.App.Interface.Repositories;
-using Veldatix.Torvalix.App.Model.Extensions;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.Shared.Model.Enums;

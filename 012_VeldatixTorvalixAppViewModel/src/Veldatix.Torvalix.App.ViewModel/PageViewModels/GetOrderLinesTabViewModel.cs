@@ -1,14 +1,11 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Veldatix.Base.App.Interface.Exceptions;
 using Veldatix.Base.App.Model.Enums;
-using Veldatix.Base.App.Service.Composition;
 using Veldatix.Base.App.Service.Localization;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
 using Veldatix.Base.App.ViewModel.Other;
-using Veldatix.Base.Shared.Model.Exceptions;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;

@@ -6,7 +6,6 @@ using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Interface.Services;
-using Veldatix.Base.App.Model.Entities;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.Other;

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Service.Other;
-using Veldatix.Base.App.ValidationRule;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Base.Shared.Model.Services;

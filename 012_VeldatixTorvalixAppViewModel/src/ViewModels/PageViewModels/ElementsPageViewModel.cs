@@ -1,6 +1,5 @@
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Model.Models;
-using Veldatix.Base.App.Repository.Extensions;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
@@ -9,7 +8,6 @@ using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
-using Veldatix.Torvalix.App.ViewModel.Extensions;
 using Veldatix.Torvalix.App.ViewModel.Interfaces;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Prism.Navigation;

@@ -1,4 +1,3 @@
-using Veldatix.Base.App.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -105,12 +105,12 @@ namespace Veldatix.Base.App.Service.Loggers
 			Log(logEventName, LogLevel.Info, ("message", message));
 		}
 
-		public void Log(LogEventName logEventName, params (string key, string value)[] additionalInfo)
+		public void Log(LogEventName logEventName, params (string Name, string Value)[] additionalInfo)
 		{
 			Log(logEventName, LogLevel.Info, additionalInfo);
 		}
 
-		public void Log(LogEventName logEventName, LogLevel logLevel, params (string key, string value)[] additionalInfo)
+		public void Log(LogEventName logEventName, LogLevel logLevel, params (string Name, string Value)[] additionalInfo)
 		{
 			var info = new AdditionalInformation();
 

@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Net;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Web;
-using Android.App;
-using Android.Content;
 using Veldatix.Base.App.Interface.Communicators;
 using Veldatix.Base.App.Interface.Enums;
 using Veldatix.Base.App.Interface.Messages;
@@ -176,15 +180,9 @@ public class AuthorizationService : IAuthorizationService
 
     protected async Task<bool> PlatformInitiateOpenUrl(string startUrl)
     {
-        var intent = Android.App.Application.Context.PackageManager.GetLaunchIntentForPackage(startUrl);
+        await Xamarin.Essentials.Launcher.OpenAsync(new Uri(startUrl));
 
-        if (intent != null)
-        {
-            intent.AddFlags(ActivityFlags.NewTask);
-            Android.App.Application.Context.StartActivity(intent);
-        }
-
-        return await Task.FromResult(true);
+        return true;
     }
 
     public async Task<string> GetInitiateGapLogInUrl()

@@ -7,7 +7,6 @@ using System.Text;
 using Veldatix.Base.App.Extensions.Model.Services;
 using Veldatix.Base.App.Interface.Storage;
 using Veldatix.Base.App.Model.BaseClasses;
-using Veldatix.Base.App.Model.Constants;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Model.Extensions;
 using Veldatix.Base.App.Model.Interfaces;

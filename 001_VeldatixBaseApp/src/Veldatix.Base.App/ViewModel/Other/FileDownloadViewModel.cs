@@ -34,6 +34,7 @@ namespace Veldatix.Base.App.ViewModel.Other
         #region PropertiesDownload
         public CancellationTokenSource CancellationTokenSource { get; private set; }
         public CancellationToken CancellationToken { get; private set; }
+        public IBlobContaining BlobContainingItem { get; set; }
 
         #region IFileDownloadViewerUpdate implementation
         public string ParentNo { get; }

@@ -1,6 +1,7 @@
 using System.Runtime.CompilerServices;
+using Veldatix.Base.App.Model.Enums;
 
-namespace Veldatix.Base.App.Model.Enums
+namespace Veldatix.Base.App.Service.Other
 {
     public class NavigationParameterNameBase : ExtendableEnumBase
     {

@@ -3,7 +3,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Prism.Navigation;
 
-namespace Veldatix.Base.App.Shared.Extensions
+namespace Veldatix.Base.App.Service.Other
 {
     public static class NavigationServiceExtensions
     {

@@ -1,5 +1,4 @@
 using Veldatix.Base.App.Behaviors;
-using Veldatix.Base.Shared.Converter;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using System;
 using System.IO;

@@ -1,4 +1,3 @@
-using Veldatix.Base.App.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

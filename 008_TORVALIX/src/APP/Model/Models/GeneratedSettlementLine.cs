@@ -1,11 +1,9 @@
 #region Logic section
 using System;
 using Veldatix.Base.App.Model.BaseClasses;
-using Veldatix.Base.App.Model.ExtensionMethods;
 using Veldatix.Base.App.Model.Interfaces;
 using Veldatix.Base.App.Model.Models;
 using Veldatix.Base.Shared.Model.Enums;
-using Veldatix.Base.Shared.Model.ExtensionMethods;
 using Veldatix.Base.Shared.Model.Models;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Microsoft.Extensions.DependencyInjection;

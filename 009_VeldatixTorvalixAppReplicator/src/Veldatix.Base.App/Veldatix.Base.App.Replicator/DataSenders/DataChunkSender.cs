@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Veldatix.Base.App.Interface.Communicators;
 using Veldatix.Base.App.Interface.ExceptionHandlers;
-using Veldatix.Base.App.Interface.PlatformCalls;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Model.Interfaces;
 using Veldatix.Base.App.Model.Models;

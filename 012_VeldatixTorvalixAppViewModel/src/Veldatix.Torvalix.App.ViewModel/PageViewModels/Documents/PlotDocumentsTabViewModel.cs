@@ -3,7 +3,6 @@ using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.ViewModel.Other;
-using Veldatix.Base.Shared.Enum.Entities;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Services;

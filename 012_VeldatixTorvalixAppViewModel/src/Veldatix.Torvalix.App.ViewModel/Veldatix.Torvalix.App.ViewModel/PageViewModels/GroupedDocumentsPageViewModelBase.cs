@@ -12,7 +12,6 @@ using Veldatix.Base.App.Model.BaseClasses;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Model.Interfaces;
 using Veldatix.Base.App.Model.Models;
-using Veldatix.Base.App.ViewModel.EntityViewModels.BackOffice;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Base.Shared.Model.Services;
 using Veldatix.Torvalix.App.Interface.Repositories;

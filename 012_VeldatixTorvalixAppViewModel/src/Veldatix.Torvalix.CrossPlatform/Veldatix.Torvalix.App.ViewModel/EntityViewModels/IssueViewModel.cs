@@ -5,7 +5,6 @@ using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
-using Veldatix.Torvalix.App.Interface.ViewModels;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
@@ -19,7 +18,6 @@ using Messages = Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
 using Veldatix.Base.Shared.Model.Services;
-using Veldatix.Torvalix.App.Interface.ViewModels.Comparers;
 using Prism.Commands;
 
 namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels

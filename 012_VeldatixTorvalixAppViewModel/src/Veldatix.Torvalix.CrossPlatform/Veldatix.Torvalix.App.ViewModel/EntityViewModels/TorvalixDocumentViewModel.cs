@@ -11,10 +11,8 @@ using Veldatix.Base.App.Interface.Storage;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
 using Veldatix.Base.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Base.App.ViewModel.Other;
-using Veldatix.Base.Logging.Shared;
 using Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Torvalix.App.Interface.Repositories;
-using Veldatix.Torvalix.App.Interface.ViewModels;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
@@ -24,7 +22,6 @@ using Prism.Commands;
 using Veldatix.Base.App.Model.Models;
 using Veldatix.Base.App.Service.Localization;
 using Veldatix.Base.App.Service.Other;
-using Veldatix.Torvalix.App.Interface.ViewModels.Comparers;
 using AppDevice = Veldatix.Torvalix.App.Service.Other.AppDevice;
 
 namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels

@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Veldatix.Base.App.Model.BaseClasses;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
-using Veldatix.Base.App.ViewModel.Interfaces.Collections;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Base.Shared.Model.Services;

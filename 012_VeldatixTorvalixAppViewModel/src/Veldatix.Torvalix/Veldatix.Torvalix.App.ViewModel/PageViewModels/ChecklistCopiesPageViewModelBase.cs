@@ -12,7 +12,6 @@ using Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Torvalix.App.Interface.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Interface.Services;
-using Veldatix.Torvalix.App.Model.Extensions;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;

@@ -6,7 +6,6 @@ using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Model.BaseClasses;
 using Veldatix.Base.App.Model.Interfaces;
 using Veldatix.Base.App.Service.Localization;
-using Veldatix.Base.App.Service.Localization.Extensions;
 using Veldatix.Base.Shared.Model.Services;
 using Veldatix.Base.Shared.ReplicationObject.ReplicationObjects;
 using Mapster;

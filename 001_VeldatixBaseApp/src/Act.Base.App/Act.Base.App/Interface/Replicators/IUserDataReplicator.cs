@@ -1,4 +1,3 @@
-using Veldatix.Base.Shared.Model.ReplicatorObject.ReplicatorObjects;
 
 namespace Veldatix.Base.App.Interface.Replicators
 {

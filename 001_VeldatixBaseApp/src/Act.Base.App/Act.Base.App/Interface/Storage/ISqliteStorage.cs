@@ -5,7 +5,6 @@ using Veldatix.Base.App.Model.Models;
 using System;
 using System.Collections.Generic;
 using System.Linq.Expressions;
-using Veldatix.Base.Shared.Model.ReplicatorObject.ReplicatorObjects;
 
 namespace Veldatix.Base.App.Interface.Storage
 {

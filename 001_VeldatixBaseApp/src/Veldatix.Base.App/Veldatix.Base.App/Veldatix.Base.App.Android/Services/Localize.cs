@@ -1,5 +1,4 @@
 using Veldatix.Base.App.Service.Localization;
-using Java.Util;
 using System.Globalization;
 
 namespace Veldatix.Base.App.Droid.Services
@@ -8,7 +7,7 @@ namespace Veldatix.Base.App.Droid.Services
     {
         protected override string GetLocaleIdentifier() 
         {
-            var localeId = Locale.Default.ToString().Replace("_", "-");
+            var localeId = CultureInfo.CurrentUICulture.Name;
             return localeId;
         }
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using Android.Graphics;
-using Veldatix.Base.App.Service.Communicator;
 using Veldatix.Base.App.Interface.Services;
 
 namespace Veldatix.Base.App.Droid.Services

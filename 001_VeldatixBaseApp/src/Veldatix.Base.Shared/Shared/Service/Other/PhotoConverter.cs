@@ -3,7 +3,7 @@ using System.IO;
 using Veldatix.Base.App.Interface.Services;
 using Xamarin.Forms;
 
-namespace Veldatix.Base.App.Shared.Service.Other
+namespace Veldatix.Base.App.Service.Other
 {
     public class PhotoConverter : IPhotoConverter
     {

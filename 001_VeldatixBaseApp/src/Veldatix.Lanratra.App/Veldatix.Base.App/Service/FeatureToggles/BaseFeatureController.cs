@@ -1,5 +1,4 @@
 using System;
-using Veldatix.Base.App.Interface.FeatureToggles;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.Shared.Model.Enums;
 

@@ -1,8 +1,3 @@
-using Veldatix.Base.App.Handler;
-using Veldatix.Base.App.Infrastructure;
-using Veldatix.Base.Shared.Constants;
-using Veldatix.Torvalix.App.ViewModels;
-using Veldatix.Torvalix.Shared.Constants;
 using Veldatix.Torvalix.Shared.Model;
 using Prism.Commands;
 using Prism.Navigation;

@@ -1,14 +1,12 @@
 using Veldatix.Base.App.Behaviors;
 using Veldatix.Base.App.Controls;
 using Veldatix.Base.App.Images;
-using Veldatix.Torvalix.App.Model.Constants;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.UserControls;
 using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Rg.Plugins.Popup.Extensions;
 using System.Linq;
-using Veldatix.Base.App.Constants;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.Shared.Model.Constants;
 using Xamarin.Forms;

@@ -1,14 +1,8 @@
 using Veldatix.Base.App.Communicator;
-using Veldatix.Base.App.Model.Interface;
-using Veldatix.Base.App.Util;
-using Veldatix.Base.App.ViewModel.BaseClasses;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
 using Veldatix.Base.App.ViewModel.PageViewModels;
-using Veldatix.Base.App.ViewModel.Utils;
 using Veldatix.Base.Shared.Model.Models;
 using Veldatix.Torvalix.App.Model.Models;
-using Veldatix.Torvalix.App.Model.Util;
-using Veldatix.Torvalix.App.ViewModel.Collections;
 using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Rg.Plugins.Popup.Pages;

@@ -1,4 +1,3 @@
-using Veldatix.Base.App.Interface.Document;
 using Veldatix.Base.App.ViewModel.PageViewModels;
 using Veldatix.Base.Shared.Model.Models;
 using Veldatix.Torvalix.App.Interface;

@@ -1,4 +1,3 @@
-using Veldatix.Base.App.Communicator.ExceptionHandling.Exceptions;
 using System;
 using System.Net;
 

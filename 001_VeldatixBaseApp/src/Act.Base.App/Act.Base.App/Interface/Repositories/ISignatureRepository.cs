@@ -1,0 +1,8 @@
+using Veldatix.Base.App.Model.Models;
+
+namespace Veldatix.Base.App.Interface.Repositories
+{
+    public interface ISignatureRepository : IRepository<Signature>
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Veldatix.Base.App.Interface.Storage
+{
+    public interface IBlobStoreConnectionFactory : IConnectionFactory
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Veldatix.Base.App.Model.Interfaces
+{
+    public interface ISystemId
+    {
+        Guid? SystemId { get; set; }
+    }
+}

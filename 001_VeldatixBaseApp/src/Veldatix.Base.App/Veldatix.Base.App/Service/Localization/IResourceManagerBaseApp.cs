@@ -1,0 +1,6 @@
+namespace Veldatix.Base.App.Service.Localization
+{
+    public interface IResourceManagerBaseApp : IResourceManager
+    {
+    }
+}

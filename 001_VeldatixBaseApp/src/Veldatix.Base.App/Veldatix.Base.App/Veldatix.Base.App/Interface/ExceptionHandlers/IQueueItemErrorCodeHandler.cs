@@ -1,0 +1,8 @@
+using Veldatix.Base.App.Model.Interfaces;
+
+namespace Veldatix.Base.App.Interface.ExceptionHandlers
+{
+    public interface IQueueItemErrorCodeHandler : IErrorCodeHandler<IQueueItem>
+    {
+    }
+}

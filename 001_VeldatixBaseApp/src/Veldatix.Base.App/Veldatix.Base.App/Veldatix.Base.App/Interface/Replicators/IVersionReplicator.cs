@@ -1,0 +1,6 @@
+namespace Veldatix.Base.App.Interface.Replicators
+{
+    public interface IVersionReplicator : ICommonDataPuller
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Veldatix.Base.App.ViewModel.Interfaces.Other
+{
+    public interface IPullToRefreshAware
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Veldatix.Base.App.ViewModel.Interfaces.Other
+{
+    public enum LoadingResult
+    {
+        None,
+        Busy,
+        Success,
+        Failure
+    }
+}

@@ -1,0 +1,8 @@
+namespace Veldatix.Base.Shared.Model.Enums
+{
+    public enum DocumentParentIdentifierType
+    {
+        SubOrderOCXNotSubOrder,
+        SubOrderOCXPONumber
+    }
+}

@@ -1,0 +1,7 @@
+namespace Veldatix.Base.Shared.Model.Enums
+{
+    public enum FeatureState
+    {
+        Released
+    }
+}

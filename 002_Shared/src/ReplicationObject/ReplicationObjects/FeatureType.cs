@@ -1,0 +1,6 @@
+namespace Veldatix.Base.Shared.Model.Enums
+{
+    public enum FeatureType
+    {
+    }
+}
