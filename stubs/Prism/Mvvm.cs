@@ -164,3 +164,34 @@ namespace Prism.Commands
         }
     }
 }
+
+namespace Prism.Mvvm
+{
+    using System;
+    using Xamarin.Forms;
+
+    /// <summary>Finds the view model type of a view registered without one: by Prism's naming convention unless the app sets a resolver.</summary>
+    public static class ViewModelLocationProvider
+    {
+        private static Func<Type, Type> _defaultViewTypeToViewModelTypeResolver = viewType =>
+            Type.GetType($"{viewType.FullName.Replace(".Views.", ".ViewModels.")}ViewModel, {viewType.Assembly.FullName}");
+
+        public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type> viewTypeToViewModelTypeResolver)
+        {
+            _defaultViewTypeToViewModelTypeResolver = viewTypeToViewModelTypeResolver;
+        }
+
+        public static Type GetViewModelType(Type viewType) => _defaultViewTypeToViewModelTypeResolver(viewType);
+    }
+
+    /// <summary>Pages opt in to getting their view model from the container; Prism's navigation gives it to them here.</summary>
+    public static class ViewModelLocator
+    {
+        public static readonly BindableProperty AutowireViewModelProperty =
+            BindableProperty.CreateAttached("AutowireViewModel", typeof(bool?), typeof(ViewModelLocator), null);
+
+        public static bool? GetAutowireViewModel(BindableObject bindable) => (bool?)bindable.GetValue(AutowireViewModelProperty);
+
+        public static void SetAutowireViewModel(BindableObject bindable, bool? value) => bindable.SetValue(AutowireViewModelProperty, value);
+    }
+}

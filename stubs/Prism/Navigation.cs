@@ -372,6 +372,7 @@ namespace Prism.Navigation
         {
             var (view, viewModel) = PageNavigationRegistry.Get(segmentName(segment));
             var page = (Page)_container.Resolve(view);
+            viewModel ??= Prism.Mvvm.ViewModelLocationProvider.GetViewModelType(view);
             if (viewModel != null)
             {
                 page.BindingContext = _container.Resolve(viewModel,

@@ -139,6 +139,12 @@ namespace Prism.Services.Dialogs
                 }
 
                 var view = (View)_container.Resolve(viewType);
+                var viewModelType = Prism.Mvvm.ViewModelLocationProvider.GetViewModelType(viewType);
+                if (viewModelType != null)
+                {
+                    view.BindingContext = _container.Resolve(viewModelType);
+                }
+
                 var dialogAware = view.BindingContext as IDialogAware ?? view as IDialogAware
                                   ?? throw new InvalidOperationException($"The dialog '{name}' is not IDialogAware.");
 

@@ -71,6 +71,15 @@ namespace Xamarin.Forms
 
     public class WebView : View
     {
+        public event EventHandler<WebNavigatingEventArgs> Navigating;
+        public event EventHandler<WebNavigatedEventArgs> Navigated;
+
+        public WebViewSource Source { get; set; }
+
+        /// <summary>Called by the host as the page loads an address, and when it has.</summary>
+        public void SendNavigating(WebNavigatingEventArgs args) => Navigating?.Invoke(this, args);
+
+        public void SendNavigated(WebNavigatedEventArgs args) => Navigated?.Invoke(this, args);
     }
 
     public class InputView : View
@@ -101,6 +110,10 @@ namespace Xamarin.Forms
     }
 
     public class Entry : InputView
+    {
+    }
+
+    public class SearchBar : InputView
     {
     }
 
@@ -252,5 +265,50 @@ namespace Xamarin.Forms
 
     public abstract class TableSectionBase : BindableObject
     {
+    }
+
+    public abstract class Behavior : BindableObject
+    {
+        internal abstract void AttachTo(BindableObject bindable);
+
+        internal abstract void DetachFrom(BindableObject bindable);
+    }
+
+    public abstract class Behavior<T> : Behavior where T : BindableObject
+    {
+        internal override void AttachTo(BindableObject bindable) => OnAttachedTo((T)bindable);
+
+        internal override void DetachFrom(BindableObject bindable) => OnDetachingFrom((T)bindable);
+
+        protected virtual void OnAttachedTo(T bindable)
+        {
+        }
+
+        protected virtual void OnDetachingFrom(T bindable)
+        {
+        }
+    }
+
+    /// <summary>The behaviors of an element: one added is attached to it, one removed is detached.</summary>
+    internal class BehaviorList : System.Collections.ObjectModel.Collection<Behavior>
+    {
+        private readonly BindableObject _owner;
+
+        public BehaviorList(BindableObject owner)
+        {
+            _owner = owner;
+        }
+
+        protected override void InsertItem(int index, Behavior item)
+        {
+            base.InsertItem(index, item);
+            item.AttachTo(_owner);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            this[index].DetachFrom(_owner);
+            base.RemoveItem(index);
+        }
     }
 }

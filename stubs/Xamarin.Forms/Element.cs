@@ -103,6 +103,11 @@ namespace Xamarin.Forms
         public static readonly BindableProperty IsVisibleProperty =
             BindableProperty.Create(nameof(IsVisible), typeof(bool), typeof(VisualElement), true);
 
+        public VisualElement()
+        {
+            Behaviors = new BehaviorList(this);
+        }
+
         public event EventHandler SizeChanged;
         public event EventHandler<FocusEventArgs> Focused;
         public event EventHandler<FocusEventArgs> Unfocused;
@@ -118,6 +123,8 @@ namespace Xamarin.Forms
             get => (bool)GetValue(IsVisibleProperty);
             set => SetValue(IsVisibleProperty, value);
         }
+
+        public IList<Behavior> Behaviors { get; }
 
         public Color BackgroundColor { get; set; } = Color.Default;
 

@@ -185,6 +185,15 @@ namespace Xamarin.Forms
         public string Url { get; }
     }
 
+    public class WebNavigatingEventArgs : WebNavigationEventArgs
+    {
+        public WebNavigatingEventArgs(WebViewSource source, string url) : base(source, url)
+        {
+        }
+
+        public bool Cancel { get; set; }
+    }
+
     public class WebNavigatedEventArgs : WebNavigationEventArgs
     {
         public WebNavigatedEventArgs(WebViewSource source, string url, WebNavigationResult result) : base(source, url)

@@ -56,7 +56,7 @@ namespace Veldatix.Base.Shared.Model.Services
             }
         }
 
-        public static string MakeStacktraceReadable(string exceptionTrace)
+        public static string MakeStacktraceReadable(this string exceptionTrace)
         {
             try
             {

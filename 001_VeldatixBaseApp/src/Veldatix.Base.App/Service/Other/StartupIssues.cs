@@ -89,8 +89,8 @@ namespace Veldatix.Base.App.Service.Other
 
             switch (issue)
             {
-                case StartupIssue.Outdated:
-                case StartupIssue.MustLogout:
+                case StartupIssue.CannotChangeLogin:
+                case StartupIssue.CannotChangeProxy:
                     outputIssueList = DismissableIssues;
                     break;
 

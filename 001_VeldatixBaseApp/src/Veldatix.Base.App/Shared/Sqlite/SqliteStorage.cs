@@ -159,7 +159,7 @@ namespace Veldatix.Base.App.Sqlite {
         public T Get<T>(Expression<System.Func<T, bool>> expr) where T : ModelBase, new() {
             try {
                 var entity = Connection.Get(expr);
-                return entity.ClearUpdatedProperties();
+                return ModelBaseExtensions.ClearUpdatedProperties(entity);
             } catch (InvalidOperationException) {
                 if (addExpressionDataToException(expr, out InvalidOperationException ioe2)) {
                     throw ioe2;
@@ -181,10 +181,10 @@ namespace Veldatix.Base.App.Sqlite {
             LockIfNecessary(useWriteLock, conn => conn.Delete(entity));
         }
         public IEnumerable<T> FindSet<T>(Expression<System.Func<T, bool>> expr) where T : ModelBase, new() {
-            return Connection.Table<T>().Deferred().Where(expr).AsEnumerable().Select(e=>e.ClearUpdatedProperties());
+            return Connection.Table<T>().Deferred().Where(expr).AsEnumerable().Select(ModelBaseExtensions.ClearUpdatedProperties);
         }
         public IEnumerable<T> FindAll<T>() where T : ModelBase, new() {
-            return (from item in Connection.Table<T>().Deferred() where item.Idx > 0 select item).AsEnumerable().Select(e=>e.ClearUpdatedProperties());
+            return (from item in Connection.Table<T>().Deferred() where item.Idx > 0 select item).AsEnumerable().Select(ModelBaseExtensions.ClearUpdatedProperties);
         }
         public void InsertSet<T>(IEnumerable<T> objects, InsertOptions insertOptions=InsertOptions.None) where T : ModelBase, new() {
             if (insertOptions.HasFlag(InsertOptions.UpdateIdx)) throw new ArgumentException("Entity Idxs cannot be updated in a set");

@@ -186,7 +186,7 @@ namespace Veldatix.Base.App.Repository.Repositories
                 string placeholders = string.Join(",", fieldSet.Select(x => "?"));
                 string query = "select * from \"" + sqlTableName + $"\" where \"{escapedFieldName}\" in (" + placeholders + ")";
 
-                result.AddRange(conn.Query<TResult>(query, queryArgs).Select(x => x.ClearUpdatedProperties()));
+                result.AddRange(conn.Query<TResult>(query, queryArgs).Select(ModelBaseExtensions.ClearUpdatedProperties));
             }
 
             return result;

@@ -84,7 +84,7 @@ namespace Veldatix.Base.App.Replicator.DataSenders
                     });
                     break;
                 case "ERRORCODE":
-                    _replicationMessageErrorCodeHandler.HandleErrorCode(replicationMessage, new Service.Exceptions.ErrorCodeException(replicationMessage.App, replicationMessageError.ErrorData));
+                    _replicationMessageErrorCodeHandler.HandleErrorCode(replicationMessage, new Service.Exceptions.ErrorCodeException(replicationMessage.App, replicationMessageError.ErrorData, replicationMessageError.ErrorData, null));
                     break;
                 default:
                     DeviceService.BeginInvokeOnMainThread(() =>

@@ -126,7 +126,7 @@ namespace Veldatix.Base.App.Service.Other
 
         private void logTokenRefreshing(Model.Models.AppConfig appConfig)
         {
-            _ = _loggerService.Log(new Interface.Services.Logging.LogEvent(Interface.Services.Logging.LogEventName.Authorization,
+            _loggerService.Log(new Interface.Services.Logging.LogEvent(Interface.Services.Logging.LogEventName.Authorization,
                 new Shared.Model.Services.AdditionalInformation()
                     .AddMessage("AutoRefreshTokenService: checking refresh needed")
                     .AddInformation("resourceNo", appConfig.ResourceNo)

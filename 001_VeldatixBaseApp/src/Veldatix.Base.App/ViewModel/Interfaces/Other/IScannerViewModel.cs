@@ -1,11 +1,11 @@
+using Prism.Commands;
+
 namespace Veldatix.Base.App.ViewModel.Interfaces.Other
 {
     public delegate void ScanResultDelegate(string scannedText);
 
     public interface IScannerViewModel
     {
-        event ScanResultDelegate OnScanResult;
-
-        void HandleScanResult(string scannedText);
+        DelegateCommand OpenCloseScannerCommand { get; }
     }
 }

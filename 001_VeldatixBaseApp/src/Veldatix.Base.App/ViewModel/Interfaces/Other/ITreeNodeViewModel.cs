@@ -18,6 +18,10 @@ namespace Veldatix.Base.App.ViewModel.Interfaces.Other
         IEnumerable<ITreeNodeViewModel<T>> Descendants { get; }
 
         void VisualizeSearchedNodes(string searchPattern);
+
+        void ExpandAll();
+
+        void CollapseAll();
     }
 
     public interface ITreeNodeViewModelList<T> : IEnumerable<ITreeNodeViewModel<T>>

@@ -16,7 +16,7 @@ namespace Veldatix.Base.App.Service.FeatureToggles
         protected bool IsFeatureAvailable(FeatureIdentifier featureIdentifier)
         {
             string id = featureIdentifier.ToString();
-            return _featureRepository.Exists<Model.Models.AppFeature>(e => e.Id == id
+            return _featureRepository.Exists(e => e.Id == id
                                                                           && e.State == FeatureState.Released);
         }
 

@@ -70,7 +70,7 @@ namespace Veldatix.Base.App.Repository.Repositories
             {
                 case Guid guid:
                     result =
-                        Set.Where(x =>
+                        FindSet(x =>
                                 x.ParentType == parentType && x.ParentId == guid && x.DocumentId == (Guid)documentId)
                             .FirstOrDefault();
                     break;

@@ -4,5 +4,6 @@ namespace Veldatix.Base.App.Interface.Enums
     {
         LoggedOutDone,
         LoggedInDone,
+        NotLoggedIn
     }
 }

@@ -20,6 +20,7 @@ using Veldatix.Base.App.Interface.Communicators;
 using Veldatix.Base.App.Communicator.Communicators;
 using Veldatix.Base.App.Interface.ExceptionHandlers;
 using Veldatix.Base.App.Service.Exceptions;
+using Veldatix.Base.App.Service.Exceptions.ErrorCodeProcessors;
 using Veldatix.Base.App.Replicator.ItemReplicators;
 using Veldatix.Base.App.Repository.Repositories;
 using Veldatix.Base.App.Interface.Repositories;

@@ -21,7 +21,7 @@ namespace Veldatix.Base.App.Service.Storage
         private readonly ISqliteStorage _sqliteStorage;
         private readonly ISqliteBlobStorage _sqliteBlobStorage;
         private readonly ISqliteEventlogStorage _sqliteEventlogStorage;
-        private readonly IEnumerable<IMessageQueue> _messageQueues;
+        private readonly List<IMessageQueue> _messageQueues;
 
         public string[] PlatformAllowedFileTypesOnDevice { get; } = new[] { "application/zip" };
         public string PlatformDocumentPath { get; } = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);

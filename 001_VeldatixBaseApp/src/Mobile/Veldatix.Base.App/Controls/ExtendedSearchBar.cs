@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace Veldatix.Base.App.Controls
+{
+    public class ExtendedSearchBar : SearchBar
+    {
+    }
+}
