@@ -10,6 +10,9 @@ namespace Veldatix.Base.Shared.Model.Enums
         ChecklistCopyLine = 5,
         GetOrder = 6,
         GetOrderLines = 7,
-        PlotReport = 8
+        PlotReport = 8,
+        SettlementLine = 9,
+        ExtensionLine = 10,
+        ChecklistTemplateVersionLine = 11
     }
 }

@@ -1,0 +1,7 @@
+namespace Veldatix.Torvalix.App.Model.Models
+{
+  public class ResponsiblePerson : GeneratedResponsiblePerson
+  {
+
+  }
+}

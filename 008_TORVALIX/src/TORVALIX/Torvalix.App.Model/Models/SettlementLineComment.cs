@@ -1,0 +1,11 @@
+using System;
+using SQLite;
+
+namespace Veldatix.Torvalix.App.Model.Models
+{
+  public class SettlementLineComment : GeneratedSettlementLineComment, IComment
+  {
+      [Ignore]
+      public Guid? ParentId { set => BaseLineId = value; }
+  }
+}

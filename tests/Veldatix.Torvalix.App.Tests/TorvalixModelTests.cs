@@ -1,0 +1,40 @@
+using Veldatix.Base.App.Interface.Storage;
+using Veldatix.Base.App.Service.Other;
+using Veldatix.Base.App.Sqlite;
+using Veldatix.Base.Shared.Model.Enums;
+using Veldatix.Torvalix.App.Model;
+using Veldatix.Torvalix.App.Model.Models;
+using Xunit;
+
+namespace Veldatix.Torvalix.App.Tests
+{
+    public class TorvalixModelTests
+    {
+        private class DatabaseNames : IDatabaseNamesService
+        {
+            public string DatabaseName => "model.db";
+            public string BlobStoreName => "blob.db";
+            public string EventlogStoreName => "eventlog.db";
+        }
+
+        [Fact]
+        public void EveryTableOfTheDataModelIsCreatedAndAProjectKeepsItsPlotFilter()
+        {
+            var home = Directory.CreateTempSubdirectory().FullName;
+            Directory.CreateDirectory(Path.Combine(home, "Documents"));
+            Environment.SetEnvironmentVariable("HOME", home);
+            var storage = new SqliteStorage(new MainStoreConnectionFactory(new DatabaseNames(), new Prism.Services.DeviceService()), new AppModel());
+            storage.InitializeStorage();
+
+            var houseModel = Guid.NewGuid();
+            var project = new Project { SystemId = Guid.NewGuid(), No = "P1" };
+            project.SetPlotFilterHouseModels(new List<Guid> { houseModel });
+            storage.Insert(project);
+
+            var stored = storage.Get<Project>(x => x.No == "P1");
+            Assert.Equal(new List<Guid?> { houseModel }, stored.GetPlotFilterHouseModels());
+            Assert.Empty(stored.GetPlotFilterBlockNos());
+            Assert.Equal(project.SystemId, ((Project)new LinkedTo(LinkedToType.Project, project.SystemId).ToISystemId()).SystemId);
+        }
+    }
+}
