@@ -11,6 +11,7 @@ using Veldatix.Torvalix.App.Service.FeatureToggles;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Mapster;
+using DocumentParentType = Veldatix.Torvalix.App.Model.Enums.DocumentParentType;
 using Prism.Services;
 using System;
 using System.Collections.Generic;

@@ -7,6 +7,11 @@ namespace Veldatix.Base.App.Model.Enums
     {
         None = 0,
         SetModificationStatus = 1,
-        UpdateIdx = 2
+        UpdateIdx = 2,
+        // Names the callers use for what every insert does: a given SystemId is kept and change tracking is cleared.
+        StrictCloudId = None,
+        ClearChangeTracking = None,
+        // A record made on the device: kept with its own keys and marked to be sent.
+        KeepKeyFields = SetModificationStatus
     }
 }

@@ -10,9 +10,14 @@ namespace Veldatix.Base.App.Communicator
         private readonly bool _enumAsInt;
         private readonly List<Tuple<string, object>> _parameters = new List<Tuple<string, object>>();
 
-        public QueryParameters(bool enumAsInt = true)
+        public QueryParameters(bool enumAsInt = true, bool createTimestamp = false)
         {
             _enumAsInt = enumAsInt;
+            if (createTimestamp)
+            {
+                // Keeps caches between the app and the backend from answering with an earlier result.
+                Add("timestamp", DateTime.UtcNow.Ticks);
+            }
         }
 
         public void Add(string uriSafeKey, object uriSafeValue)

@@ -3,6 +3,14 @@ namespace Veldatix.Base.Shared.Model.Enums
     public enum DocumentParentIdentifierType
     {
         SubOrderOCXNotSubOrder,
-        SubOrderOCXPONumber
+        SubOrderOCXPONumber,
+        Project,
+        Plot,
+        Element,
+        Issue,
+        ChecklistCopyLine,
+        ChecklistTemplateVersionLine,
+        SettlementLine,
+        ExtensionLine
     }
 }

@@ -27,6 +27,10 @@ namespace Veldatix.Torvalix.App.Model.Enums
         /// <summary>The link type the backend gives the document links of these parents.</summary>
         public LinkedToType ToLinkedToType() => Enum.Parse<LinkedToType>(Name);
 
+        /// <summary>How the backend identifies the parent of a document sent with its key; a get order is the order itself, not one of its sub orders.</summary>
+        public DocumentParentIdentifierType ToDocumentParentIdentifierType() =>
+            Name == GetOrder.Name ? DocumentParentIdentifierType.SubOrderOCXNotSubOrder : Enum.Parse<DocumentParentIdentifierType>(Name);
+
         /// <summary>The backend table of these parents, for document links sent by table number.</summary>
         public BackendTable ToBackendTable()
         {

@@ -8,6 +8,7 @@ using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Microsoft.AppCenter;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 {
@@ -57,7 +58,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         private void deleteModifiedNone(Guid? projectIdRefresh)
         {
             var deliveries = _deliveryRepository
-                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus == Delivery.ModificationStatusEnum.None)
+                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus == ModificationStatus.None)
                 .ToList();
             _deliveryRepository.DeleteSet(deliveries);
         }
@@ -67,7 +68,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
             // modified plotPoints are forced to be included in the delivery replication (because of the msgId),
             // therefor we have to remove duplicates
             var modifiedDeliveries = _deliveryRepository
-                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus != Delivery.ModificationStatusEnum.None)
+                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus != ModificationStatus.None)
                 .ToList();
             foreach (var modifiedDelivery in modifiedDeliveries)
             {

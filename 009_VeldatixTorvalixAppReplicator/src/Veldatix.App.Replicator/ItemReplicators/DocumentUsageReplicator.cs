@@ -7,6 +7,8 @@ using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.Shared.ReplicationObject;
+using IDocumentUsageRepository = Veldatix.Torvalix.App.Interface.Repositories.IDocumentUsageRepository;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 {
@@ -49,7 +51,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         public void Post(Project project)
         {
             foreach (var documentUsage in _documentUsageRepository
-                                              .FindSet(x => x.ProjectId == project.SystemId && x.ModificationStatus != WorkingModel.ModificationStatusEnum.None)
+                                              .FindSet(x => x.ProjectId == project.SystemId && x.ModificationStatus != ModificationStatus.None)
                                               .ToList())
             {
                 _messageQueue.Value.AddToQueue(config.ResourceCompany, documentUsage, DocumentUsageCommands.Post, "");
@@ -59,7 +61,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         private void deleteModifiedNone(Guid? projectIdRefresh)
         {
             var documentUsages = _documentUsageRepository
-                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus == Project.ModificationStatusEnum.None)
+                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus == ModificationStatus.None)
                 .ToList();
             _documentUsageRepository.DeleteSet(documentUsages);
         }
@@ -69,7 +71,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
             // modified document usages are forced to be included in the replication (because of the msgId),
             // therefor we have to remove duplicates
             var modifiedDocumentUsages = _documentUsageRepository
-                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus != Project.ModificationStatusEnum.None)
+                .FindSet(x => x.ProjectId == projectIdRefresh && x.ModificationStatus != ModificationStatus.None)
                 .ToList();
             foreach (var modifiedDocumentUsage in modifiedDocumentUsages)
             {

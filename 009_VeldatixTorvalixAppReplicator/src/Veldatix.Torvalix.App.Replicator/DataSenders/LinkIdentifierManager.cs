@@ -66,7 +66,7 @@ namespace Veldatix.Torvalix.App.Replicator.DataSenders
                     }
                     break;
 
-                case LinkedToType.ChecklistCopyLines:
+                case LinkedToType.ChecklistCopyLine:
                     if (_checklistCopyLineRepository.Value.TryGetById(linkedToId, out ChecklistCopyLine checklistCopyLine))
                     {
                         navKey = (_checklistCopyLineRepository.Value as IGetNavKey<ChecklistCopyLine>).GetNavKey(checklistCopyLine);

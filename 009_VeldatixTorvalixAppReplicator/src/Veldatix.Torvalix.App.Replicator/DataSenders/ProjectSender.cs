@@ -14,6 +14,7 @@ using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using ReplicationObjects = Veldatix.Torvalix.Shared.ReplicationObject.ReplicationObjects;
+using TableId = Veldatix.Torvalix.Shared.Model.Enums.BackendTable;
 using Mapster;
 using Newtonsoft.Json;
 using Prism.Events;

@@ -10,6 +10,7 @@ using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Model.Models;
 using JetBrains.Annotations;
 using Microsoft.AppCenter;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 {
@@ -75,7 +76,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         private void deleteModifiedNone(Guid? projectIdRefresh)
         {
             var applicationLines = _applicationLineRepository.FindSet(x => 
-                x.ProjectId == projectIdRefresh && x.ModificationStatus == ModificationStatuses.None).ToList();
+                x.ProjectId == projectIdRefresh && x.ModificationStatus == ModificationStatus.None).ToList();
             _applicationLineRepository.DeleteSet(applicationLines);
         }
 
@@ -83,7 +84,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         {
             foreach (var modifiedApplicationLine in 
                 _applicationLineRepository.FindSet(x => 
-                    x.ProjectId == projectIdRefresh && x.ModificationStatus != ModificationStatuses.None).ToList())
+                    x.ProjectId == projectIdRefresh && x.ModificationStatus != ModificationStatus.None).ToList())
             {
                 var line = applicationDataComposite.ApplicationLines.FirstOrDefault(x => x.SystemId == modifiedApplicationLine.SystemId);
                 if (line != null)

@@ -20,6 +20,8 @@ using Veldatix.Base.Shared.Model.Services;
 using Microsoft.AppCenter;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Veldatix.Torvalix.Shared.ReplicationObject;
+using DocumentParentType = Veldatix.Torvalix.App.Model.Enums.DocumentParentType;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 {
@@ -58,6 +60,8 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         }
 
         private AppConfig config => _appConfigRepository.Get();
+
+        public Task PullAsync() => throw new NotSupportedException();
 
         public async Task PullAsync(Project project)
         {
@@ -151,7 +155,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         private void deleteModifiedNone(Guid? projectIdRefresh)
         {
             var modifiedNoneHouseModel = _getOrderRepository.FindSet(x =>
-                x.ProjectId == projectIdRefresh && x.ModificationStatus == LocalModifiedStatusType.None).ToList();
+                x.ProjectId == projectIdRefresh && x.ModificationStatus == ModificationStatus.None).ToList();
 
             _getOrderRepository.DeleteSet(modifiedNoneHouseModel);
         }
@@ -162,7 +166,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         private void removeDuplicates(Guid? projectIdRefresh, GetOrderDataComposite getOrderDataComposite)
         {
             var notNoneLocalGetOrders = _getOrderRepository.FindSet(x =>
-                x.ProjectId == projectIdRefresh && x.ModificationStatus != LocalModifiedStatusType.None).ToList();
+                x.ProjectId == projectIdRefresh && x.ModificationStatus != ModificationStatus.None).ToList();
 
             foreach (var modifiedGetOrder in notNoneLocalGetOrders)
             {

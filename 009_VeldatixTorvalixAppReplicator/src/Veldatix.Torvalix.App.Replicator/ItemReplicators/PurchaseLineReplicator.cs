@@ -32,7 +32,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
                 .AddMeasurement("quantity", applicationDataComposite.PurchaseLines.Count)
                 .AddMessage("flushPurchaseLines"), LogLevel.Verbose));
 
-            var existingPurchaseLines = _purchaseLineRepository.FindSetByField("ProjectId", new[] { projectIdRefresh });
+            var existingPurchaseLines = _purchaseLineRepository.FindSetByField<PurchaseLine, Guid?>("ProjectId", new[] { projectIdRefresh });
             _purchaseLineRepository.DeleteSet(existingPurchaseLines);
 
             _purchaseLineRepository.InsertSet(applicationDataComposite.PurchaseLines);

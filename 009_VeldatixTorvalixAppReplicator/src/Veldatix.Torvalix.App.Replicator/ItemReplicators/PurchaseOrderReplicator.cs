@@ -42,7 +42,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
                 .AddMeasurement("quantity", applicationDataComposite.PurchaseOrders.Count)
                 .AddMessage("flushPurchaseOrders"), LogLevel.Verbose));
 
-            var existingPurchaseOrders = _purchaseOrderRepository.FindSetByField("ProjectId", new[] { projectIdRefresh });
+            var existingPurchaseOrders = _purchaseOrderRepository.FindSetByField<PurchaseOrder, Guid?>("ProjectId", new[] { projectIdRefresh });
             _purchaseOrderRepository.DeleteSet(existingPurchaseOrders);
 
             _purchaseOrderRepository.InsertSet(applicationDataComposite.PurchaseOrders);

@@ -51,7 +51,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
             var baseLineIds = _settlementLineRepository.FindSet(x => x.ProjectId == projectIdRefresh)
                 .Select(x => x.SystemId).ToHashSet_();
 
-            var oldComments = _settlementLineCommentRepository.FindSetByField("BaseLineId", baseLineIds);
+            var oldComments = _settlementLineCommentRepository.FindSetByField<SettlementLineComment, Guid?>("BaseLineId", baseLineIds);
             if (oldComments.All(x => x.ModificationStatus == ModificationStatus.None))
             {
                 _settlementLineCommentRepository.DeleteSet(oldComments);

@@ -80,8 +80,8 @@ namespace Veldatix.Torvalix.App.Service.Other
         private async Task refresh()
         {
             LoadingResult loadingResult = await _loader.PerformLoading(
-                 loadingStateViewModel: LoadingStateViewModel,
-                 loadingEvent: async () =>
+                 vm: LoadingStateViewModel,
+                 action: async () =>
                  {
                      await Task.Run(async () =>
                      {
@@ -107,7 +107,7 @@ namespace Veldatix.Torvalix.App.Service.Other
                 : showNotLoggedIn;
 
         private bool loginIsValid =>
-            _authorizationService.IsAuthorizationStillValid().Result == LoginCheckStatus.IsAuthorizationStillValid;
+            _authorizationService.IsAuthorizationStillValid().Result == LoginCheckStatus.Valid;
 
         private async Task showNotLoggedIn()
         {

@@ -7,6 +7,8 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Numeric,
         Date,
         Option,
-        DateTime
+        DateTime,
+        AlphaNumeric = Text,
+        Decimal = Numeric
     }
 }

@@ -4,6 +4,10 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     {
         Empty,
         ShowLine,
-        HideLine
+        HideLine,
+        // Names the app uses: a line is shown when all its conditions are met, or hidden when any is.
+        None = Empty,
+        All = ShowLine,
+        Any = HideLine
     }
 }

@@ -4,6 +4,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     {
         Open = 2,
         InProgress = 7,
-        Finished = 17
+        Finished = 17,
+        Completed = Finished
     }
 }

@@ -6,5 +6,6 @@ namespace Veldatix.Base.App.Model.Enums
         Queued = 1,
         BusySending = 2,
         Sent = 3,
+        Transmitted = Sent,
     }
 }

@@ -8,7 +8,7 @@ namespace Veldatix.Torvalix.App.Interface.Services
         void Remove(Guid id);
         void Clear();
         string GetPath();
-        (Guid id, string path) PushAndGetPath(string name, string title);
+        (Guid breadcrumbId, string title) PushAndGetPath(string name, string title);
         string UpdateAndGetPath(Guid id, string title);
     }
 }

@@ -17,6 +17,7 @@ using Mapster;
 using Newtonsoft.Json;
 using Prism.Events;
 using Prism.Services;
+using TORVALIXEntityTable = Veldatix.Torvalix.Shared.Model.Enums.BackendTable;
 
 
 namespace Veldatix.Torvalix.App.Replicator.DataSenders

@@ -17,6 +17,7 @@ using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.FeatureToggles;
 using Prism;
 using Prism.Services;
+using DocumentParentType = Veldatix.Torvalix.App.Model.Enums.DocumentParentType;
 
 
 namespace Veldatix.Torvalix.App.Replicator.DataSenders

@@ -19,7 +19,7 @@ namespace Veldatix.Torvalix.App.Service.Localization
                 { IssueStatusType.Finished, _res.Finished },
                 { MaintenanceAndRenovationPhaseType.PreRecording, _res.MMRPhasePreRecording },
                 { MaintenanceAndRenovationPhaseType.Recording, _res.MMRPhaseRecording },
-                { MaintenanceAndRenovationPhaseType.Production, _res.MMRPhaseProduction },
+                { MaintenanceAndRenovationPhaseType.ProductionRecording, _res.MMRPhaseProduction },
                 { MaintenanceAndRenovationStatusType.Open, _res.MMRStatusOpen },
                 { MaintenanceAndRenovationStatusType.Finished, _res.MMRStatusFinished },
                 { ApplicationStatusType.Open, _res.Open },

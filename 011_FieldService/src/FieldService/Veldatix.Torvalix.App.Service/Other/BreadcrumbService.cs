@@ -57,7 +57,7 @@ namespace Veldatix.Torvalix.App.Service.Other
             return string.Join(" - ", this._breadcrumbs.Select(b => b.Title));
         }
 
-        public (Guid BreadcrumbId, string Path) PushAndGetPath(string name, string title)
+        public (Guid breadcrumbId, string title) PushAndGetPath(string name, string title)
         {
             var breadcrumbId = this.Push(name, title);
             var path = this.GetPath();

@@ -35,7 +35,7 @@ namespace Veldatix.Torvalix.App.Service.Other
                 }
             }
 
-            if (userSettings.ChecklistFilterLevel != null && userSettings.ChecklistFilterLevel != ChecklistFilterLevelType.NoFilter)
+            if (userSettings.ChecklistFilterLevel != null)
             {
                 this.Filter = this.Filter.Append(checklistLevelDictionary[userSettings.ChecklistFilterLevel.Value].ToLower());
             }

@@ -32,7 +32,7 @@ namespace Veldatix.Torvalix.App.Service.Other
                 }
             }
 
-            if(userSettings.IssueFilterLevel != null && userSettings.IssueFilterLevel != IssueFilterLevelType.NoFilter)
+            if(userSettings.IssueFilterLevel != null)
             {
                 this.Filter = this.Filter.Append(issueLevelDictionary[userSettings.IssueFilterLevel.Value].ToLower());
             }

@@ -6,6 +6,12 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Released = 1,
         Approved = 2,
         Closed = 3,
-        Cancelled = 7
+        Cancelled = 7,
+        // Names the app uses: a new application is open and one released is in review.
+        New = Open,
+        InReview = Released,
+        InQuotation = 4,
+        Rejected = 5,
+        Posted = 6
     }
 }

@@ -22,6 +22,13 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         ExtensionLine = 11012502,
         ExtensionLineComment = 11012511,
 
-        TenantMedia = 2000000184
+        TenantMedia = 2000000184,
+
+        // Tables the backend also answers for; their numbers are not in the list above, so they are set here.
+        Signature = 11012501,
+        ResponsibilityCode = 5714,
+        Application = 11072250,
+        ApplicationHead = Application,
+        ApplicationLine = 11072251
     }
 }

@@ -3,6 +3,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     public enum ChecklistCopyStatusType
     {
         Open = 2,
-        Finished = 7
+        Finished = 7,
+        Active = Open
     }
 }

@@ -17,7 +17,8 @@ namespace Veldatix.Base.App.Model.Enums
         /// <summary>
         /// The refresh token still checks out
         /// </summary>
-        Valid
+        Valid,
+        CompleteAuthorization = Valid
 
     }
 }

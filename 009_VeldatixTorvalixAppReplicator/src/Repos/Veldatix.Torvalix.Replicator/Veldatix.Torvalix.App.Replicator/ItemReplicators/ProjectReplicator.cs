@@ -22,6 +22,7 @@ using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.Shared.ReplicationObject;
 using Prism.Events;
 using Prism.Services;
+using DocumentParentType = Veldatix.Torvalix.App.Model.Enums.DocumentParentType;
 
 namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 {
@@ -295,7 +296,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
                     project.PlotFilterBlockNos = projectLocal.PlotFilterBlockNos;
                     project.LastRefreshedOn = DateTime.Now;
                     project.LastSentOn = projectLocal.LastSentOn;
-                    _projectRepository.Modify(project, includeChildren: false);
+                    _projectRepository.Modify(project, false);
                 }
 
                 _plotReplicator.FlushPlots(projectIdRefresh, _projectDataComposite);

@@ -5,6 +5,7 @@ using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.FeatureToggles;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 {
@@ -31,7 +32,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 
             // LinkedToIds could have been changed due to a new delivery point creation, therefor delete all for a project and save again
             var checklistLinks = _checklistLinkRepository
-                .FindSet(x => x.LinkedToType == ProjectEntity.TypeEnum.Project && x.LinkedToId == projectIdRefresh)
+                .FindSet(x => x.LinkedToType == LinkedToType.Project && x.LinkedToId == projectIdRefresh)
                 .ToList();
             var checklistIds = _checklistRepository
                 .FindAll()
@@ -54,7 +55,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         private void flushChecklistLinks(Guid? projectIdRefresh, ProjectDataComposite projectDataComposite)
         {
             var checklistLinks = _checklistLinkRepository
-                .FindSet(x => x.LinkedToType == ProjectEntity.TypeEnum.Project && x.LinkedToId == projectIdRefresh)
+                .FindSet(x => x.LinkedToType == LinkedToType.Project && x.LinkedToId == projectIdRefresh)
                 .ToList();
             _checklistLinkRepository.DeleteSet(checklistLinks);
             _checklistLinkRepository.InsertSet(projectDataComposite.ChecklistLinks);

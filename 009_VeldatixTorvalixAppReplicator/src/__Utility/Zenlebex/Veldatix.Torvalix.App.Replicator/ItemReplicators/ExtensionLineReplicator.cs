@@ -39,7 +39,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 
             _loggerService.Log(
                 new LogEvent(
-                    eventName: LogEventName.Quantity,
+                    logEventName: LogEventName.Quantity,
                     additionalInformation: new AdditionalInformation()
                         .AddMeasurement("quantity", generatedProjectDataComposite.ExtensionLines.Count)
                         .AddMessage("flushExtensionLines")));

@@ -29,7 +29,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         {
             _loggerService.Log(
                 new LogEvent(
-                    eventName: LogEventName.Quantity,
+                    logEventName: LogEventName.Quantity,
                     additionalInformation: new AdditionalInformation()
                         .AddMeasurement("quantity", getOrderDataComposite.GetOrderLines.Count)
                         .AddMessage("flushGetOrderLines")));

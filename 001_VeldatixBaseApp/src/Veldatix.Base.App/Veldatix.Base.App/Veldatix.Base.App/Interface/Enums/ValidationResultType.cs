@@ -5,6 +5,8 @@ namespace Veldatix.Base.App.Interface.Enums
         Pass,
         Warning,
         Error,
-        CriticalError
+        CriticalError,
+        None = Pass,
+        Hard = Error
     }
 }

@@ -1,0 +1,8 @@
+using Veldatix.Base.App.Interface.Replicators;
+
+namespace Veldatix.Torvalix.App.Interface.Replicators
+{
+    public interface IChecklistReplicator : ICommonDataPuller, ICommonDataCompositeReplicator
+    {
+    }
+}

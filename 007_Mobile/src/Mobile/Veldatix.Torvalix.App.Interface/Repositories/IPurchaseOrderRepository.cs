@@ -1,0 +1,10 @@
+using System;
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Model.Models;
+
+namespace Veldatix.Torvalix.App.Interface.Repositories
+{
+    public interface IPurchaseOrderRepository : IGeneratedPurchaseOrderRepository, IRepository<PurchaseOrder>
+    {
+    }
+}
