@@ -163,7 +163,20 @@ namespace Prism.Ioc
                 return this;
             }
 
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Lazy<>))
+            {
+                return Activator.CreateInstance(typeof(ResolvingLazy<>).MakeGenericType(type.GetGenericArguments()), this);
+            }
+
             return provider.GetService(type) ?? (canMake(type) ? create(type) : null);
+        }
+
+        /// <summary>A Lazy&lt;T&gt; argument resolves T from the container when its value is first read.</summary>
+        private sealed class ResolvingLazy<T> : Lazy<T>
+        {
+            public ResolvingLazy(ContainerExtension container) : base(() => (T)container.Resolve(typeof(T)))
+            {
+            }
         }
 
         bool IServiceProviderIsService.IsService(Type type)
