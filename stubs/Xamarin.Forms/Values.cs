@@ -45,6 +45,9 @@ namespace Xamarin.Forms
         public static Color LightCoral => FromHex("#F08080");
 
         /// <summary>Reads #RGB, #ARGB, #RRGGBB and #AARRGGBB.</summary>
+        public static implicit operator System.Drawing.Color(Color color)
+            => System.Drawing.Color.FromArgb((int)(color.A * 255), (int)(color.R * 255), (int)(color.G * 255), (int)(color.B * 255));
+
         public static Color FromHex(string hex)
         {
             hex = hex.TrimStart('#');

@@ -12,6 +12,14 @@ namespace Veldatix.Base.App.Model.Enums
         StrictCloudId = None,
         ClearChangeTracking = None,
         // A record made on the device: kept with its own keys and marked to be sent.
-        KeepKeyFields = SetModificationStatus
+        KeepKeyFields = SetModificationStatus,
+        CreateOffline = SetModificationStatus,
+        InsertWithReplication = SetModificationStatus,
+        UpdateModificationProperties = SetModificationStatus,
+        Default = None,
+        DontSave = None,
+        StoreAsUnmodified = None,
+        GenerateSystemId = None,
+        WithConcurrencyCheckOverride = None
     }
 }

@@ -13,6 +13,13 @@ namespace Veldatix.Base.Shared.Model.Enums
         PlotReport = 8,
         SettlementLine = 9,
         ExtensionLine = 10,
-        ChecklistTemplateVersionLine = 11
+        ChecklistTemplateVersionLine = 11,
+        // Names the app also uses.
+        VELDATIX_PROJECT = Project,
+        VELDATIX_PLOT = Plot,
+        VELDATIX_POSITION = Plot,
+        VELDATIX_ELEMENT = Element,
+        TorvalixIssue = Issue,
+        Report = PlotReport
     }
 }

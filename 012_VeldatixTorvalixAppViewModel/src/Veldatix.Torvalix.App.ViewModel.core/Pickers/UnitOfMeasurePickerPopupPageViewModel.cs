@@ -9,7 +9,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
     public class UnitOfMeasurePickerPopupPageViewModel : PickerPopupBasePageViewModel
     {
         public UnitOfMeasurePickerPopupPageViewModel(IUnitOfMeasurePickerItemsFactory unitOfMeasurePickerItemsFactory, INavigationService navigationService, ILoggedMethodRunner loggedMethodRunner)
-            : base(unitOfMeasurePickerItemsFactory, ItemPickedMessage.UnitOfMeasure, navigationService, loggedMethodRunner, EmbeddedResources.Instance.UnitOfMeasure)
+            : base(unitOfMeasurePickerItemsFactory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.UnitOfMeasure, navigationService, loggedMethodRunner, EmbeddedResources.Instance.UnitOfMeasure)
         {
         }
     }

@@ -16,7 +16,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
         public VendorPickerPopupPageViewModel(IViewModelEssentials viewModelEssentials,
                                               IVendorPickerItemsFactory vendorPickerItemsFactory,
                                               INavigationService navigationService,
-                                              ILoggedMethodRunner loggedMethodRunner) : base(vendorPickerItemsFactory, ItemPickedMessage.Vendor, navigationService, loggedMethodRunner, EmbeddedResources.Instance.Vendor)
+                                              ILoggedMethodRunner loggedMethodRunner) : base(vendorPickerItemsFactory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.Vendor, navigationService, loggedMethodRunner, EmbeddedResources.Instance.Vendor)
         {
             _essentials = viewModelEssentials;
             NavigateBackCommand = new DelegateCommand(navigateBack);

@@ -17,6 +17,7 @@ using Prism.Navigation;
 using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.App.Interface.Messages;
 using Veldatix.Torvalix.Shared.Model.Enums;
+using LinkTypeEnum = Veldatix.Base.Shared.Model.Enums.LinkedToType;
 
 namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 {

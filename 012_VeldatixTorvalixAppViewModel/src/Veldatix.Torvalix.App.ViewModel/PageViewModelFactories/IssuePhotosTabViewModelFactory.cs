@@ -11,6 +11,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Prism.Navigation;
 using Veldatix.Base.App.ViewModel.Other;
+using IDocumentUsageRepository = Veldatix.Torvalix.App.Interface.Repositories.IDocumentUsageRepository;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModelFactories
 {

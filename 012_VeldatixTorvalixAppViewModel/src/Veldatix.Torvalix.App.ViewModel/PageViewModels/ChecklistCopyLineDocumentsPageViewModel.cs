@@ -14,6 +14,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Model.Enums;
 using Veldatix.Torvalix.App.Interface.Services;
+using DocumentParentType = Veldatix.Torvalix.App.Model.Enums.DocumentParentType;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {
@@ -46,7 +47,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                   photoService,
                   documentFilterService,
                   eventSubscriber,
-                  AppPageType.Documents)
+                  AppPageType.ChecklistCopyLine)
         {
             DocumentGroupA = new DocumentGroup(_res.Backoffice);
             DocumentGroupB = new DocumentGroup(_res.Local);

@@ -18,6 +18,7 @@ using Veldatix.Torvalix.Shared.Model.Enums;
 using Prism.Navigation;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
 using System;
+using DocumentParentType = Veldatix.Torvalix.App.Model.Enums.DocumentParentType;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {
@@ -53,7 +54,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                   photoService,
                   documentFilterService,
                   eventSubscriber,
-                  AppPageType.Documents,
+                  AppPageType.ChecklistCopyLine,
                   projectId,
                   checklistCopyLineId,
                   isEditable)

@@ -32,7 +32,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             System.Collections.Generic.Dictionary<string, object> modifiedFields;
             if (IsEmailValid)
             {
-                (recordsModified, modifiedFields) = checklistCopy.GetUpdater()
+                (recordsModified, modifiedFields) = UpdaterBuilder.GetUpdater(checklistCopy)
                     .SetProperty(nameof(checklistCopy.Signer), Signer)
                     .SetProperty(nameof(checklistCopy.EmailSigner), EmailSigner)
                     .SetProperty(nameof(checklistCopy.ModificationStatus), Base.Shared.Model.Enums.ModificationStatus.ModifiedOffline)
@@ -40,7 +40,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             }
             else
             {
-                (recordsModified, modifiedFields) = checklistCopy.GetUpdater()
+                (recordsModified, modifiedFields) = UpdaterBuilder.GetUpdater(checklistCopy)
                     .SetProperty(nameof(checklistCopy.Signer), Signer)
                     .SetProperty(nameof(checklistCopy.ModificationStatus), Base.Shared.Model.Enums.ModificationStatus.ModifiedOffline)
                     .Build();

@@ -7,6 +7,7 @@ using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Interface.Replicators;
+using Veldatix.Torvalix.App.Interface.Services;
 using Veldatix.Torvalix.App.Model.Enums;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
@@ -33,7 +34,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 			: base(viewModelEssentials, navigationService, documentRepository, documentLinkRepository,
 				   elementRepository, userSettingsRepository, documentReplicator, messageQueueChecker,
 				   torvalixDocumentViewModelFactory, photoService, documentFilterService, eventSubscriber,
-				   AppPageType.None, null, elementId, isEditable)
+				   AppPageType.Element, null, elementId, isEditable)
 		{
 			ProjectId = Parent.ProjectId;
 			DocumentGroupA = new DocumentGroup(_res.Backoffice);

@@ -45,7 +45,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                documentRepository, documentLinkRepository, getOrderRepository, userSettingsRepository,
                documentReplicator, messageQueueChecker,
                documentViewModelFactory, photoService, documentFilterService, eventSubscriber,
-               AppPageType.GetOrderDocuments, default, getOrderId: getOrderId, isEditable: isEditable)
+               AppPageType.GetOrder, default, getOrderId, isEditable: isEditable)
         {
             ProjectId = Parent?.ProjectId;
 

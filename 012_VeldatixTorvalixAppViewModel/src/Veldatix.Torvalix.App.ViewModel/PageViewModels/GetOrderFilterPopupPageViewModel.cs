@@ -62,10 +62,10 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 
         public void OnNavigatedTo(INavigationParameters parameters)
         {
-            if (parameters.TryGetValue<Type>(PickerBase.ItemPickedMessageBase.EnumType.ToString(), out var enumType))
+            if (parameters.TryGetValue<Type>(Veldatix.Base.App.ViewModel.PickerBase.ItemPickedMessageBase.EnumType.ToString(), out var enumType))
             {
                 if (enumType == typeof(GetOrderStatusType) &&
-                    parameters.TryGetValue<List<int>>(PickerBase.ItemPickedMessageBase.SelectedEnums.ToString(), out var selected))
+                    parameters.TryGetValue<List<int>>(Veldatix.Base.App.ViewModel.PickerBase.ItemPickedMessageBase.SelectedEnums.ToString(), out var selected))
                 {
                     UserSettings.SetGetOrderFilterStatuses(selected);
                 }

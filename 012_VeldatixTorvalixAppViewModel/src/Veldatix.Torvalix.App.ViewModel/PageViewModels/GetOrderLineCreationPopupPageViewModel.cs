@@ -17,6 +17,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.App.ViewModel.Pickers;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Prism.Navigation;
+using EmbeddedResources = Veldatix.Torvalix.App.Service.Localization.EmbeddedResources;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {

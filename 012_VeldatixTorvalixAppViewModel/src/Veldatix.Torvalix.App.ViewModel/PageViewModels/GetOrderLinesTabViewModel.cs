@@ -13,6 +13,7 @@ using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Prism.Navigation;
+using EmbeddedResources = Veldatix.Torvalix.App.Service.Localization.EmbeddedResources;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {

@@ -183,7 +183,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         }
 
         private  IEnumerable<ChecklistCopy> getChecklistCopies() =>
-            _checklistCopyLinkRepository.Value.FindSet(x => x.LinkedToType == TypeOfLinkedEntities.ISSUE && x.LinkedToId == IssueViewModel.Entity.SystemId)
+            _checklistCopyLinkRepository.Value.FindSet(x => x.LinkedToType == Veldatix.Base.Shared.Model.Enums.LinkedToType.Issue && x.LinkedToId == IssueViewModel.Entity.SystemId)
                    .Select(x => _checklistCopyRepository.Value.GetById(x.ChecklistCopyId));
 
         private async Task<bool> finishChecklistCopies(IEnumerable<ChecklistCopy> checklistCopies)

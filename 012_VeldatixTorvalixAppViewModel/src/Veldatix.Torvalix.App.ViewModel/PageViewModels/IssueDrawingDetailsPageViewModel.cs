@@ -10,11 +10,12 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
     using Prism.Navigation;
     using Service.Other;
     using Shared.Model.Enums;
-    using Shared.Model.Other;
+    using Base.Shared.Model.Enums;
     using Base.Shared.Model.Services;
     using System;
     using System.Collections.Generic;
     using System.Linq;
+    using IDocumentUsageRepository = Veldatix.Torvalix.App.Interface.Repositories.IDocumentUsageRepository;
 
     public class IssueDrawingDetailsPageViewModel : BindableBase, IIssuePinpointPageViewModel, IInitialize, INavigatedAware
     {
@@ -113,7 +114,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             var userSettings = _userSettingsRepository.FindAll().FirstOrDefault() ?? new UserSettings();
 
             Pinpoints = _documentUsageRepository.FindSet(x => x.DocumentId == _documentId && x.Usage == DocumentUsageType.IssueDrawing &&
-                                                              x.LinkedToType == TypeOfLinkedEntities.ISSUE)
+                                                              x.LinkedToType == LinkedToType.Issue)
                                              .Select(x => new Pinpoint()
                                              {
                                                  DocumentUsage = x,

@@ -177,7 +177,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 				.Select(z => z.DocumentId)
 				.Distinct();
 
-			return _documentRepository.FindSetByField(nameof(Document.SystemId), documentIds);
+			return _documentRepository.FindSetByField<Document, Guid?>(nameof(Document.SystemId), documentIds);
 		}
 
 		private IEnumerable<Issue> getIssues()
@@ -193,7 +193,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 				                                                 x.LinkedToId == _projectId)
 					.Select(x => x.IssueId);
 
-				return _issueRepository.FindSetByField(nameof(Issue.SystemId), issueIds).ToList();
+				return _issueRepository.FindSetByField<Issue, Guid?>(nameof(Issue.SystemId), issueIds).ToList();
 			}
 		}
 

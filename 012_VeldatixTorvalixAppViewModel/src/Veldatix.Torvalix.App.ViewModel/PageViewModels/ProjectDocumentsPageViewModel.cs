@@ -43,7 +43,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             ITorvalixDocumentViewModelFactory documentViewModelFactory, IPhotoService photoService, IDocumentFilterService documentFilterService,
             IEventSubscriber eventSubscriber)
             : base(viewModelEssentials, navigationService, documentRepository, documentLinkRepository, projectRepository, userSettingsRepository,
-                  documentReplicator, messageQueueChecker, documentViewModelFactory, photoService, documentFilterService, eventSubscriber, AppPageType.Documents)
+                  documentReplicator, messageQueueChecker, documentViewModelFactory, photoService, documentFilterService, eventSubscriber, AppPageType.Project)
         {
             DocumentGroupA = new DocumentGroup(_res.Backoffice);
             DocumentGroupB = new DocumentGroup(_res.Local);

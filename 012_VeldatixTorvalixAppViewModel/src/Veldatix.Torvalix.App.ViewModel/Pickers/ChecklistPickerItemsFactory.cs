@@ -29,14 +29,14 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 		public override async Task<IEnumerable<PickerItem>> GetPickerItemsAsync(
 			INavigationParameters contextParameters = null)
 		{
-			var projectId = contextParameters.RequireValue<System.Guid?>(Project);
+			var projectId = contextParameters.RequireValue<System.Guid?>(Veldatix.Torvalix.App.Service.Other.NavigationParameterName.Project);
 			var checklistLinks = _checklistLinkRepository
 				.FindSet(x =>
-					x.LinkedToType == Model.Enums.ChecklistLinkType.Project
+					x.LinkedToType == Base.Shared.Model.Enums.LinkedToType.Project
 					&& x.LinkedToId == projectId);
 			var checklistIds = checklistLinks.Select(x => x.ChecklistId);
 			return await _checklistRepository
-				.FindSetByField("SystemId", checklistIds)
+				.FindSetByField<Checklist, System.Guid?>("SystemId", checklistIds)
 				.ToPickerItems(fabricatePickerItem)
 				.AsTask();
 		}
@@ -49,7 +49,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 				Code = e.Code,
 				AdditionalCode = string.Empty,
 				Description = e.Description,
-				SearchDescription = CreateSearchDescription(
+				SearchDescription = this.CreateSearchDescription(
 					e.Code, e.Description)
 			};
 		}

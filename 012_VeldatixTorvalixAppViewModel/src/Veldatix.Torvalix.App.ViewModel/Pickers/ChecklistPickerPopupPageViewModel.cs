@@ -16,7 +16,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 			ILoggedMethodRunner loggedMethodRunner) :
 			base(
 				checklistPickerItemsFactory,
-				ItemPickedMessage.Checklist,
+				Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.Checklist,
 				navigationService,
 				loggedMethodRunner,
 				EmbeddedResources.Instance.Checklist)

@@ -48,7 +48,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 				Code = e.Code,
 				AdditionalCode = string.Empty,
 				Description = e.Name,
-				SearchDescription = CreateSearchDescription(e.Code, e.Name),
+				SearchDescription = this.CreateSearchDescription(e.Code, e.Name),
 			};
 		}
 	}

@@ -16,7 +16,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 			ILoggedMethodRunner loggedMethodRunner) :
 			base(
 				costObjectPickerItemsFactory,
-				ItemPickedMessage.CostObject,
+				Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.CostObject,
 				navigationService,
 				loggedMethodRunner,
 				EmbeddedResources.Instance.CostObject)

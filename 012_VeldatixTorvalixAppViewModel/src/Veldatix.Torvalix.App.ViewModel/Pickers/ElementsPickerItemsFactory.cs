@@ -27,7 +27,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 			Action onItemSelectChanged,
 			INavigationParameters contextParameters = null)
 		{
-			var projectId = contextParameters.RequireValue<Guid?>(Project);
+			var projectId = contextParameters.RequireValue<Guid?>(Veldatix.Torvalix.App.Service.Other.NavigationParameterName.Project);
 			var selectedElementCodes = contextParameters
 				.RequireValue<IEnumerable<string>>(Elements);
 
@@ -52,7 +52,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 				Code = e.Code,
 				AdditionalCode = string.Empty,
 				Description = e.Description,
-				SearchDescription = CreateSearchDescription(e.Code)
+				SearchDescription = this.CreateSearchDescription(e.Code)
 			};
 		}
 	}

@@ -25,7 +25,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 			ILoggedMethodRunner loggedMethodRunner)
 			: base(
 				factory,
-				ItemPickedMessage.Elements,
+				Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.Elements,
 				navigationService,
 				loggedMethodRunner)
 		{

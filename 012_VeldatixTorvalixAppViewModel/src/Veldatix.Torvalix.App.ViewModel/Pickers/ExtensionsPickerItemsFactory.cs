@@ -29,7 +29,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 			Action onItemSelectChanged,
 			INavigationParameters contextParameters = null)
 		{
-			var houseModelId = contextParameters.RequireValue<Guid?>(HouseModel);
+			var houseModelId = contextParameters.RequireValue<Guid?>(Veldatix.Torvalix.App.Service.Other.NavigationParameterName.HouseModel);
 			return await _extensionRepository
 				.FindSet(x => x.HouseModelId == houseModelId)
 				.ToPickerItems(x => new SelectablePickerItemViewModel(onItemSelectChanged)
@@ -48,7 +48,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 				Code = e.Code,
 				AdditionalCode = string.Empty,
 				Description = e.Description,
-				SearchDescription = CreateSearchDescription(e.Code),
+				SearchDescription = this.CreateSearchDescription(e.Code),
 				SalesPriceIncl = e.SalesPriceIncl.HasValue
 					? $"{_res.Price} {e.SalesPriceIncl:N}"
 					: string.Empty,

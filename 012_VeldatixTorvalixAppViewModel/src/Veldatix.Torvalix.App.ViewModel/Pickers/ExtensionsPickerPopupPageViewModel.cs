@@ -11,7 +11,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 		public ExtensionsPickerPopupPageViewModel(
 			IExtensionsPickerItemsFactory factory,
 			INavigationService navigationService,
-			ILoggedMethodRunner loggedMethodRunner) : base(factory, ItemPickedMessage.Extensions,
+			ILoggedMethodRunner loggedMethodRunner) : base(factory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.Extensions,
 			navigationService, loggedMethodRunner)
 		{
 		}

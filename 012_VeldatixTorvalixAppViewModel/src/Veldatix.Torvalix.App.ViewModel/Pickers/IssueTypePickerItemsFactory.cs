@@ -42,7 +42,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 				Code = e.Code,
 				AdditionalCode = string.Empty,
 				Description = e.Description,
-				SearchDescription = CreateSearchDescription(e.Code, e.Description)
+				SearchDescription = this.CreateSearchDescription(e.Code, e.Description)
 			};
 		}
 	}

@@ -16,7 +16,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 			ILoggedMethodRunner loggedMethodRunner) :
 			base(
 				issueTypePickerItemsFactory,
-				ItemPickedMessage.IssueType,
+				Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.IssueType,
 				navigationService,
 				loggedMethodRunner,
 				EmbeddedResources.Instance.IssueType)

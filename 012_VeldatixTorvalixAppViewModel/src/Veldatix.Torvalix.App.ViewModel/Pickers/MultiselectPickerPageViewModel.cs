@@ -4,6 +4,8 @@ using Veldatix.Base.App.ViewModel.PickerBase;
 using Prism.Commands;
 using Prism.Navigation;
 using System;
+using System.Linq;
+using Veldatix.Base.App.ViewModel.Other;
 
 namespace Veldatix.Torvalix.App.ViewModel.Pickers
 {

@@ -22,6 +22,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Prism.Navigation;
 using Document = Veldatix.Base.App.Model.Models.Document;
+using IDocumentUsageRepository = Veldatix.Torvalix.App.Interface.Repositories.IDocumentUsageRepository;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {
@@ -64,7 +65,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 				photoService,
 				documentFilterService,
 				eventSubscriber,
-				AppPageType.Steps)
+				AppPageType.Issue)
 		{
 			_documentUsageRepository = documentUsageRepository;
 			_linkHelper = linkHelper;

@@ -9,6 +9,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Option,
         DateTime,
         AlphaNumeric = Text,
-        Decimal = Numeric
+        Decimal = Numeric,
+        Integer = Numeric
     }
 }

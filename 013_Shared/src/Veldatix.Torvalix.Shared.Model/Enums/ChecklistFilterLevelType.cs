@@ -3,6 +3,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     public enum ChecklistFilterLevelType
     {
         ThisLevelOnly,
-        ThisLevelAndBelow
+        ThisLevelAndBelow,
+        WITH_PLANNINGSTREETS_WITH_DISTRIBUTIONS = ThisLevelAndBelow
     }
 }

@@ -7,6 +7,8 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Subcontracting,
         Plant,
         Sundry,
-        Revenue
+        Revenue,
+        // What a get (plant) order line is charged as.
+        Charge = Plant
     }
 }

@@ -3,6 +3,8 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     public enum IssueFilterLevelType
     {
         ThisLevelOnly,
-        ThisLevelAndBelow
+        ThisLevelAndBelow,
+        AllGroupingsInProject = ThisLevelAndBelow,
+        Project = ThisLevelAndBelow
     }
 }

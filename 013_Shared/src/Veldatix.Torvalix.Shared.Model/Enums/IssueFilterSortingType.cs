@@ -3,6 +3,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     public enum IssueFilterSortingType
     {
         Deadline,
-        CreatedOn
+        CreatedOn,
+        SolutionDeadline = Deadline
     }
 }

@@ -4,6 +4,8 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     {
         PreRecording,
         Recording,
-        ProductionRecording
+        ProductionRecording,
+        Prerecording = PreRecording,
+        Production = ProductionRecording
     }
 }

@@ -3,6 +3,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     public enum RecordingProcessBasedOnType
     {
         Plot,
-        SettlementQuantity
+        SettlementQuantity,
+        SettlementLine = SettlementQuantity
     }
 }

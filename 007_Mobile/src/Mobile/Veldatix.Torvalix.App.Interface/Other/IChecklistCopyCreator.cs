@@ -14,8 +14,8 @@ namespace Veldatix.Torvalix.App.Interface.Other
             DateTime date,
             LinkedToType linkedToType,
             Guid? linkedToId,
-            string signer,
-            string emailSigner
+            string signer = null,
+            string emailSigner = null
         );
 
     }

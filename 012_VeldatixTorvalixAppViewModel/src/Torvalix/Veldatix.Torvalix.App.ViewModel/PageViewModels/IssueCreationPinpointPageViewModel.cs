@@ -10,7 +10,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
-using Pinpoint = Veldatix.Torvalix.App.ViewModel.Models.Pinpoint;
+using Pinpoint = Veldatix.Torvalix.App.ViewModel.PageViewModels.Pinpoint;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

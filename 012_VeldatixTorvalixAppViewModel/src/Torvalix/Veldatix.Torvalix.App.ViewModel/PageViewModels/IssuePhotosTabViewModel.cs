@@ -22,6 +22,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Prism.Navigation;
 using DocumentUsage = Veldatix.Torvalix.App.Model.Models.DocumentUsage;
+using IDocumentUsageRepository = Veldatix.Torvalix.App.Interface.Repositories.IDocumentUsageRepository;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {
@@ -51,7 +52,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             : base(viewModelEssentials, navigationService, documentRepository, documentLinkRepository,
                 issueRepository, userSettingsRepository, documentReplicator, messageQueueChecker,
                 torvalixDocumentViewModelFactory, photoService, documentFilterService, eventSubscriber,
-                AppPageType.IssuePhotosTab, projectId, issueId, isEditable)
+                AppPageType.Issue, projectId, issueId, isEditable)
         {
             _documentUsageRepository = documentUsageRepository;
 

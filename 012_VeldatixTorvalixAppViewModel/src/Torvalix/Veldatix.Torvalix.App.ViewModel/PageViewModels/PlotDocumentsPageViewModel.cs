@@ -45,7 +45,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                 photoService,
                 documentFilterService,
                 eventSubscriber,
-                AppPageType.PlotDocumentsPage)
+                AppPageType.Plot)
         {
             DocumentGroupA = new DocumentGroup(_res.Backoffice);
             DocumentGroupB = new DocumentGroup(_res.Local);

@@ -6,6 +6,6 @@ namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
 {
     public interface IApplicationLineViewModelFactory
     {
-        ApplicationLineViewModel GetApplicationLineViewModel(ApplicationLine applicationLine, INavigationService navigationService, bool amountsOnly, bool isEditable);
+        ApplicationLineViewModel GetApplicationLineViewModel(ApplicationLine applicationLine, INavigationService navigationService, bool amountsOnly, bool isEditable = false);
     }
 }

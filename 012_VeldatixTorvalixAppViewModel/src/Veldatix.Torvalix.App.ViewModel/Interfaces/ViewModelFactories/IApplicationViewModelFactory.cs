@@ -7,6 +7,6 @@ namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
 {
     public interface IApplicationViewModelFactory
     {
-        ApplicationViewModel GetApplicationViewModel(Application application, INavigationService navigationService,  bool isEditable, Action<string> onDetailsNavigated);
+        ApplicationViewModel GetApplicationViewModel(Application application, INavigationService navigationService,  bool isEditable = false, Action<string> onDetailsNavigated = null);
     }
 }

@@ -7,7 +7,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
 {
     public interface IGetOrderViewModelFactory
     {
-        GetOrderViewModel GetGetOrderViewModel(GetOrder getOrder, INavigationService navigationService, bool isEditable, 
-            Action<int?> onAfterDeleteAction, Action<string> onDetailsNavigated);
+        GetOrderViewModel GetGetOrderViewModel(GetOrder getOrder, INavigationService navigationService, bool isEditable = false, 
+            Action<int?> onAfterDeleteAction = null, Action<string> onDetailsNavigated = null);
     }
 }

@@ -7,6 +7,6 @@ namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
 {
     public interface IIssueViewModelFactory
     {
-        IssueViewModel GetIssueViewModel(Issue issue, INavigationService navigationService, bool isEditable, Action<int?> onAfterDeleteAction, Action<DateTime?> onTabletDetailsNavigated);
+        IssueViewModel GetIssueViewModel(Issue issue, INavigationService navigationService, bool isEditable, Action<int?> onAfterDeleteAction = null, Action<DateTime?> onTabletDetailsNavigated = null);
     }
 }

@@ -8,6 +8,6 @@ namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
 {
     public interface ITorvalixDocumentViewModelFactory
     {
-        TorvalixDocumentViewModel GetDocumentViewModel(Document document, INavigationService navigationService, Guid? projectId, bool isEditable, Action<int?> onAfterDeleteAction = null, Func<Guid?, Task> navigateToDetailsAction = null);
+        TorvalixDocumentViewModel GetDocumentViewModel(Document document, INavigationService navigationService, Guid? projectId, bool isEditable = false, Action<int?> onAfterDeleteAction = null, Func<Guid?, Task> navigateToDetailsAction = null);
     }
 }

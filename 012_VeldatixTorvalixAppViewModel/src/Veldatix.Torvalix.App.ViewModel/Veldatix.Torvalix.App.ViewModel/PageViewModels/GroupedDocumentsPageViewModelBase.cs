@@ -327,7 +327,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             var parentType = DocumentParentType.ToString();
             var documentLinks = DocumentLinkRepository.FindSet(x => x.ParentType == parentType && x.ParentId == Parent.SystemId).ToList();
             var documentIds = documentLinks.Select(x => x.DocumentId);
-            var documents = DocumentRepository.FindSetByField(nameof(Document.SystemId), documentIds);
+            var documents = DocumentRepository.FindSetByField<Document, Guid?>(nameof(Document.SystemId), documentIds);
             return documents;
         }
 

@@ -190,7 +190,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                           ? LinkHelper.GetDeepEntityIdsByType<Issue>(new LinkedTo(LinkedToType, LinkedToId).ToISystemId(), true)
                           : _issueLinkRepository.FindSet(x => x.LinkedToType == LinkedToType && x.LinkedToId == LinkedToId).Select(x => x.IssueId);
 
-            return IssueRepository.FindSetByField<Issue, Guid?>(nameof(Entity.SystemId), ids).ToList();
+            return IssueRepository.FindSetByField<Issue, Guid?>(nameof(Issue.SystemId), ids).ToList();
         }
 
         private bool aBeforeB(IssueViewModel a, IssueViewModel b)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.ViewModel.Other;
@@ -46,6 +47,29 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
         public DelegateCommand EditSolutionCommand { get; }
 
         #endregion
+
+        public IssueViewModel(Issue entity, IViewModelEssentials viewModelEssentials, INavigationService navigationService,
+            IIssueRepository issueRepository, Lazy<IIssueLinkRepository> issueLinkRepository, IEnumDictionary enumDictionary,
+            ILocalize localize, bool isEditable, Action<int?> onAfterDeleteAction, Action<DateTime?> onTabletDetailsNavigated)
+            : base(entity, viewModelEssentials, navigationService, issueRepository, UiExperience.IssueDetailsPage.ToString(), onAfterDeleteAction, isEditable)
+        {
+            _res = EmbeddedResources.Instance;
+            _issueLinkRepository = issueLinkRepository;
+            _localize = localize;
+            _isEditable = isEditable;
+            _onTabletDetailsNavigated = onTabletDetailsNavigated;
+            // A finished issue may be reopened; an open one is finished elsewhere, so it is not offered.
+            _statusDictionaryFinished = enumDictionary.GetDictionary<IssueStatusType>();
+            _statusDictionary = _statusDictionaryFinished.Where(x => x.Key != IssueStatusType.Finished).ToDictionary(x => x.Key, x => x.Value);
+            _statusList = new RangeObservableCollection<string>();
+            UpdateStatusList();
+            UpdateTexts();
+
+            PickIssueTypeCommand = new DelegateCommand(pickIssueType);
+            PickResponsiblePersonCommand = new DelegateCommand(pickResponsiblePerson);
+            EditDetailedDescriptionCommand = new DelegateCommand(navigateToDetailedDescriptionPopup);
+            EditSolutionCommand = new DelegateCommand(navigateToSolutionPopup);
+        }
 
         #region Properties
 
@@ -125,7 +149,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
         }
 
         public string SolutionDeadline =>
-            $"{_res.Deadline}: {Entity.SolutionDeadline.ToConvertedDayNameFormat(DateTime.Today, _localize.TranslationCultureInfo, _localize.RegionCultureInfo, nearFuture: _res.Today, trim: true)}";
+            $"{_res.Deadline}: {Entity.SolutionDeadline.ToConvertedDayNameFormat(DateTime.Today, _localize.TranslationCultureInfo, _localize.RegionCultureInfo, true, _res.Today, false)}";
 
         public Color StatusColor => GetStatusColor(Entity);
 

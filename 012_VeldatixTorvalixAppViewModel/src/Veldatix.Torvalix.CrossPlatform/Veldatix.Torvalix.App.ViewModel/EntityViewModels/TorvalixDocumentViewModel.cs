@@ -17,7 +17,6 @@ using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
 using Prism.Navigation;
-using System.Utils;
 using Prism.Commands;
 using Veldatix.Base.App.Model.Models;
 using Veldatix.Base.App.Service.Localization;
@@ -204,13 +203,13 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 
                 if (CurrentDownload is null)
                 {
-                    var blob = _blobStorage.ReadDocument(Entity.ContentKey);
-                    if (blob?.BlobContent == null)
+                    var blob = BlobFile;
+                    if (blob == null)
                     {
                         updateDownloadStatus(FileDownloadStatus.NotDownloaded);
                     }
-                    else if (Path.GetExtension(Entity.ContentKey).Equals(".PDF", StringComparison.OrdinalIgnoreCase) &&
-                             blob!.BlobContent.All(b => b == 0x00))
+                    else if (Path.GetExtension(Entity.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase) &&
+                             blob.All(b => b == 0x00))
                     {
                         updateDownloadStatus(FileDownloadStatus.Corrupt);
                     }
@@ -218,41 +217,25 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                     {
                         updateDownloadStatus(FileDownloadStatus.Downloaded);
                     }
-                    FileOpenService.OpenDocumentWithFileExtension(Entity.ContentKey, blob!.BlobContent);
+                    await FileOpenService.OpenFile(Entity.FileName, blob);
                     IsDownloading = false;
                     return;
                 }
 
                 try
                 {
-                    var blob = await Essentials.LoggedMethodRunner.ExecuteActionAsAsync(
-                        async p =>
-                        {
-                            var data = await DownloadViewModel.DownloadDocumentContent(this, p);
-                            if (data == null)
-                            {
-                                return (null, FileDownloadStatus.NotDownloaded);
-                            }
-
-                            _blobStorage.WriteDocumentContent(data.Document);
-                            RaisePropertyChanged(nameof(HasNewVersion));
-
-                            if (data.Document.ContentData!.All(b => b == 0x00))
-                            {
-                                return (null, FileDownloadStatus.Corrupt);
-                            }
-
-                            return (data.Document.ContentData, FileDownloadStatus.Downloaded);
-                        }, Entity.LogInfo("Download"));
-                    if (blob.Content == null)
+                    await CurrentDownload.DownloadAsync();
+                    var content = BlobFile;
+                    RaisePropertyChanged(nameof(HasNewVersion));
+                    if (content == null)
                     {
-                        updateDownloadStatus(blob.Status);
+                        updateDownloadStatus(FileDownloadStatus.NotDownloaded);
                         IsDownloading = false;
                         return;
                     }
                     
-                    if (Path.GetExtension(Entity.ContentKey).Equals(".PDF", StringComparison.OrdinalIgnoreCase) &&
-                        blob.Content.All(b => b == 0x00))
+                    if (Path.GetExtension(Entity.FileName).Equals(".PDF", StringComparison.OrdinalIgnoreCase) &&
+                        content.All(b => b == 0x00))
                     {
                         updateDownloadStatus(FileDownloadStatus.Corrupt);
                     }
@@ -261,7 +244,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                         updateDownloadStatus(FileDownloadStatus.Downloaded);
                     }
                     
-                    FileOpenService.OpenDocumentWithFileExtension(Entity.ContentKey, blob.Content);
+                    await FileOpenService.OpenFile(Entity.FileName, content);
                     IsDownloading = false;
                 }
                 catch
@@ -290,7 +273,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 
         private void updateDownloadStatus(FileDownloadStatus status)
         {
-            CurrentDownload.GetType().GetMethod("updateDownloadStatus",
+            CurrentDownload?.GetType().GetMethod("updateDownloadStatus",
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(
                 CurrentDownload, new object[] { status });
         }

@@ -20,6 +20,7 @@ using Veldatix.Base.App.Service;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
+using ApplicationStatus = Veldatix.Torvalix.Shared.Model.Enums.ApplicationStatusType;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {

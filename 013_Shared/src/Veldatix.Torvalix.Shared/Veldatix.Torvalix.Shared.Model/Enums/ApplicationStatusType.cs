@@ -9,6 +9,7 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Cancelled = 7,
         // Names the app uses: a new application is open and one released is in review.
         New = Open,
+        Created = Open,
         InReview = Released,
         InQuotation = 4,
         Rejected = 5,

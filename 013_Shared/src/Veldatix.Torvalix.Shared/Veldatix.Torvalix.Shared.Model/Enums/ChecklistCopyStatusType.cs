@@ -4,6 +4,9 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     {
         Open = 2,
         Finished = 7,
-        Active = Open
+        Active = Open,
+        Stoppet = Open,
+        Godkendt = Finished,
+        DONE = Finished
     }
 }

@@ -262,7 +262,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         private PlotViewModel getViewModel(Plot plot)
         {
             return _plotViewModelFactory.GetPlotViewModel(plot, _navigationService,
-                _project.MaintenanceAndRenovation, forPlotsPage: true, updateTabletTitle);
+                _project.MaintenanceAndRenovation, isEditable: true, updateTabletTitle);
         }
 
         private void addViewModelAtRightPosition(PlotViewModel viewModel, PlotViewModelGroup viewModelGroup)

@@ -10,6 +10,7 @@ using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Navigation;
+using TableList = Veldatix.Torvalix.Shared.Model.Enums.BackendTable;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {

@@ -1,4 +1,3 @@
-using Essential.Interfaces;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Storage;
 using Veldatix.Base.App.Model.Models;

@@ -25,6 +25,7 @@ using System.Threading.Tasks;
 using Prism.AppModel;
 using Veldatix.Torvalix.App.Service.Localization;
 using IEventSubscriber = Veldatix.Torvalix.App.ViewModel.Interfaces.Other.IEventSubscriber;
+using ApplicationStatusNAV = Veldatix.Torvalix.Shared.Model.Enums.ApplicationStatusType;
 
 namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 {
@@ -88,7 +89,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 
          IsUwp = viewModelEssentials.DeviceService.RuntimePlatform == RuntimePlatform.UWP;
 
-         RefreshService = refreshServiceFactory.GetRefreshService(refresh, typeName: GetType().Name.Replace("ViewModel", ""));
+         RefreshService = refreshServiceFactory.GetRefreshService(refresh, null, pageName: GetType().Name.Replace("ViewModel", ""));
 
          SearchPlaceholder = _res.msgSearchVendors;
       }

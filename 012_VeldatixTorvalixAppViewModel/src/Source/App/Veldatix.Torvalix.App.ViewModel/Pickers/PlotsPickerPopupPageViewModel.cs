@@ -18,7 +18,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
         #region Constructors
 
         public PlotsPickerPopupPageViewModel(IPlotsPickerItemsFactory factory, INavigationService navigationService, ILoggedMethodRunner loggedMethodRunner)
-            : base(factory, ItemPickedMessage.Plots, navigationService, loggedMethodRunner)
+            : base(factory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.Plots, navigationService, loggedMethodRunner)
         {
         }
 

@@ -18,7 +18,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
         #region Constructors
 
         public ProjectsPickerPopupPageViewModel(IProjectsPickerItemsFactory factory, INavigationService navigationService, ILoggedMethodRunner loggedMethodRunner)
-            : base(factory, ItemPickedMessage.Projects, navigationService, loggedMethodRunner)
+            : base(factory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.Projects, navigationService, loggedMethodRunner)
         {
         }
 

@@ -12,7 +12,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
         #region Constructors
 
         public ResponsiblePersonPickerPopupPageViewModel(IResponsiblePersonPickerItemsFactory responsiblePersonPickerItemsFactory, INavigationService navigationService, ILoggedMethodRunner loggedMethodRunner)
-            : base(responsiblePersonPickerItemsFactory, ItemPickedMessage.ResponsiblePerson, navigationService, loggedMethodRunner, 
+            : base(responsiblePersonPickerItemsFactory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.ResponsiblePerson, navigationService, loggedMethodRunner, 
                   EmbeddedResources.Instance.ResponsiblePerson)
         {
         }

@@ -13,7 +13,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
         #region Constructors
 
         public SettlementQuantitiesPickerPopupPageViewModel(ISettlementQuantitiesPickerItemsFactory factory, INavigationService navigationService, ILoggedMethodRunner loggedMethodRunner)
-            : base(factory, ItemPickedMessage.SettlementQuantities, navigationService, loggedMethodRunner)
+            : base(factory, Veldatix.Torvalix.App.ViewModel.Pickers.ItemPickedMessage.SettlementQuantities, navigationService, loggedMethodRunner)
         {
         }
 

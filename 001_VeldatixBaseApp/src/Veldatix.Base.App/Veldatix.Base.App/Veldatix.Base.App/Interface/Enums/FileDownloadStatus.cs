@@ -5,5 +5,8 @@ namespace Veldatix.Base.App.Interface.Enums
         NotStarted,
         Started,
         Finished,
+        NotDownloaded = NotStarted,
+        Downloaded = Finished,
+        Corrupt
     }
 }

@@ -111,7 +111,7 @@ namespace Veldatix.Base.App.Interface.Repositories
             return SetProperty(GetPropertyName(property), value);
         }
 
-        public (int, Dictionary<string, object>) Build()
+        public (int idx, Dictionary<string, object> changedProperties) Build()
         {
             return (_idx, _multiUpdater.Build()[_idx]);
         }

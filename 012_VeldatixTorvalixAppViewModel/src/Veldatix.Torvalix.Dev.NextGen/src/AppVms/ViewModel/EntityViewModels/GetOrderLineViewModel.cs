@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.Service.Localization;
 using Veldatix.Base.App.ViewModel.EntityViewModels;
@@ -20,6 +21,17 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
         private readonly EnumDictionaryEntry<CostTypeType> _costTypeTypes;
 
         private bool _isDeleteAllowed;
+
+        public GetOrderLineViewModel(GetOrderLine entity, IViewModelEssentials viewModelEssentials, INavigationService navigationService,
+            Interface.Repositories.IGetOrderLineRepository getOrderLineRepository, ILocalize localize, IEnumDictionary enumDictionary,
+            bool isEditable, Action<int?> onAfterDeleteAction)
+            : base(entity, viewModelEssentials, navigationService, getOrderLineRepository, onAfterDeleteAction, isEditable)
+        {
+            _localize = localize;
+            _costTypeTypes = enumDictionary.GetEntry<CostTypeType>();
+            PickCostObjectCommand = new DelegateCommand(pickCostObject);
+            PickUnitOfMeasureCommand = new DelegateCommand(pickUnitOfMeasure);
+        }
 
         public DelegateCommand PickCostObjectCommand { get; }
         public DelegateCommand PickUnitOfMeasureCommand { get; }

@@ -1,4 +1,5 @@
 using System;
+using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Model.BaseClasses;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Service.Localization;
@@ -10,6 +11,7 @@ using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.Shared.Model.Enums;
+using Prism.Navigation;
 
 namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 {
@@ -18,6 +20,15 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
         private readonly EnumDictionaryEntry<GetOrderStatusType> _getOrderStatusTypes;
         private readonly Action<string> _onDetailsNavigated;
         private bool _isDeleteAllowed;
+
+        public GetOrderViewModel(GetOrder entity, IViewModelEssentials viewModelEssentials, INavigationService navigationService,
+            IGetOrderRepository getOrderRepository, IEnumDictionary enumDictionary, bool isEditable,
+            Action<int?> onAfterDeleteAction, Action<string> onDetailsNavigated)
+            : base(entity, viewModelEssentials, navigationService, getOrderRepository, UiExperience.GetOrderDetailsPage.ToString(), onAfterDeleteAction, isEditable)
+        {
+            _getOrderStatusTypes = enumDictionary.GetEntry<GetOrderStatusType>();
+            _onDetailsNavigated = onDetailsNavigated;
+        }
 
         public int StatusIndex
         {

@@ -1,0 +1,8 @@
+using Veldatix.Base.App.ViewModel.Interfaces.PickerBase;
+
+namespace Veldatix.Torvalix.App.ViewModel.Interfaces.Pickers
+{
+    public interface IVendorPickerItemsFactory : IPickerItemsFactory
+    {
+    }
+}
