@@ -28,6 +28,13 @@ namespace Xamarin.Forms
 
     public delegate object CreateDefaultValueDelegate(BindableObject bindable);
 
+    public interface IMultiValueConverter
+    {
+        object Convert(object[] values, Type targetType, object parameter, CultureInfo culture);
+
+        object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture);
+    }
+
     public interface IValueConverter
     {
         object Convert(object value, Type targetType, object parameter, CultureInfo culture);
@@ -208,6 +215,8 @@ namespace Xamarin.Forms
             OnPropertyChanged(property.PropertyName);
             property.PropertyChanged?.Invoke(this, oldValue, value);
         }
+
+        public void SetBinding(BindableProperty targetProperty, string path) => SetBinding(targetProperty, new Binding(path));
 
         public void SetBinding(BindableProperty targetProperty, BindingBase binding)
         {

@@ -111,6 +111,10 @@ namespace Xamarin.Forms
 
     public class Entry : InputView
     {
+        public event EventHandler Completed;
+
+        /// <summary>What the platform does when the user ends the entry with the return key.</summary>
+        public void SendCompleted() => Completed?.Invoke(this, EventArgs.Empty);
     }
 
     public class SearchBar : InputView
@@ -261,6 +265,18 @@ namespace Xamarin.Forms
         public ICommand Command { get; set; }
 
         public object CommandParameter { get; set; }
+
+        public event EventHandler Tapped;
+
+        /// <summary>What the platform does when the view is tapped.</summary>
+        public void SendTapped(View sender)
+        {
+            Tapped?.Invoke(sender, EventArgs.Empty);
+            if (Command?.CanExecute(CommandParameter) == true)
+            {
+                Command.Execute(CommandParameter);
+            }
+        }
     }
 
     public abstract class TableSectionBase : BindableObject

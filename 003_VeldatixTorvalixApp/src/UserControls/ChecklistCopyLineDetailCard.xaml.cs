@@ -9,6 +9,7 @@ using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ApplicationCurrent = Xamarin.Forms.Application;
+using Application = Xamarin.Forms.Application;
 
 namespace Veldatix.Torvalix.App.UserControls
 {

@@ -1,5 +1,4 @@
 using Veldatix.Base.App.Controls;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

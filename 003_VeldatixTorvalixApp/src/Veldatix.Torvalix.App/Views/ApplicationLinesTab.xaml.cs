@@ -1,6 +1,5 @@
 using Veldatix.Torvalix.App.Service;
 using Veldatix.Torvalix.App.UserControls;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

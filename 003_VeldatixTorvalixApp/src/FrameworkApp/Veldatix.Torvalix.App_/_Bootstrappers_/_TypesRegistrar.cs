@@ -30,7 +30,6 @@ using Veldatix.Torvalix.App.Replicator.DocumentReplicators;
 using Veldatix.Torvalix.App.Replicator.ItemReplicators;
 using Veldatix.Torvalix.App.Replicator.ItemReplicators.CommonData;
 using Veldatix.Torvalix.App.Repository.CascadingDeleters;
-using Veldatix.Torvalix.App.Repository.Other;
 using Veldatix.Torvalix.App.Repository.Repositories;
 using Veldatix.Torvalix.App.Service.FeatureToggles;
 using Veldatix.Torvalix.App.Service.Localization;
@@ -50,6 +49,9 @@ using Veldatix.Torvalix.Shared.Model.Constants;
 using Veldatix.Torvalix.Shared.Model.Features;
 using Prism.DryIoc;
 using Prism.Ioc;
+using FeatureVersionsFactory = Veldatix.Torvalix.Shared.Model.Features.FeatureVersionsFactory;
+using EmbeddedResourceManager = Veldatix.Torvalix.App.Service.Localization.EmbeddedResourceManager;
+using EmbeddedResources = Veldatix.Torvalix.App.Service.Localization.EmbeddedResources;
 
 namespace Veldatix.Torvalix.App.Bootstrappers
 {

@@ -5,7 +5,6 @@ using Veldatix.Torvalix.App.Service.Localization;
 using Veldatix.Torvalix.App.UserControls;
 using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
-using Rg.Plugins.Popup.Extensions;
 using System.Linq;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.Shared.Model.Constants;
