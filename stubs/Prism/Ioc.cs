@@ -163,6 +163,18 @@ namespace Prism.Ioc
                 return this;
             }
 
+            if (type.IsArray)
+            {
+                // An array resolves every registration of its element type, named ones too, as DryIoc does.
+                var element = type.GetElementType();
+                var items = provider.GetServices(element)
+                    .Concat(_services.Where(d => d.ServiceType == element && d.ServiceKey != null).Select(d => provider.GetRequiredKeyedService(element, d.ServiceKey)))
+                    .ToArray();
+                var array = Array.CreateInstance(element, items.Length);
+                Array.Copy(items, array, items.Length);
+                return array;
+            }
+
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(Lazy<>))
             {
                 return Activator.CreateInstance(typeof(ResolvingLazy<>).MakeGenericType(type.GetGenericArguments()), this);
