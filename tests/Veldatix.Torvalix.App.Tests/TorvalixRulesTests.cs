@@ -10,6 +10,7 @@ using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.BusinessLogic.Other;
 using Veldatix.Torvalix.App.Interface.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Interface.Services;
 using Veldatix.Torvalix.App.Model;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.Repository.CascadingDeleters;
@@ -38,7 +39,7 @@ namespace Veldatix.Torvalix.App.Tests
             storage.InitializeStorage();
 
             var container = new ContainerExtension();
-            foreach (var type in new[] { typeof(ProjectRepository), typeof(LinkHelper), typeof(DocumentLinkRepository) }
+            foreach (var type in new[] { typeof(ProjectRepository), typeof(LinkHelper), typeof(DocumentLinkRepository), typeof(Veldatix.Torvalix.App.Service.Other.PlotFilterService) }
                          .SelectMany(x => x.Assembly.GetExportedTypes()).Where(x => x.IsClass && !x.IsAbstract && !x.IsGenericTypeDefinition))
             {
                 foreach (var service in type.GetInterfaces().Where(x => x.Name == "I" + type.Name))
@@ -120,6 +121,26 @@ namespace Veldatix.Torvalix.App.Tests
             container.Resolve<IIssueLinkRepository>().DeleteLinkedIssues(LinkedToType.Delivery, delivery.SystemId);
             Assert.Empty(issueRepository.FindAll());
             Assert.Null(linkHelper.TryGetProjectIdLinkedToIssue(issue.SystemId));
+        }
+
+        [Fact]
+        public void ThePlotFilterTextNamesTheHouseModelsAndBlocksOfTheProjectsFilter()
+        {
+            var container = createContainer();
+            var houseModel = new HouseModel { SystemId = Guid.NewGuid(), Description = "Villa" };
+            var plot = new Plot { SystemId = Guid.NewGuid(), BlockNo = "B2" };
+            container.Resolve<IHouseModelRepository>().Insert(houseModel);
+            container.Resolve<IPlotRepository>().Insert(plot);
+            var filterService = container.Resolve<IPlotFilterService>();
+            var project = new Project { SystemId = Guid.NewGuid() };
+
+            Assert.False(filterService.GetFilterTextFromUserSetting(new UserSettings(), project).Item1);
+
+            project.SetPlotFilterHouseModels(new List<Guid> { houseModel.SystemId.Value });
+            project.SetPlotFilterBlockNos(new List<Guid> { plot.SystemId.Value });
+            var (isFilter, text) = filterService.GetFilterTextFromUserSetting(new UserSettings(), project);
+            Assert.True(isFilter);
+            Assert.EndsWith(": villa, b2", text);
         }
     }
 }
