@@ -378,6 +378,10 @@ public class AuthorizationService : IAuthorizationService
 
     private Dictionary<string, string> getTenantQueryParameter()
     {
+        // No GAP authority (identity server 3 or 4): no tenant.
+        if (string.IsNullOrEmpty(_appConfigRepository.Get().GapUrl))
+            return new Dictionary<string, string>();
+
         var uriBuilderGap = new UriBuilder(_appConfigRepository.Get().GapUrl);
         var query = HttpUtility.ParseQueryString(uriBuilderGap.Query
             .Replace("?", string.Empty)

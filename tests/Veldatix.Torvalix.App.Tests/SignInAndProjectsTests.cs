@@ -1,0 +1,44 @@
+using System.Net;
+using System.Net.Sockets;
+using Prism.Ioc;
+using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Base.App.Interface.Services;
+using Veldatix.Base.Shared.Model.Enums;
+using Veldatix.Torvalix.App.Droid.Services;
+using Veldatix.Torvalix.App.Interface.Replicators;
+using Veldatix.Torvalix.App.Interface.Repositories;
+using Xunit;
+
+namespace Veldatix.Torvalix.App.Tests
+{
+    public class SignInAndProjectsTests
+    {
+        private static int freePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public async Task TheUserSignsInAtTheServerItFindsAndARefreshListsTheProjectsOfTheUsersCompany()
+        {
+            var port = freePort();
+            await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
+            var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
+            var authorizationService = app.Container.Resolve<IAuthorizationService>();
+
+            await authorizationService.UpdateEndpoints($"http://127.0.0.1:{port}/");
+            Assert.Equal(IdentityProviderType.IdentityServer4, app.Container.Resolve<IAppConfigRepository>().Get().IdentityProviderType);
+            Assert.False(await authorizationService.LoginIdentityServer4("anna", "wrong"));
+            Assert.True(await authorizationService.LoginIdentityServer4("anna", "anna-example"));
+            Assert.Equal("CRONUS", app.Container.Resolve<IAppConfigRepository>().Get().ResourceCompany);
+
+            await app.Container.Resolve<IAppMainReplicator>().PullProjectsAsync();
+
+            Assert.Equal(new[] { "P1001", "P1002" }, app.Container.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
+        }
+    }
+}
