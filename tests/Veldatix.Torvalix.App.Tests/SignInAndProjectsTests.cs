@@ -23,7 +23,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task TheUserSignsInAtTheServerItFindsAndARefreshListsTheProjectsOfTheUsersCompany()
+        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlots()
         {
             var port = freePort();
             await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
@@ -39,6 +39,11 @@ namespace Veldatix.Torvalix.App.Tests
             await app.Container.Resolve<IAppMainReplicator>().PullProjectsAsync();
 
             Assert.Equal(new[] { "P1001", "P1002" }, app.Container.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
+
+            var harbourHouses = app.Container.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1001");
+            await app.Container.Resolve<IAppMainReplicator>().PullProjectAsync(harbourHouses);
+            Assert.Equal(new[] { "1", "2" }, app.Container.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId).Select(x => x.No).OrderBy(x => x));
+            Assert.Empty(app.Container.Resolve<IElementRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId));
         }
     }
 }
