@@ -163,10 +163,10 @@ namespace Prism.Ioc
                 return this;
             }
 
-            if (type.IsArray)
+            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(IEnumerable<>)))
             {
-                // An array resolves every registration of its element type, named ones too, as DryIoc does.
-                var element = type.GetElementType();
+                // An array or enumerable resolves every registration of its element type, named ones too, as DryIoc does.
+                var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
                 var items = provider.GetServices(element)
                     .Concat(_services.Where(d => d.ServiceType == element && d.ServiceKey != null).Select(d => provider.GetRequiredKeyedService(element, d.ServiceKey)))
                     .ToArray();

@@ -1,12 +1,15 @@
 using System.Net;
 using System.Net.Sockets;
 using Prism.Ioc;
+using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Interface.Repositories;
+using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Model.Models;
 using Xunit;
 
 namespace Veldatix.Torvalix.App.Tests
@@ -23,7 +26,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlots()
+        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlot()
         {
             var port = freePort();
             await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
@@ -44,6 +47,17 @@ namespace Veldatix.Torvalix.App.Tests
             await app.Container.Resolve<IAppMainReplicator>().PullProjectAsync(harbourHouses);
             Assert.Equal(new[] { "1", "2" }, app.Container.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId).Select(x => x.No).OrderBy(x => x));
             Assert.Empty(app.Container.Resolve<IElementRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId));
+
+            var plot = app.Container.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId && x.No == "1").Single();
+            var comments = app.Container.Resolve<IPlotCommentRepository>();
+            var comment = new PlotComment { PlotId = plot.SystemId, CorrelationId = Guid.NewGuid(), Comment = "Window cracked", CreationDate = DateTime.Now };
+            comments.Insert(comment, InsertOptions.InsertWithReplication);
+            app.Container.Resolve<IAppMainReplicator>().PostProject(harbourHouses.SystemId);
+            await app.Container.Resolve<IHighPrioMessageQueue>().FlushQueue();
+
+            Assert.Equal(ModificationStatus.None, comments.Get(x => x.CorrelationId == comment.CorrelationId).ModificationStatus);
+            using var http = new HttpClient();
+            Assert.Contains("Window cracked", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
         }
     }
 }

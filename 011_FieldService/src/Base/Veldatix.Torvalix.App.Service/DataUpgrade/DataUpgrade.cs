@@ -11,10 +11,26 @@ namespace Veldatix.Torvalix.App.Service.DataUpgrade
     /// </summary>
     public class DataUpgrade : DataUpgradeBase
     {
+        private readonly IAppConfigRepository _appConfigRepository;
+        private readonly IAppModel _appModel;
+
         public DataUpgrade(IAppModelVersionUpdater versionUpdater, IUpgradeStepsFactory upgradeStepsFactory,
-            ILoggerService loggerService, IAppModel appModel)
+            ILoggerService loggerService, IAppModel appModel, IAppConfigRepository appConfigRepository)
             : base(versionUpdater, upgradeStepsFactory, loggerService, appModel)
         {
+            _appConfigRepository = appConfigRepository;
+            _appModel = appModel;
+        }
+
+        protected override void SetDataUpgradeCompleted()
+        {
+            base.SetDataUpgradeCompleted();
+
+            // The app's cached configuration was read before the upgrade; it takes the new versions too,
+            // so that writing it back later keeps them.
+            var appConfig = _appConfigRepository.Get(true);
+            appConfig.DatabaseVersionBase = _appModel.BaseDataModelVersion();
+            appConfig.DatabaseVersionApp = _appModel.AppDataModelVersion();
         }
     }
 }

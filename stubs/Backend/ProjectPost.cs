@@ -1,0 +1,150 @@
+// Part of the backend stand-in (see Backend.cs): applies a ProjectPost replication message to the project data
+// it holds and answers, for each record it applied, the ResponseData the app's ProjectSender reads.
+using System.Text.Json.Nodes;
+
+namespace Veldatix.Torvalix.Backend
+{
+    public class ProjectPost
+    {
+        // NAV table numbers the app reads in ResponseData.Table (Veldatix.Torvalix.Shared.Model.Enums.BackendTable).
+        private const int PlotTable = 11012500, PlotCommentTable = 11012518, DeliveryTable = 11012507, ChecklistCopyTable = 11125902,
+            ChecklistCopyLineTable = 11125903, ChecklistCopyLinkTable = 11125904, IssueTable = 11125907, IssueLinkTable = 11125908,
+            ResponsibilityCodeTable = 5714;
+
+        private const int Deleted = 3;
+
+        private readonly JsonObject _projectData;
+        private readonly List<object> _responses = new List<object>();
+
+        public ProjectPost(JsonObject projectData)
+        {
+            _projectData = projectData;
+        }
+
+        public List<object> Apply(JsonObject projectComposite)
+        {
+            foreach (var plot in items(projectComposite, "Plots"))
+            {
+                var plotId = (string)plot["Plot"]?["SystemId"];
+                signature(plot["Signature"], PlotTable);
+                foreach (var comment in items(plot, "Comments"))
+                {
+                    store("PlotComments", comment, "CorrelationId", PlotCommentTable);
+                }
+
+                foreach (var delivery in items(plot, "Deliveries"))
+                {
+                    store("Deliveries", delivery["Delivery"] as JsonObject, "SystemId", DeliveryTable);
+                    links(delivery, 3, (string)delivery["Delivery"]?["SystemId"]);
+                }
+
+                links(plot, 1, plotId);
+            }
+
+            foreach (var element in items(projectComposite, "Elements"))
+            {
+                links(element, 2, (string)element["Element"]?["SystemId"]);
+            }
+
+            links(projectComposite, 0, (string)projectComposite["Project"]?["SystemId"]);
+            return _responses;
+        }
+
+        /// <summary>The checklist copies and issues linked to a record (LinkedToType, id), with what they hold.</summary>
+        private void links(JsonObject composite, int linkedToType, string linkedToId)
+        {
+            foreach (var link in items(composite, "ChecklistCopyLinks"))
+            {
+                var checklistCopy = link["ChecklistCopyComposite"] as JsonObject;
+                var copy = checklistCopy?["ChecklistCopy"] as JsonObject;
+                if (copy != null)
+                {
+                    store("ChecklistCopies", copy, "SystemId", ChecklistCopyTable, "C");
+                    signature(checklistCopy["Signature"], PlotTable);
+                    foreach (var line in items(checklistCopy, "ChecklistCopyLines"))
+                    {
+                        store("ChecklistCopyLines", line["ChecklistCopyLine"] as JsonObject, "SystemId", ChecklistCopyLineTable);
+                        foreach (var comment in items(line, "Comments"))
+                        {
+                            store("ChecklistCopyLineComments", comment, "CorrelationId", ResponsibilityCodeTable);
+                        }
+
+                        links(line, 5, (string)line["ChecklistCopyLine"]?["SystemId"]);
+                    }
+                }
+
+                var stored = new JsonObject { ["SystemId"] = (string)link["SystemId"], ["ChecklistCopyId"] = (string)copy?["SystemId"], ["LinkedToType"] = linkedToType, ["LinkedToId"] = linkedToId, ["LastModified"] = link["LastModified"]?.DeepClone(), ["ModificationStatus"] = link["ModificationStatus"]?.DeepClone() };
+                store("ChecklistCopyLinks", stored, "SystemId", ChecklistCopyLinkTable);
+            }
+
+            foreach (var link in items(composite, "IssueLinks"))
+            {
+                var issueComposite = link["IssueComposite"] as JsonObject;
+                var issue = issueComposite?["Issue"] as JsonObject;
+                if (issue != null)
+                {
+                    store("Issues", issue, "SystemId", IssueTable, "I");
+                    foreach (var comment in items(issueComposite, "Comments"))
+                    {
+                        store("IssueComments", comment, "CorrelationId", ResponsibilityCodeTable);
+                    }
+
+                    links(issueComposite, 4, (string)issue["SystemId"]);
+                }
+
+                var stored = new JsonObject { ["SystemId"] = (string)link["SystemId"], ["IssueId"] = (string)issue?["SystemId"], ["LinkedToType"] = linkedToType, ["LinkedToId"] = linkedToId, ["LastModified"] = link["LastModified"]?.DeepClone(), ["ModificationStatus"] = link["ModificationStatus"]?.DeepClone() };
+                store("IssueLinks", stored, "SystemId", IssueLinkTable);
+            }
+        }
+
+        private void signature(JsonNode signature, int table)
+        {
+            if (signature is JsonObject value)
+            {
+                store("Signatures", value, "ParentId", table);
+            }
+        }
+
+        /// <summary>Keeps the record in its list (or removes it when deleted) and answers for it; a new record without a number gets the next one.</summary>
+        private void store(string list, JsonObject record, string correlationField, int table, string numberPrefix = null)
+        {
+            if (record == null)
+            {
+                return;
+            }
+
+            var correlationId = (string)record[correlationField];
+            var stored = (_projectData[list] ??= new JsonArray()).AsArray();
+            var existing = stored.FirstOrDefault(x => (string)x![correlationField] == correlationId);
+            object[] key = null;
+            if (numberPrefix != null)
+            {
+                var number = (string)existing?["No"] ?? (string)record["No"];
+                if (string.IsNullOrEmpty(number))
+                {
+                    number = $"{numberPrefix}{stored.Count + 1:D5}";
+                }
+
+                record["No"] = number;
+                key = new object[] { number };
+            }
+
+            if (existing != null)
+            {
+                stored.Remove(existing);
+            }
+
+            if ((int?)record["ModificationStatus"] != Deleted)
+            {
+                var copy = record.DeepClone().AsObject();
+                copy["ModificationStatus"] = 0;
+                stored.Add(copy);
+            }
+
+            _responses.Add(new { Table = table, CorrelationId = correlationId, Key = key ?? new object[] { correlationId }, LastModified = record["LastModified"]?.DeepClone(), Message = (string)null });
+        }
+
+        private static IEnumerable<JsonObject> items(JsonObject composite, string name)
+            => (composite?[name] as JsonArray ?? new JsonArray()).OfType<JsonObject>();
+    }
+}
