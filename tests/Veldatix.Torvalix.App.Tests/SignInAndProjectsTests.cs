@@ -10,6 +10,7 @@ using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
+using Veldatix.Torvalix.Shared.Model.Enums;
 using Xunit;
 
 namespace Veldatix.Torvalix.App.Tests
@@ -26,7 +27,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlot()
+        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlotAndAGetOrder()
         {
             var port = freePort();
             await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
@@ -58,6 +59,16 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal(ModificationStatus.None, comments.Get(x => x.CorrelationId == comment.CorrelationId).ModificationStatus);
             using var http = new HttpClient();
             Assert.Contains("Window cracked", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
+
+            var getOrders = app.Container.Resolve<IGetOrderRepository>();
+            var getOrder = new GetOrder { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, OrderDate = DateTime.Today, Status = GetOrderStatusType.Submitted, VendorNo = "V0001" };
+            getOrders.Insert(getOrder, InsertOptions.KeepKeyFields);
+            app.Container.Resolve<IGetOrderLineRepository>().Insert(new GetOrderLine { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, GetOrderId = getOrder.SystemId, Description = "Crane day", Quantity = 2 }, InsertOptions.KeepKeyFields);
+            app.Container.Resolve<IAppMainReplicator>().PostGetOrder(getOrder.SystemId);
+            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+
+            var posted = getOrders.GetById(getOrder.SystemId);
+            Assert.Equal(("G00001", "PO00001", GetOrderStatusType.Released), (posted.No, posted.PurchaseOrderNo, posted.Status));
         }
     }
 }
