@@ -27,7 +27,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlotAndAGetOrder()
+        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlotAndAGetOrderAndAnApplication()
         {
             var port = freePort();
             await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
@@ -69,6 +69,22 @@ namespace Veldatix.Torvalix.App.Tests
 
             var posted = getOrders.GetById(getOrder.SystemId);
             Assert.Equal(("G00001", "PO00001", GetOrderStatusType.Released), (posted.No, posted.PurchaseOrderNo, posted.Status));
+
+            await app.Container.Resolve<IAppMainReplicator>().PullApplicationsAsync(harbourHouses);
+            var applications = app.Container.Resolve<IApplicationRepository>();
+            var application = applications.FindAll().Single();
+            var applicationLines = app.Container.Resolve<IApplicationLineRepository>();
+            var line = applicationLines.FindAll().Single();
+            line.QuantityToReceive = 4;
+            line.ModificationStatus = ModificationStatus.Modified;
+            applicationLines.Modify(line);
+            application.Status = ApplicationStatusType.InReview;
+            applications.Modify(application);
+            app.Container.Resolve<IAppMainReplicator>().PostApplication(application.SystemId);
+            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+
+            Assert.Equal(ApplicationStatusType.Posted, applications.GetById(application.SystemId).Status);
+            Assert.Contains("\"QuantityReceived\":4", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
         }
     }
 }
