@@ -27,7 +27,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlotAndAGetOrderAndAnApplication()
+        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlotAndAGetOrderAndAnApplicationAndADocument()
         {
             var port = freePort();
             await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
@@ -85,6 +85,17 @@ namespace Veldatix.Torvalix.App.Tests
 
             Assert.Equal(ApplicationStatusType.Posted, applications.GetById(application.SystemId).Status);
             Assert.Contains("\"QuantityReceived\":4", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
+
+            var report = Path.Combine(Directory.CreateTempSubdirectory().FullName, "report.pdf");
+            File.WriteAllText(report, "%PDF-1.4 delivery report");
+            Xamarin.Essentials.FilePicker.FileToPick = report;
+            var document = await app.Container.Resolve<IPhotoService>().AttachFile(Veldatix.Torvalix.App.Model.Enums.DocumentParentType.Plot, plot.SystemId);
+            app.Container.Resolve<IAppMainReplicator>().PostProject(harbourHouses.SystemId);
+            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+
+            var sent = app.Container.Resolve<ITorvalixDocumentRepository>().GetById(document.SystemId);
+            Assert.Equal("D00001", sent.DocumentNo);
+            Assert.Equal("%PDF-1.4 delivery report", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/documents/RDAwMDAx/contents"))));
         }
     }
 }

@@ -35,7 +35,7 @@ namespace Veldatix.Base.App.Repository.BlobExtensions
                 Blob = bytes
             };
 
-            _blobStorage.Insert(blob);
+            _blobStorage.Insert(blob, true);
             _entity.BlobIdx = blob.Idx;
             _repository.Modify(_entity);
         }
