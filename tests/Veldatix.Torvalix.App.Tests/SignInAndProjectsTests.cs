@@ -86,6 +86,12 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal(ApplicationStatusType.Posted, applications.GetById(application.SystemId).Status);
             Assert.Contains("\"QuantityReceived\":4", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
 
+            var purchaseOrder = app.Container.Resolve<IPurchaseOrderRepository>().FindAll().Single();
+            app.Container.Resolve<IAppMainReplicator>().CreateApplication(purchaseOrder.SystemId);
+            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+            var created = applications.FindSet(x => x.PurchaseOrderNo == "PO1001").Single();
+            Assert.Equal("Crane hire", applicationLines.FindSet(x => x.ApplicationId == created.SystemId).Single().Description);
+
             var report = Path.Combine(Directory.CreateTempSubdirectory().FullName, "report.pdf");
             File.WriteAllText(report, "%PDF-1.4 delivery report");
             Xamarin.Essentials.FilePicker.FileToPick = report;
