@@ -86,6 +86,10 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal(ApplicationStatusType.Posted, applications.GetById(application.SystemId).Status);
             Assert.Contains("\"QuantityReceived\":4", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
 
+            app.Container.Resolve<IAppMainReplicator>().AddExtraReceipt(new ExtraReceipt { ProjectId = harbourHouses.SystemId, ApplicationLineId = line.SystemId, Description = "Extra crane day", Quantity = 1, UnitOfMeasure = "DAY" });
+            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+            Assert.Contains(applicationLines.FindSet(x => x.ApplicationId == application.SystemId), x => x.Description == "Extra crane day");
+
             var purchaseOrder = app.Container.Resolve<IPurchaseOrderRepository>().FindAll().Single();
             app.Container.Resolve<IAppMainReplicator>().CreateApplication(purchaseOrder.SystemId);
             await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
