@@ -1,5 +1,6 @@
 // Part of the backend stand-in (see Backend.cs): applies a ProjectPost replication message to the project data
-// it holds and answers, for each record it applied, the ResponseData the app's ProjectSender reads.
+// it holds and answers, for each record it applied, the ResponseData the app's ProjectSender reads: new checklist
+// copies and issues get the next number, new settlement lines the next line number.
 using System.Text.Json.Nodes;
 
 namespace Veldatix.Torvalix.Backend
@@ -9,7 +10,8 @@ namespace Veldatix.Torvalix.Backend
         // NAV table numbers the app reads in ResponseData.Table (Veldatix.Torvalix.Shared.Model.Enums.BackendTable).
         private const int PlotTable = 11012500, PlotCommentTable = 11012518, DeliveryTable = 11012507, ChecklistCopyTable = 11125902,
             ChecklistCopyLineTable = 11125903, ChecklistCopyLinkTable = 11125904, IssueTable = 11125907, IssueLinkTable = 11125908,
-            ResponsibilityCodeTable = 5714;
+            ResponsibilityCodeTable = 5714, SettlementLineTable = 11072254, SettlementLineCommentTable = 11072257, ExtensionLineTable = 11012502,
+            ExtensionLineCommentTable = 11012511;
 
         private const int Deleted = 3;
 
@@ -36,6 +38,24 @@ namespace Veldatix.Torvalix.Backend
                 {
                     store("Deliveries", delivery["Delivery"] as JsonObject, "SystemId", DeliveryTable);
                     links(delivery, 3, (string)delivery["Delivery"]?["SystemId"]);
+                }
+
+                foreach (var settlementLine in items(plot, "SettlementLines"))
+                {
+                    store("SettlementLines", settlementLine["SettlementLine"] as JsonObject, "SystemId", SettlementLineTable, lineNo: true);
+                    foreach (var comment in items(settlementLine, "Comments"))
+                    {
+                        store("SettlementLineComments", comment, "CorrelationId", SettlementLineCommentTable);
+                    }
+                }
+
+                foreach (var extensionLine in items(plot, "ExtensionLines"))
+                {
+                    store("ExtensionLines", extensionLine["ExtensionLine"] as JsonObject, "SystemId", ExtensionLineTable);
+                    foreach (var comment in items(extensionLine, "Comments"))
+                    {
+                        store("ExtensionLineComments", comment, "CorrelationId", ExtensionLineCommentTable);
+                    }
                 }
 
                 links(plot, 1, plotId);
@@ -106,7 +126,7 @@ namespace Veldatix.Torvalix.Backend
         }
 
         /// <summary>Keeps the record in its list (or removes it when deleted) and answers for it; a new record without a number gets the next one.</summary>
-        private void store(string list, JsonObject record, string correlationField, int table, string numberPrefix = null)
+        private void store(string list, JsonObject record, string correlationField, int table, string numberPrefix = null, bool lineNo = false)
         {
             if (record == null)
             {
@@ -126,6 +146,14 @@ namespace Veldatix.Torvalix.Backend
                 }
 
                 record["No"] = number;
+                key = new object[] { number };
+            }
+
+            if (lineNo)
+            {
+                // A new line gets the next line number, an existing one keeps its own.
+                var number = (int?)existing?["LineNo"] ?? ((int?)record["LineNo"] is int given && given > 0 ? given : 10000 * (stored.Count + 1));
+                record["LineNo"] = number;
                 key = new object[] { number };
             }
 

@@ -60,6 +60,13 @@ namespace Veldatix.Torvalix.App.Tests
             using var http = new HttpClient();
             Assert.Contains("Window cracked", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
 
+            var settlementLines = app.Container.Resolve<ISettlementLineRepository>();
+            var settlementLine = new SettlementLine { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, PlotId = plot.SystemId, BaseLineId = Guid.NewGuid(), RecordingQuantity = 3 };
+            settlementLines.Insert(settlementLine, InsertOptions.KeepKeyFields);
+            app.Container.Resolve<IAppMainReplicator>().PostProject(harbourHouses.SystemId);
+            await app.Container.Resolve<IHighPrioMessageQueue>().FlushQueue();
+            Assert.Equal(10000, settlementLines.GetById(settlementLine.SystemId).LineNo);
+
             var getOrders = app.Container.Resolve<IGetOrderRepository>();
             var getOrder = new GetOrder { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, OrderDate = DateTime.Today, Status = GetOrderStatusType.Submitted, VendorNo = "V0001" };
             getOrders.Insert(getOrder, InsertOptions.KeepKeyFields);
