@@ -1,10 +1,11 @@
 using System.Net;
 using System.Net.Sockets;
+using Microsoft.AspNetCore.Builder;
 using Prism.Ioc;
 using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Interface.Repositories;
-using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.Interface.Services;
+using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.Interface.Replicators;
@@ -15,104 +16,161 @@ using Xunit;
 
 namespace Veldatix.Torvalix.App.Tests
 {
-    public class SignInAndProjectsTests
+    /// <summary>The app signed in as anna at the backend stand-in, with the projects and the plots of P1001 refreshed.</summary>
+    public class SignedInApp : IAsyncLifetime
     {
-        private static int freePort()
+        private WebApplication _backend;
+
+        public App App { get; private set; }
+
+        public string Url { get; private set; }
+
+        public Project HarbourHouses { get; private set; }
+
+        public Plot Plot { get; private set; }
+
+        public T Resolve<T>() => App.Container.Resolve<T>();
+
+        public async Task InitializeAsync()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            return port;
+            Url = $"http://127.0.0.1:{port}/";
+            _backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
+            App = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
+
+            await Resolve<IAuthorizationService>().UpdateEndpoints(Url);
+            await Resolve<IAuthorizationService>().LoginIdentityServer4("anna", "anna-example");
+            await Resolve<IAppMainReplicator>().PullProjectsAsync();
+            HarbourHouses = Resolve<IProjectRepository>().FindAll().SingleOrDefault(x => x.No == "P1001");
+            if (HarbourHouses != null)
+            {
+                await Resolve<IAppMainReplicator>().PullProjectAsync(HarbourHouses);
+                Plot = Resolve<IPlotRepository>().FindSet(x => x.ProjectId == HarbourHouses.SystemId && x.No == "1").SingleOrDefault();
+            }
+        }
+
+        public async Task DisposeAsync() => await _backend.DisposeAsync();
+    }
+
+    public class SignInAndProjectsTests : IClassFixture<SignedInApp>
+    {
+        private readonly SignedInApp _signedIn;
+        private readonly HttpClient _http = new HttpClient();
+
+        public SignInAndProjectsTests(SignedInApp signedIn)
+        {
+            _signedIn = signedIn;
+        }
+
+        private async Task postProject(bool highPriority)
+        {
+            _signedIn.Resolve<IAppMainReplicator>().PostProject(_signedIn.HarbourHouses.SystemId);
+            await (highPriority ? (IMessageQueue)_signedIn.Resolve<IHighPrioMessageQueue>() : _signedIn.Resolve<INormalPrioMessageQueue>()).FlushQueue();
         }
 
         [Fact]
-        public async Task TheUserSignsInAtTheServerItFindsAndRefreshesTheProjectsOfTheUsersCompanyAndOneProjectsPlotsAndSendsACommentOnAPlotAndAGetOrderAndAnApplicationAndADocument()
+        public async Task TheUserSignsInAtTheIdentityServerTheServerUrlLeadsToAndARefreshListsTheProjectsOfTheUsersCompany()
         {
-            var port = freePort();
-            await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
-            var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
-            var authorizationService = app.Container.Resolve<IAuthorizationService>();
+            var config = _signedIn.Resolve<IAppConfigRepository>().Get();
 
-            await authorizationService.UpdateEndpoints($"http://127.0.0.1:{port}/");
-            Assert.Equal(IdentityProviderType.IdentityServer4, app.Container.Resolve<IAppConfigRepository>().Get().IdentityProviderType);
-            Assert.False(await authorizationService.LoginIdentityServer4("anna", "wrong"));
-            Assert.True(await authorizationService.LoginIdentityServer4("anna", "anna-example"));
-            Assert.Equal("CRONUS", app.Container.Resolve<IAppConfigRepository>().Get().ResourceCompany);
+            Assert.Equal((IdentityProviderType.IdentityServer4, "CRONUS", "R0001"), (config.IdentityProviderType, config.ResourceCompany, config.ResourceNo));
+            Assert.False(await _signedIn.Resolve<IAuthorizationService>().LoginIdentityServer4("anna", "wrong"));
+            Assert.Equal(new[] { "P1001", "P1002" }, _signedIn.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
+        }
 
-            await app.Container.Resolve<IAppMainReplicator>().PullProjectsAsync();
+        [Fact]
+        public void RefreshingAProjectBringsItsPlotsAndNothingOfAnotherProject()
+        {
+            Assert.Equal(new[] { "1", "2" }, _signedIn.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == _signedIn.HarbourHouses.SystemId).Select(x => x.No).OrderBy(x => x));
+            Assert.Empty(_signedIn.Resolve<IElementRepository>().FindSet(x => x.ProjectId == _signedIn.HarbourHouses.SystemId));
+        }
 
-            Assert.Equal(new[] { "P1001", "P1002" }, app.Container.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
-
-            var harbourHouses = app.Container.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1001");
-            await app.Container.Resolve<IAppMainReplicator>().PullProjectAsync(harbourHouses);
-            Assert.Equal(new[] { "1", "2" }, app.Container.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId).Select(x => x.No).OrderBy(x => x));
-            Assert.Empty(app.Container.Resolve<IElementRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId));
-
-            var plot = app.Container.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == harbourHouses.SystemId && x.No == "1").Single();
-            var comments = app.Container.Resolve<IPlotCommentRepository>();
-            var comment = new PlotComment { PlotId = plot.SystemId, CorrelationId = Guid.NewGuid(), Comment = "Window cracked", CreationDate = DateTime.Now };
+        [Fact]
+        public async Task ACommentOnAPlotIsSentAndThenNoLongerWaitsToBeSent()
+        {
+            var comments = _signedIn.Resolve<IPlotCommentRepository>();
+            var comment = new PlotComment { PlotId = _signedIn.Plot.SystemId, CorrelationId = Guid.NewGuid(), Comment = "Window cracked", CreationDate = DateTime.Now };
             comments.Insert(comment, InsertOptions.InsertWithReplication);
-            app.Container.Resolve<IAppMainReplicator>().PostProject(harbourHouses.SystemId);
-            await app.Container.Resolve<IHighPrioMessageQueue>().FlushQueue();
+
+            await postProject(true);
 
             Assert.Equal(ModificationStatus.None, comments.Get(x => x.CorrelationId == comment.CorrelationId).ModificationStatus);
-            using var http = new HttpClient();
-            Assert.Contains("Window cracked", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
+            Assert.Contains("Window cracked", await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
+        }
 
-            var settlementLines = app.Container.Resolve<ISettlementLineRepository>();
-            var settlementLine = new SettlementLine { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, PlotId = plot.SystemId, BaseLineId = Guid.NewGuid(), RecordingQuantity = 3 };
+        [Fact]
+        public async Task ANewSettlementLineIsSentAndGetsItsLineNumber()
+        {
+            var settlementLines = _signedIn.Resolve<ISettlementLineRepository>();
+            var settlementLine = new SettlementLine { SystemId = Guid.NewGuid(), ProjectId = _signedIn.HarbourHouses.SystemId, PlotId = _signedIn.Plot.SystemId, BaseLineId = Guid.NewGuid(), RecordingQuantity = 3 };
             settlementLines.Insert(settlementLine, InsertOptions.KeepKeyFields);
-            app.Container.Resolve<IAppMainReplicator>().PostProject(harbourHouses.SystemId);
-            await app.Container.Resolve<IHighPrioMessageQueue>().FlushQueue();
-            Assert.Equal(10000, settlementLines.GetById(settlementLine.SystemId).LineNo);
 
-            var getOrders = app.Container.Resolve<IGetOrderRepository>();
-            var getOrder = new GetOrder { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, OrderDate = DateTime.Today, Status = GetOrderStatusType.Submitted, VendorNo = "V0001" };
+            await postProject(true);
+
+            Assert.Equal(10000, settlementLines.GetById(settlementLine.SystemId).LineNo);
+        }
+
+        [Fact]
+        public async Task ASubmittedGetOrderIsSentAndGetsItsNumbersAndIsReleased()
+        {
+            var getOrders = _signedIn.Resolve<IGetOrderRepository>();
+            var getOrder = new GetOrder { SystemId = Guid.NewGuid(), ProjectId = _signedIn.HarbourHouses.SystemId, OrderDate = DateTime.Today, Status = GetOrderStatusType.Submitted, VendorNo = "V0001" };
             getOrders.Insert(getOrder, InsertOptions.KeepKeyFields);
-            app.Container.Resolve<IGetOrderLineRepository>().Insert(new GetOrderLine { SystemId = Guid.NewGuid(), ProjectId = harbourHouses.SystemId, GetOrderId = getOrder.SystemId, Description = "Crane day", Quantity = 2 }, InsertOptions.KeepKeyFields);
-            app.Container.Resolve<IAppMainReplicator>().PostGetOrder(getOrder.SystemId);
-            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+            _signedIn.Resolve<IGetOrderLineRepository>().Insert(new GetOrderLine { SystemId = Guid.NewGuid(), ProjectId = _signedIn.HarbourHouses.SystemId, GetOrderId = getOrder.SystemId, Description = "Crane day", Quantity = 2 }, InsertOptions.KeepKeyFields);
+
+            _signedIn.Resolve<IAppMainReplicator>().PostGetOrder(getOrder.SystemId);
+            await _signedIn.Resolve<INormalPrioMessageQueue>().FlushQueue();
 
             var posted = getOrders.GetById(getOrder.SystemId);
             Assert.Equal(("G00001", "PO00001", GetOrderStatusType.Released), (posted.No, posted.PurchaseOrderNo, posted.Status));
+        }
 
-            await app.Container.Resolve<IAppMainReplicator>().PullApplicationsAsync(harbourHouses);
-            var applications = app.Container.Resolve<IApplicationRepository>();
+        [Fact]
+        public async Task AnApplicationInReviewIsPostedGetsAnExtraReceiptAndAPurchaseOrderMakesANewOne()
+        {
+            var replicator = _signedIn.Resolve<IAppMainReplicator>();
+            var queue = _signedIn.Resolve<INormalPrioMessageQueue>();
+            await replicator.PullApplicationsAsync(_signedIn.HarbourHouses);
+            var applications = _signedIn.Resolve<IApplicationRepository>();
+            var applicationLines = _signedIn.Resolve<IApplicationLineRepository>();
             var application = applications.FindAll().Single();
-            var applicationLines = app.Container.Resolve<IApplicationLineRepository>();
             var line = applicationLines.FindAll().Single();
             line.QuantityToReceive = 4;
             line.ModificationStatus = ModificationStatus.Modified;
             applicationLines.Modify(line);
             application.Status = ApplicationStatusType.InReview;
             applications.Modify(application);
-            app.Container.Resolve<IAppMainReplicator>().PostApplication(application.SystemId);
-            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
 
+            replicator.PostApplication(application.SystemId);
+            await queue.FlushQueue();
             Assert.Equal(ApplicationStatusType.Posted, applications.GetById(application.SystemId).Status);
-            Assert.Contains("\"QuantityReceived\":4", await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
+            Assert.Contains("\"QuantityReceived\":4", await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
 
-            app.Container.Resolve<IAppMainReplicator>().AddExtraReceipt(new ExtraReceipt { ProjectId = harbourHouses.SystemId, ApplicationLineId = line.SystemId, Description = "Extra crane day", Quantity = 1, UnitOfMeasure = "DAY" });
-            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+            replicator.AddExtraReceipt(new ExtraReceipt { ProjectId = _signedIn.HarbourHouses.SystemId, ApplicationLineId = line.SystemId, Description = "Extra crane day", Quantity = 1, UnitOfMeasure = "DAY" });
+            await queue.FlushQueue();
             Assert.Contains(applicationLines.FindSet(x => x.ApplicationId == application.SystemId), x => x.Description == "Extra crane day");
 
-            var purchaseOrder = app.Container.Resolve<IPurchaseOrderRepository>().FindAll().Single();
-            app.Container.Resolve<IAppMainReplicator>().CreateApplication(purchaseOrder.SystemId);
-            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+            replicator.CreateApplication(_signedIn.Resolve<IPurchaseOrderRepository>().FindAll().Single().SystemId);
+            await queue.FlushQueue();
             var created = applications.FindSet(x => x.PurchaseOrderNo == "PO1001").Single();
             Assert.Equal("Crane hire", applicationLines.FindSet(x => x.ApplicationId == created.SystemId).Single().Description);
+        }
 
+        [Fact]
+        public async Task AFileAttachedToAPlotIsSentWithItsContentAndGetsADocumentNumber()
+        {
             var report = Path.Combine(Directory.CreateTempSubdirectory().FullName, "report.pdf");
             File.WriteAllText(report, "%PDF-1.4 delivery report");
             Xamarin.Essentials.FilePicker.FileToPick = report;
-            var document = await app.Container.Resolve<IPhotoService>().AttachFile(Veldatix.Torvalix.App.Model.Enums.DocumentParentType.Plot, plot.SystemId);
-            app.Container.Resolve<IAppMainReplicator>().PostProject(harbourHouses.SystemId);
-            await app.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+            var document = await _signedIn.Resolve<IPhotoService>().AttachFile(Veldatix.Torvalix.App.Model.Enums.DocumentParentType.Plot, _signedIn.Plot.SystemId);
 
-            var sent = app.Container.Resolve<ITorvalixDocumentRepository>().GetById(document.SystemId);
-            Assert.Equal("D00001", sent.DocumentNo);
-            Assert.Equal("%PDF-1.4 delivery report", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(await http.GetStringAsync($"http://127.0.0.1:{port}/api/v1/documents/RDAwMDAx/contents"))));
+            await postProject(false);
+
+            Assert.Equal("D00001", _signedIn.Resolve<ITorvalixDocumentRepository>().GetById(document.SystemId).DocumentNo);
+            Assert.Equal("%PDF-1.4 delivery report", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(await _http.GetStringAsync($"{_signedIn.Url}api/v1/documents/RDAwMDAx/contents"))));
         }
     }
 }
