@@ -94,31 +94,9 @@ namespace Veldatix.Torvalix.App.BusinessLogic.Other
             }
         }
 
-        public LinkedTo GetLinkedToContainingRegistrationDocuments(IList<LinkedTo> links)
-        {
-            var visited = new HashSet<Guid?>();
-            var toVisit = new Queue<LinkedTo>(links);
-            while (toVisit.Any())
-            {
-                var link = toVisit.Dequeue();
-                if (!visited.Add(link.LinkedToId))
-                {
-                    continue;
-                }
-
-                if (_documentUsageRepository.Exists(x => x.LinkedToType == link.LinkedToType && x.LinkedToId == link.LinkedToId && x.Usage == DocumentUsageType.RegistrationDrawings))
-                {
-                    return link;
-                }
-
-                foreach (var parent in parentsOf(link))
-                {
-                    toVisit.Enqueue(parent);
-                }
-            }
-
-            return null;
-        }
+        public LinkedTo GetLinkedToContainingRegistrationDocuments(IList<LinkedTo> links) =>
+            selfAndAncestors(links).FirstOrDefault(link => _documentUsageRepository.Exists(x =>
+                x.LinkedToType == link.LinkedToType && x.LinkedToId == link.LinkedToId && x.Usage == DocumentUsageType.RegistrationDrawings));
 
         public IEnumerable<Guid?> GetDeepEntityIdsByType<T>(ISystemId entity, bool includingDeliveries)
         {
@@ -185,28 +163,28 @@ namespace Veldatix.Torvalix.App.BusinessLogic.Other
             return entities;
         }
 
-        public bool IsDescendantOfDelivery(LinkedTo link)
+        public bool IsDescendantOfDelivery(LinkedTo link) =>
+            selfAndAncestors(new[] { link }).Any(x => x.LinkedToType == LinkedToType.Delivery);
+
+        /// <summary>The links themselves, then what they hang under, nearest first, each once.</summary>
+        private IEnumerable<LinkedTo> selfAndAncestors(IEnumerable<LinkedTo> links)
         {
             var visited = new HashSet<Guid?>();
-            var toVisit = new Queue<LinkedTo>(new[] { link });
+            var toVisit = new Queue<LinkedTo>(links);
             while (toVisit.Any())
             {
-                var current = toVisit.Dequeue();
-                if (current.LinkedToType == LinkedToType.Delivery)
+                var link = toVisit.Dequeue();
+                if (!visited.Add(link.LinkedToId))
                 {
-                    return true;
+                    continue;
                 }
 
-                if (visited.Add(current.LinkedToId))
+                yield return link;
+                foreach (var parent in parentsOf(link))
                 {
-                    foreach (var parent in parentsOf(current))
-                    {
-                        toVisit.Enqueue(parent);
-                    }
+                    toVisit.Enqueue(parent);
                 }
             }
-
-            return false;
         }
 
         private Guid? projectIdOf(LinkedTo link, HashSet<Guid?> visited)
