@@ -61,13 +61,6 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.False(login.IsValid);
         }
 
-        private class DatabaseNames : IDatabaseNamesService
-        {
-            public string DatabaseName => "main.db";
-            public string BlobStoreName => "blob.db";
-            public string EventlogStoreName => "eventlog.db";
-        }
-
         private class AppModel : IAppModel
         {
             public int BaseDataModelVersion() => 1;
@@ -80,10 +73,7 @@ namespace Veldatix.Torvalix.App.Tests
         [Fact]
         public void AFeatureIsAvailableWhenReleasedInAtLeastTheVersionAsked()
         {
-            var home = Directory.CreateTempSubdirectory().FullName;
-            Directory.CreateDirectory(Path.Combine(home, "Documents"));
-            Environment.SetEnvironmentVariable("HOME", home);
-            var storage = new SqliteStorage(new MainStoreConnectionFactory(new DatabaseNames(), new DeviceService()), new AppModel());
+            var storage = TestStorage.Create(new AppModel());
             storage.CreateTable(typeof(AppFeature));
             var repository = new AppFeatureRepository(storage);
             var controller = new BaseFeatureController(repository);

@@ -1,6 +1,3 @@
-using Veldatix.Base.App.Interface.Storage;
-using Veldatix.Base.App.Service.Other;
-using Veldatix.Base.App.Sqlite;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Model;
 using Veldatix.Torvalix.App.Model.Models;
@@ -10,20 +7,10 @@ namespace Veldatix.Torvalix.App.Tests
 {
     public class TorvalixModelTests
     {
-        private class DatabaseNames : IDatabaseNamesService
-        {
-            public string DatabaseName => "model.db";
-            public string BlobStoreName => "blob.db";
-            public string EventlogStoreName => "eventlog.db";
-        }
-
         [Fact]
         public void EveryTableOfTheDataModelIsCreatedAndAProjectKeepsItsPlotFilter()
         {
-            var home = Directory.CreateTempSubdirectory().FullName;
-            Directory.CreateDirectory(Path.Combine(home, "Documents"));
-            Environment.SetEnvironmentVariable("HOME", home);
-            var storage = new SqliteStorage(new MainStoreConnectionFactory(new DatabaseNames(), new Prism.Services.DeviceService()), new AppModel());
+            var storage = TestStorage.Create(new AppModel());
             storage.InitializeStorage();
 
             var houseModel = Guid.NewGuid();

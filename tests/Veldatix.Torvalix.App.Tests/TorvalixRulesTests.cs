@@ -22,20 +22,10 @@ namespace Veldatix.Torvalix.App.Tests
 {
     public class TorvalixRulesTests
     {
-        private class DatabaseNames : IDatabaseNamesService
-        {
-            public string DatabaseName => "rules.db";
-            public string BlobStoreName => "blob.db";
-            public string EventlogStoreName => "eventlog.db";
-        }
-
         /// <summary>The repositories and business logic on a new SQLite file, joined as the registrar joins them: each class under the interface named after it.</summary>
         private static ContainerExtension createContainer()
         {
-            var home = Directory.CreateTempSubdirectory().FullName;
-            Directory.CreateDirectory(Path.Combine(home, "Documents"));
-            Environment.SetEnvironmentVariable("HOME", home);
-            var storage = new SqliteStorage(new MainStoreConnectionFactory(new DatabaseNames(), new DeviceService()), new AppModel());
+            var storage = TestStorage.Create(new AppModel());
             storage.InitializeStorage();
 
             var container = new ContainerExtension();
@@ -49,7 +39,7 @@ namespace Veldatix.Torvalix.App.Tests
             }
 
             container.RegisterInstance(typeof(ISqliteStorage), storage);
-            container.RegisterInstance(typeof(IDatabaseNamesService), new DatabaseNames());
+            container.RegisterInstance(typeof(IDatabaseNamesService), TestStorage.Names);
             container.RegisterSingleton(typeof(IDeviceService), typeof(DeviceService));
             container.RegisterSingleton(typeof(IChildrenDeleter<Issue>), typeof(IssueDeleter));
             container.RegisterSingleton(typeof(IChildrenDeleter<GetOrder>), typeof(GetOrderDeleter));
