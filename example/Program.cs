@@ -1,9 +1,20 @@
 // Does the part of Android's MainActivity: makes the app with the platform initializer and the start parameters,
 // runs its start, prints the pages it shows, and on end of input puts it to sleep. Each input line does what a
-// user's tap would: "set <property> <value>" or "do <command> [parameter]" on the view model of the page shown that has it
-// (the page on top first; a dotted path reaches into the view model), after which the pages shown are printed.
+// user would on the phone, after which the pages shown are printed:
+//   set <path> <value>     types a value into the property of the view model of the page shown that has it (the page
+//                          on top first; a dotted path reaches into the view model, [n] into a list)
+//   do <path> [parameter]  taps the command there; a parameter or value "@<path>" is that object of the shown view models
+//   show <path>            prints what the page shows there: the simple values of the object, or of each item of a list
+//   tab <n>                chooses tab n (from 0) of the tabbed page shown on top
+//   back                   presses the hardware back button
+//   answer <button>        answers the next dialog with that button
+//   photos <folder>        the camera's photos are taken from that folder
+//   pick <file>            the file picker picks that file
 //   dotnet run --project example -- --app-data <folder> [intent data, e.g. veldatix.torvalix://login?...]
+using System.Reflection;
 using System.Windows.Input;
+using Prism;
+using Prism.Ioc;
 using Prism.Navigation;
 using Veldatix.Torvalix.App;
 using Veldatix.Torvalix.App.Droid.Services;
@@ -38,42 +49,69 @@ string line;
 while ((line = Console.ReadLine()) != null)
 {
     var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
-    if (words.Length >= 2 && (words[0] == "set" || words[0] == "do"))
+    var argument = words.Length > 1 ? string.Join(' ', words.Skip(1)) : null;
+    switch (words.FirstOrDefault())
     {
-        Example.Act(app, words[0], words[1], words.Length > 2 ? words[2] : null);
-        Example.PrintPages(app);
+        case "set" or "do" when words.Length >= 2:
+            Example.Act(app, words[0], words[1], words.Length > 2 ? words[2] : null);
+            break;
+        case "show" when argument != null:
+            Example.Show(app, argument);
+            continue;
+        case "tab" when int.TryParse(argument, out var tab):
+            Example.ChooseTab(app, tab);
+            break;
+        case "back":
+            app.Container.Resolve<INavigationService>().GoBackAsync();
+            break;
+        case "answer" when argument != null:
+            Page.DialogAnswers.Enqueue(argument);
+            break;
+        case "photos" when argument != null:
+            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetFullPath(argument);
+            break;
+        case "pick" when argument != null:
+            Xamarin.Essentials.FilePicker.FileToPick = Path.GetFullPath(argument);
+            break;
+        default:
+            continue;
     }
+
+    Example.PrintPages(app);
 }
 
 app.SendSleep();
 
 static class Example
 {
-    public static void PrintPages(Application app)
+    public static void PrintPages(PrismApplicationBase app)
     {
-        Console.WriteLine("Shows: " + string.Join(" / ", settledPages(app).Select(x => $"{x.GetType().Name} ({x.BindingContext?.GetType().Name ?? "no view model"})")));
+        Console.WriteLine("Shows: " + string.Join(" / ", settledPages(app).Select(x => $"{x.GetType().Name} ({x.BindingContext?.GetType().Name ?? "no view model"})"
+            + (x is TabbedPage tabbed ? " tabs: " + string.Join(", ", tabbed.Children.Select((tab, i) => $"{(tab == tabbed.CurrentPage ? "*" : "")}{i} {tab.GetType().Name} ({tab.BindingContext?.GetType().Name ?? "no view model"})")) : ""))));
     }
 
     /// <summary>Sets the property or runs the command on the first view model, from the page on top down, that has it.</summary>
-    public static void Act(Application app, string verb, string path, string value)
+    public static void Act(PrismApplicationBase app, string verb, string path, string value)
     {
-        foreach (var viewModel in pages(app.MainPage).Select(x => x.BindingContext).Where(x => x != null).Reverse())
+        foreach (var viewModel in reachableViewModels(app))
         {
             var names = path.Split('.');
-            var target = names.SkipLast(1).Aggregate((object)viewModel, (current, name) => current?.GetType().GetProperty(name)?.GetValue(current));
-            var property = target?.GetType().GetProperty(names.Last());
+            var target = names.SkipLast(1).Aggregate((object)viewModel, member);
+            var property = target?.GetType().GetProperty(indexed(names.Last()).Name);
             if (property == null)
             {
                 continue;
             }
 
+            var argument = value != null && value.StartsWith('@') ? find(app, value.Substring(1)) : value;
             if (verb == "set")
             {
-                property.SetValue(target, Convert.ChangeType(value, property.PropertyType));
+                property.SetValue(target, convert(argument, property.PropertyType));
             }
-            else
+            else if (member(target, names.Last()) is ICommand command)
             {
-                ((ICommand)property.GetValue(target))?.Execute(value);
+                var parameterType = command.GetType().IsGenericType ? command.GetType().GetGenericArguments()[0] : typeof(object);
+                command.Execute(convert(argument, parameterType));
             }
 
             return;
@@ -82,15 +120,100 @@ static class Example
         Console.WriteLine($"No page shown has {path}.");
     }
 
-    /// <summary>The pages on the screen, outermost first, once navigation has settled.</summary>
-    private static List<Page> settledPages(Application app)
+    /// <summary>Prints the simple values (text, numbers, dates, flags) of the object the path names, or of each item of its list.</summary>
+    public static void Show(PrismApplicationBase app, string path)
+    {
+        settledPages(app);
+        var value = find(app, path);
+        if (value == null)
+        {
+            Console.WriteLine($"No page shown has {path}.");
+            return;
+        }
+
+        var items = value is System.Collections.IEnumerable list and not string ? list.Cast<object>() : new[] { value };
+        if (!items.Any())
+        {
+            Console.WriteLine($"{path}: none");
+        }
+
+        foreach (var (item, i) in items.Select((x, i) => (x, i)))
+        {
+            var simple = item?.GetType().GetProperties().Where(x => x.GetIndexParameters().Length == 0 && (x.PropertyType.IsPrimitive || x.PropertyType.IsEnum
+                || new[] { typeof(string), typeof(decimal), typeof(DateTime), typeof(Guid) }.Contains(Nullable.GetUnderlyingType(x.PropertyType) ?? x.PropertyType)));
+            Console.WriteLine($"{path}[{i}]: " + (simple == null || item is string || item.GetType().IsValueType ? $"{item}"
+                : string.Join(", ", simple.Select(x => $"{x.Name}={x.GetValue(item)}"))));
+        }
+    }
+
+    /// <summary>Chooses a tab of the tabbed page on top, as a tap on the tab bar does.</summary>
+    public static void ChooseTab(PrismApplicationBase app, int tab)
+    {
+        var tabbedPage = visiblePages(app).OfType<TabbedPage>().LastOrDefault();
+        if (tabbedPage == null || tab < 0 || tab >= tabbedPage.Children.Count)
+        {
+            Console.WriteLine($"No tabbed page shown has tab {tab}.");
+            return;
+        }
+
+        tabbedPage.CurrentPage = tabbedPage.Children[tab];
+    }
+
+    /// <summary>The object a path names in the first view model, from the page on top down, that has it.</summary>
+    private static object find(PrismApplicationBase app, string path)
+        => reachableViewModels(app).Select(x => path.Split('.').Aggregate((object)x, member)).FirstOrDefault(x => x != null);
+
+    /// <summary>A property of the object, or an item of it where the name ends in [n] (an item of a list in a list: [n][m]).</summary>
+    private static object member(object current, string name)
+    {
+        var (propertyName, indexes) = indexed(name);
+        var value = current?.GetType().GetProperty(propertyName)?.GetValue(current);
+        return indexes.Aggregate(value, (list, index) => (list as System.Collections.IEnumerable)?.Cast<object>().ElementAtOrDefault(index));
+    }
+
+    private static (string Name, int[] Indexes) indexed(string name)
+    {
+        var parts = name.Split('[');
+        return (parts[0], parts.Skip(1).Select(x => int.Parse(x.TrimEnd(']'))).ToArray());
+    }
+
+    private static object convert(object value, Type type)
+    {
+        type = Nullable.GetUnderlyingType(type) ?? type;
+        return value is not string text || type.IsAssignableFrom(typeof(string)) ? value
+            : type.IsEnum ? Enum.Parse(type, text)
+            : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>The view models a tap can reach, from the page on top down: those of the top popup, else the top modal page,
+    /// else the main page, each down to its current page (of a tabbed page its current tab).</summary>
+    private static IEnumerable<object> reachableViewModels(PrismApplicationBase app)
+        => visiblePages(app).Reverse().Select(x => x.BindingContext).Where(x => x != null).Distinct();
+
+    private static IEnumerable<Page> visiblePages(PrismApplicationBase app)
+    {
+        for (var page = app.PopupStack.LastOrDefault() ?? app.ModalStack.LastOrDefault() ?? app.MainPage; page != null;)
+        {
+            yield return page;
+            page = page switch
+            {
+                FlyoutPage flyout => flyout.Detail,
+                NavigationPage navigation => navigation.CurrentPage,
+                TabbedPage tabbed => tabbed.CurrentPage,
+                _ => null
+            };
+        }
+    }
+
+    /// <summary>The pages on the screen, outermost first, once navigation has settled and no page shows that it is busy.</summary>
+    private static List<Page> settledPages(PrismApplicationBase app)
     {
         var pages = new List<Page>();
-        for (var i = 0; i < 40; i++)
+        for (var i = 0; i < 120; i++)
         {
             Thread.Sleep(250);
-            var now = Example.pages(app.MainPage).ToList();
-            if (now.Count > 0 && now.SequenceEqual(pages) && !(now.Last() is NavigationPage))
+            var now = shownPages(app).ToList();
+            if (now.Count > 0 && now.SequenceEqual(pages) && !(now.Last() is NavigationPage) && !reachableViewModels(app).Any(x => busy(x, 2)))
             {
                 break;
             }
@@ -98,8 +221,19 @@ static class Example
             pages = now;
         }
 
-        return pages;
+        return pages.Where(x => !(x.Parent is TabbedPage)).ToList();
     }
+
+    /// <summary>Whether the view model, or one it holds, shows a busy or refreshing indicator.</summary>
+    private static bool busy(object viewModel, int depth)
+        => viewModel.GetType().GetProperties().Where(x => x.GetIndexParameters().Length == 0).Any(x =>
+            x.PropertyType == typeof(bool) ? x.Name is "IsBusy" or "IsRefreshing" or "IsSomethingLoading" && (bool)x.GetValue(viewModel)
+            : depth > 0 && !x.PropertyType.IsValueType && x.GetValue(viewModel) is System.ComponentModel.INotifyPropertyChanged held
+              and not System.Collections.IEnumerable && busy(held, depth - 1));
+
+    /// <summary>The main page down to its current pages, then the modal pages and the popups over it.</summary>
+    private static IEnumerable<Page> shownPages(PrismApplicationBase app)
+        => new[] { app.MainPage }.Concat(app.ModalStack).Concat(app.PopupStack).SelectMany(pages);
 
     private static IEnumerable<Page> pages(Page page)
     {
@@ -113,6 +247,7 @@ static class Example
         {
             FlyoutPage flyout => new[] { flyout.Detail },
             NavigationPage navigation => navigation.Navigation.NavigationStack.ToArray(),
+            TabbedPage tabbed => tabbed.Children.ToArray(),
             _ => Array.Empty<Page>()
         };
         foreach (var child in inner.SelectMany(pages))

@@ -22,6 +22,7 @@ namespace Prism
         protected PrismApplicationBase(IPlatformInitializer platformInitializer = null)
         {
             _containerExtension = CreateContainerExtension();
+            Prism.Mvvm.ViewModelLocationProvider.SetDefaultViewModelFactory((view, type) => PageNavigationService.CreateViewModel(_containerExtension, view, type));
             RegisterRequiredTypes(_containerExtension);
             platformInitializer?.RegisterTypes(_containerExtension);
             RegisterTypes(_containerExtension);
@@ -37,10 +38,10 @@ namespace Prism
         protected INavigationService NavigationService { get; set; }
 
         /// <summary>Modal pages, over the main page.</summary>
-        internal List<Page> ModalStack { get; } = new List<Page>();
+        public List<Page> ModalStack { get; } = new List<Page>();
 
         /// <summary>Popup pages, over everything else.</summary>
-        internal List<Page> PopupStack { get; } = new List<Page>();
+        public List<Page> PopupStack { get; } = new List<Page>();
 
         protected abstract IContainerExtension CreateContainerExtension();
 

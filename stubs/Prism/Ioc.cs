@@ -148,9 +148,11 @@ namespace Prism.Ioc
             return create(implementation, parameters.Select(p => p.Instance).ToArray());
         }
 
-        /// <summary>Constructor injection, where a concrete class that nobody registered is made as DryIoc makes it.</summary>
+        /// <summary>Constructor injection, where a concrete class that nobody registered is made as DryIoc makes it; a given
+        /// argument is handed on only where a constructor takes it.</summary>
         private object create(Type implementation, params object[] arguments)
-            => ActivatorUtilities.CreateInstance(this, implementation, arguments);
+            => ActivatorUtilities.CreateInstance(this, implementation, arguments
+                .Where(a => implementation.GetConstructors().Any(c => c.GetParameters().Any(p => p.ParameterType.IsInstanceOfType(a)))).ToArray());
 
         private static bool canMake(Type type)
             => type.IsClass && !type.IsAbstract && !type.IsGenericTypeDefinition && type != typeof(string)

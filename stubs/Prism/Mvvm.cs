@@ -170,28 +170,69 @@ namespace Prism.Mvvm
     using System;
     using Xamarin.Forms;
 
-    /// <summary>Finds the view model type of a view registered without one: by Prism's naming convention unless the app sets a resolver.</summary>
+    /// <summary>Finds a view's view model type (the one registered for it, else by Prism's naming convention unless the app
+    /// sets a resolver) and makes it with the factory the application sets.</summary>
     public static class ViewModelLocationProvider
     {
+        private static readonly Dictionary<Type, Type> _registeredViewModels = new Dictionary<Type, Type>();
+
         private static Func<Type, Type> _defaultViewTypeToViewModelTypeResolver = viewType =>
             Type.GetType($"{viewType.FullName.Replace(".Views.", ".ViewModels.")}ViewModel, {viewType.Assembly.FullName}");
+
+        private static Func<object, Type, object> _defaultViewModelFactory = (view, type) => Activator.CreateInstance(type);
 
         public static void SetDefaultViewTypeToViewModelTypeResolver(Func<Type, Type> viewTypeToViewModelTypeResolver)
         {
             _defaultViewTypeToViewModelTypeResolver = viewTypeToViewModelTypeResolver;
         }
 
-        public static Type GetViewModelType(Type viewType) => _defaultViewTypeToViewModelTypeResolver(viewType);
+        public static void SetDefaultViewModelFactory(Func<object, Type, object> viewModelFactory)
+        {
+            _defaultViewModelFactory = viewModelFactory;
+        }
+
+        public static void Register(Type viewType, Type viewModelType)
+        {
+            lock (_registeredViewModels)
+            {
+                _registeredViewModels[viewType] = viewModelType;
+            }
+        }
+
+        public static Type GetViewModelType(Type viewType)
+        {
+            lock (_registeredViewModels)
+            {
+                return _registeredViewModels.TryGetValue(viewType, out var viewModelType) ? viewModelType : _defaultViewTypeToViewModelTypeResolver(viewType);
+            }
+        }
+
+        public static void AutoWireViewModelChanged(object view, Action<object, object> setDataContextCallback)
+        {
+            var viewModelType = GetViewModelType(view.GetType());
+            if (viewModelType != null)
+            {
+                setDataContextCallback(view, _defaultViewModelFactory(view, viewModelType));
+            }
+        }
     }
 
-    /// <summary>Pages opt in to getting their view model from the container; Prism's navigation gives it to them here.</summary>
+    /// <summary>A view that opts in gets its view model from the locator when the property is set (in its XAML, or by navigation).</summary>
     public static class ViewModelLocator
     {
         public static readonly BindableProperty AutowireViewModelProperty =
-            BindableProperty.CreateAttached("AutowireViewModel", typeof(bool?), typeof(ViewModelLocator), null);
+            BindableProperty.CreateAttached("AutowireViewModel", typeof(bool?), typeof(ViewModelLocator), null, propertyChanged: onAutowireViewModelChanged);
 
         public static bool? GetAutowireViewModel(BindableObject bindable) => (bool?)bindable.GetValue(AutowireViewModelProperty);
 
         public static void SetAutowireViewModel(BindableObject bindable, bool? value) => bindable.SetValue(AutowireViewModelProperty, value);
+
+        private static void onAutowireViewModelChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            if ((bool?)newValue == true)
+            {
+                ViewModelLocationProvider.AutoWireViewModelChanged(bindable, (view, viewModel) => ((BindableObject)view).BindingContext = viewModel);
+            }
+        }
     }
 }

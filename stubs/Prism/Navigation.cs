@@ -241,7 +241,7 @@ namespace Prism.Navigation
                 count++;
             }
 
-            var navigationPage = currentPage?.Parent as NavigationPage
+            var navigationPage = navigationPageOf(currentPage, out currentPage)
                                  ?? throw new InvalidOperationException("'../' needs a page inside a NavigationPage.");
             if (segments.Count == 0)
             {
@@ -287,7 +287,7 @@ namespace Prism.Navigation
                 return;
             }
 
-            var navigationPage = currentPage as NavigationPage ?? currentPage.Parent as NavigationPage;
+            var navigationPage = currentPage as NavigationPage ?? navigationPageOf(currentPage, out _);
             if (navigationPage != null && useModalNavigation != true)
             {
                 navigationPage.Push(page);
@@ -304,7 +304,8 @@ namespace Prism.Navigation
                 return true;
             }
 
-            if (page?.Parent is NavigationPage navigationPage && navigationPage.Stack.Count > 1 && navigationPage.CurrentPage == page)
+            var navigationPage = navigationPageOf(page, out var pushed);
+            if (navigationPage != null && navigationPage.Stack.Count > 1 && navigationPage.CurrentPage == pushed)
             {
                 navigationPage.Pop();
                 return true;
@@ -333,7 +334,8 @@ namespace Prism.Navigation
             return false;
         }
 
-        /// <summary>The page the user sees: the top popup or modal page, else the main page, down to its current page.</summary>
+        /// <summary>The page the user sees: the top popup or modal page, else the main page, down to its current page (a tabbed
+        /// page shows its current tab with it).</summary>
         internal static Page visiblePage()
         {
             var page = application?.PopupStack.LastOrDefault() ?? application?.ModalStack.LastOrDefault() ?? application?.MainPage;
@@ -346,9 +348,6 @@ namespace Prism.Navigation
                         break;
                     case NavigationPage navigationPage when navigationPage.CurrentPage != null:
                         page = navigationPage.CurrentPage;
-                        break;
-                    case TabbedPage tabbedPage when tabbedPage.CurrentPage != null:
-                        page = tabbedPage.CurrentPage;
                         break;
                     default:
                         return page;
@@ -368,18 +367,27 @@ namespace Prism.Navigation
             after?.SendAppearing();
         }
 
+        /// <summary>The page, with its view model from the locator unless its XAML already autowired one, as Prism does.</summary>
         private Page createPage(string segment)
         {
-            var (view, viewModel) = PageNavigationRegistry.Get(segmentName(segment));
-            var page = (Page)_container.Resolve(view);
-            viewModel ??= Prism.Mvvm.ViewModelLocationProvider.GetViewModelType(view);
-            if (viewModel != null)
+            var page = (Page)_container.Resolve(PageNavigationRegistry.Get(segmentName(segment)).View);
+            if (Prism.Mvvm.ViewModelLocator.GetAutowireViewModel(page) == null)
             {
-                page.BindingContext = _container.Resolve(viewModel,
-                    (typeof(INavigationService), new PageNavigationService(_container, page)));
+                Prism.Mvvm.ViewModelLocator.SetAutowireViewModel(page, true);
             }
 
             return page;
+        }
+
+        /// <summary>Makes a view's view model with a navigation service bound to that view.</summary>
+        internal static object CreateViewModel(IContainerProvider container, object view, Type viewModel)
+            => container.Resolve(viewModel, (typeof(INavigationService), new PageNavigationService(container, view as Page)));
+
+        /// <summary>The navigation page a page is pushed on: its parent, or that of the tabbed page it is a tab of.</summary>
+        private static NavigationPage navigationPageOf(Page page, out Page pushed)
+        {
+            pushed = page?.Parent is TabbedPage tabbedPage ? tabbedPage : page;
+            return pushed?.Parent as NavigationPage;
         }
 
         private static string segmentName(string segment) => segment.Split('?')[0];
@@ -427,6 +435,7 @@ namespace Prism.Ioc
             where TView : Page
         {
             PageNavigationRegistry.Register(name ?? typeof(TView).Name, typeof(TView), typeof(TViewModel));
+            Prism.Mvvm.ViewModelLocationProvider.Register(typeof(TView), typeof(TViewModel));
         }
 
         public static IContainerRegistry RegisterDialog<TView>(this IContainerRegistry containerRegistry, string name = null)

@@ -132,6 +132,7 @@ namespace Xamarin.Forms
         private readonly Dictionary<BindableProperty, Binding> _bindings = new Dictionary<BindableProperty, Binding>();
         private readonly Dictionary<BindableProperty, INotifyPropertyChanged> _bindingSources = new Dictionary<BindableProperty, INotifyPropertyChanged>();
         private bool _bindingContextSetLocally;
+        private object _inheritedBindingContext;
 
         public event PropertyChangedEventHandler PropertyChanged;
         public event EventHandler BindingContextChanged;
@@ -148,7 +149,12 @@ namespace Xamarin.Forms
 
         internal void SetInheritedBindingContext(object value)
         {
-            if (!_bindingContextSetLocally)
+            _inheritedBindingContext = value;
+            if (_bindings.ContainsKey(BindingContextProperty))
+            {
+                applyBinding(BindingContextProperty);
+            }
+            else if (!_bindingContextSetLocally)
             {
                 setBindingContext(value);
             }
@@ -164,7 +170,10 @@ namespace Xamarin.Forms
             SetValue(BindingContextProperty, value);
             foreach (var property in new List<BindableProperty>(_bindings.Keys))
             {
-                applyBinding(property);
+                if (property != BindingContextProperty)
+                {
+                    applyBinding(property);
+                }
             }
 
             OnBindingContextChanged();
@@ -233,7 +242,8 @@ namespace Xamarin.Forms
                 _bindingSources.Remove(property);
             }
 
-            var source = binding?.Source ?? BindingContext;
+            // A binding of the binding context itself reads the context the parent hands down, as in Xamarin.Forms.
+            var source = binding?.Source ?? (property == BindingContextProperty ? _inheritedBindingContext : BindingContext);
             if (binding == null || source == null)
             {
                 return;
@@ -261,7 +271,15 @@ namespace Xamarin.Forms
                 value = string.Format(binding.StringFormat, value);
             }
 
-            SetValue(property, value);
+            if (property == BindingContextProperty)
+            {
+                setBindingContext(value);
+            }
+            else
+            {
+                SetValue(property, value);
+            }
+
             if (source is INotifyPropertyChanged notifying && binding.Mode != BindingMode.OneTime)
             {
                 notifying.PropertyChanged += onSourcePropertyChanged;

@@ -36,14 +36,19 @@ namespace Xamarin.Forms
         {
         }
 
-        public void SendAppearing()
+        /// <summary>Whether the page is on the screen: between its Appearing and its Disappearing.</summary>
+        protected bool HasAppeared { get; private set; }
+
+        public virtual void SendAppearing()
         {
+            HasAppeared = true;
             OnAppearing();
             Appearing?.Invoke(this, EventArgs.Empty);
         }
 
-        public void SendDisappearing()
+        public virtual void SendDisappearing()
         {
+            HasAppeared = false;
             OnDisappearing();
             Disappearing?.Invoke(this, EventArgs.Empty);
         }
@@ -180,14 +185,34 @@ namespace Xamarin.Forms
 
         public IList<T> Children { get; }
 
+        /// <summary>As in Xamarin.Forms, a shown multi-page's current page disappears and the new one appears when it changes.</summary>
         public T CurrentPage
         {
             get => _currentPage ?? Children.FirstOrDefault();
             set
             {
+                var old = CurrentPage;
                 _currentPage = value;
+                if (HasAppeared && old != value)
+                {
+                    old?.SendDisappearing();
+                    value?.SendAppearing();
+                }
+
                 CurrentPageChanged?.Invoke(this, EventArgs.Empty);
             }
+        }
+
+        public override void SendAppearing()
+        {
+            base.SendAppearing();
+            CurrentPage?.SendAppearing();
+        }
+
+        public override void SendDisappearing()
+        {
+            CurrentPage?.SendDisappearing();
+            base.SendDisappearing();
         }
     }
 

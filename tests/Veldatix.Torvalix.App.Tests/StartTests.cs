@@ -1,7 +1,11 @@
 using Prism.Ioc;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Model.Interfaces;
+using Veldatix.Base.App.ViewModel.PageViewModels;
+using Veldatix.Base.App.Views;
 using Veldatix.Torvalix.App.Droid.Services;
+using Veldatix.Torvalix.App.ViewModel.PageViewModels;
+using Veldatix.Torvalix.App.Views;
 using Xamarin.Forms;
 using Xunit;
 
@@ -9,22 +13,6 @@ namespace Veldatix.Torvalix.App.Tests
 {
     public class StartTests
     {
-        /// <summary>The page on top of the details navigation, once the start's navigation has reached it.</summary>
-        private static string shownPage(Application app)
-        {
-            for (var i = 0; i < 40; i++)
-            {
-                if (app.MainPage is FlyoutPage { Detail: NavigationPage navigation } && navigation.Navigation.NavigationStack.Count > 0)
-                {
-                    return navigation.Navigation.NavigationStack.Last().GetType().Name;
-                }
-
-                Thread.Sleep(250);
-            }
-
-            return null;
-        }
-
         [Fact]
         public void AFirstStartMakesTheStorageAndAsksForTheServerAndOnceSignedInItShowsTheProjects()
         {
@@ -33,7 +21,7 @@ namespace Veldatix.Torvalix.App.Tests
             var app = new App(new PlatformInitializer(appData));
             app.SendStart();
 
-            Assert.Equal("TorvalixAppSettingsPage", shownPage(app));
+            Screen.Shows<TorvalixAppSettingsPageViewModel>(app);
             Assert.True(File.Exists(Path.Combine(appData, "Documents", "Torvalix.SQLite.db3")));
             Assert.True(app.Container.Resolve<IAppModelVersionUpdater>().IsDataUpgradeCompleted(app.Container.Resolve<IAppModel>()));
             var appConfigRepository = app.Container.Resolve<IAppConfigRepository>();
@@ -45,8 +33,20 @@ namespace Veldatix.Torvalix.App.Tests
             var restarted = new App(new PlatformInitializer(appData));
             restarted.SendStart();
 
-            Assert.Equal("ProjectsPage", shownPage(restarted));
+            Screen.Shows<ProjectsPageViewModel>(restarted);
             restarted.SendSleep();
+        }
+
+        [Fact]
+        public void TheSettingsShowTheMessageQueueWithTheViewModelItsPageAsksForAndTheProcessingErrorsWithTheOneTheyAreBoundTo()
+        {
+            var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
+
+            var settings = Screen.Shows<TorvalixAppSettingsPageViewModel>(app);
+
+            var tabs = ((TabbedPage)Screen.Top(app)).Children;
+            Assert.IsType<MessageQueuePageViewModel>(tabs.OfType<MessageQueuePage>().Single().BindingContext);
+            Assert.Same(settings.ProcessingErrorsTabViewModel, tabs.OfType<ProcessingErrorsTab>().Single().BindingContext);
         }
     }
 }
