@@ -6,12 +6,15 @@ using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.Model.Enums;
+using Veldatix.Base.App.ViewModel.PageViewModels;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
+using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Veldatix.Torvalix.Shared.Model.Enums;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Veldatix.Torvalix.App.Tests
@@ -78,7 +81,40 @@ namespace Veldatix.Torvalix.App.Tests
 
             Assert.Equal((IdentityProviderType.IdentityServer4, "CRONUS", "R0001"), (config.IdentityProviderType, config.ResourceCompany, config.ResourceNo));
             Assert.False(await _signedIn.Resolve<IAuthorizationService>().LoginIdentityServer4("anna", "wrong"));
-            Assert.Equal(new[] { "P1001", "P1002" }, _signedIn.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
+            Assert.Equal(new[] { "P1001", "P1002", "P1003" }, _signedIn.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
+        }
+
+        /// <summary>Taps the Projects menu item, the project and the tile, as a user does.</summary>
+        private void openTile(string projectNo, string tile)
+        {
+            var menuItem = ((MainPageViewModel)_signedIn.App.MainPage.BindingContext).MenuItems.First();
+            menuItem.Command.Execute(menuItem.CommandParameter);
+            Screen.Shows<ProjectsPageViewModel>(_signedIn.App).ProjectViewModels.Single(x => x.Entity.No == projectNo).NavigateToDetailsCommand.Execute();
+            var feature = Screen.Shows<ProjectLandingPageViewModel>(_signedIn.App).ProjectFeatures.Single(x => x.CommandParameter == tile);
+            feature.Command.Execute(feature.CommandParameter);
+        }
+
+        private object[] tabViewModels() => ((TabbedPage)Screen.Top(_signedIn.App)).Children.Select(x => x.BindingContext).ToArray();
+
+        [Fact]
+        public void APlotTappedInItsProjectOpensWithATabForEachOfItsPartsEachWithItsOwnViewModel()
+        {
+            openTile("P1001", "PlotsPage");
+            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
+
+            var plotDetails = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App);
+            Assert.Equal(new object[] { plotDetails.PlotDocumentsTabViewModel, plotDetails.PlotCommentsTabViewModel, plotDetails.ChecklistCopiesTabViewModel, plotDetails.IssuesTabViewModel },
+                tabViewModels());
+        }
+
+        [Fact]
+        public void TheIssuesTileListsTheProjectsIssuesOnANewDevice()
+        {
+            openTile("P1001", "IssuesPage");
+
+            var issues = Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App);
+            Assert.Equal(new object[] { issues.IssuesTabViewModel, issues.IssueDrawingsTabViewModel }, tabViewModels());
+            Assert.Equal("I0001", Assert.Single(issues.IssuesTabViewModel.IssueViewModels).Entity.No);
         }
 
         [Fact]

@@ -3,10 +3,12 @@ using Veldatix.Base.App.Interface.Replicators;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.Model.BaseClasses;
 using Veldatix.Base.App.Model.Interfaces;
+using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.Other;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Services;
+using Veldatix.Torvalix.App.Service.Other;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.Other;
 using Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories;
 using Veldatix.Torvalix.Shared.Model.Enums;
@@ -53,6 +55,16 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 		{
 			Essentials.LoggedMethodRunner.TryCatchMethod(() =>
 			{
+				if (!parameters.ContainsKey(NavigationParameterNameBase.SystemId))
+					return;
+
+				ProjectId = parameters.RequireValue<Guid?>(NavigationParameterName.Project);
+				ParentId = parameters.RequireValue<Guid?>(NavigationParameterNameBase.SystemId);
+				IsEditable = parameters.GetIsEditable();
+
+				Parent = ParentRepository.GetById(ParentId);
+
+				ReloadDocumentViewModels();
 			});
 		}
 	}

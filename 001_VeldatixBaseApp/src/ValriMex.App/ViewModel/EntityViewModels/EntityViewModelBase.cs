@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Model.BaseClasses;
+using Veldatix.Base.App.Model.Interfaces;
 using Veldatix.Base.App.Service.Other;
 using Veldatix.Base.App.ViewModel.Interfaces.EntityViewModels;
 using Veldatix.Base.App.ViewModel.Other;
@@ -82,9 +83,19 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
                 parameters.Add(parameter.Key, parameter.Value);
             }
 
+            if (Entity is ISystemId entityWithSystemId && !parameters.ContainsKey(NavigationParameterNameBase.SystemId.ToString()))
+            {
+                parameters.Add(NavigationParameterNameBase.SystemId.ToString(), entityWithSystemId.SystemId);
+            }
+
+            if (!parameters.ContainsKey(NavigationParameterNameBase.Idx.ToString()))
+            {
+                parameters.Add(NavigationParameterNameBase.Idx.ToString(), Entity.Idx);
+            }
+
             if (!parameters.ContainsKey(NavigationParameterNameBase.IsEditable.ToString()))
             {
-                parameters.Add(NavigationParameterNameBase.IsEditable.ToString(), NavigateAsEditable);
+                parameters.Add(NavigationParameterNameBase.IsEditable.ToString(), IsEditable || NavigateAsEditable);
             }
 
             await NavigationService.NavigateAsync(_detailPageUiExperience, parameters);

@@ -10,6 +10,11 @@ namespace Veldatix.Torvalix.App.Model.Models
   {
       private const char Separator = ',';
 
+      public UserSettings()
+      {
+          IssueFilterSorting = IssueFilterSortingType.SolutionDeadline;
+      }
+
       public List<IssueStatusType> GetIssueFilterStatuses() => parseEnums<IssueStatusType>(IssueFilterStatuses);
 
       public void SetIssueFilterStatuses(List<int> statuses) => IssueFilterStatuses = Join(statuses);
@@ -20,7 +25,7 @@ namespace Veldatix.Torvalix.App.Model.Models
           IssueFilterType = null;
           IssueFilterResponsiblePerson = null;
           IssueFilterLevel = null;
-          IssueFilterSorting = null;
+          IssueFilterSorting = IssueFilterSortingType.SolutionDeadline;
       }
 
       public List<ChecklistCopyStatusType> GetChecklistCopyFilterStatuses() => parseEnums<ChecklistCopyStatusType>(ChecklistFilterStatuses);

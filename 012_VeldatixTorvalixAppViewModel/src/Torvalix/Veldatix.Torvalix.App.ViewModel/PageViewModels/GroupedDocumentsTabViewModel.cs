@@ -62,6 +62,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         {
             ProjectId = projectId;
             ParentId = parentId;
+            Parent = parentRepository.GetById(parentId);
             IsEditable = isEditable;
         }
 

@@ -7,6 +7,6 @@ namespace Veldatix.Torvalix.App.ViewModel.Interfaces.ViewModelFactories
 {
     public interface IProjectViewModelFactory
     {
-        ProjectViewModel GetProjectViewModel(Project project, INavigationService navigationService, bool isEditable = false, Action onDetailsNavigated = null);
+        ProjectViewModel GetProjectViewModel(Project project, INavigationService navigationService, bool isEditable = true, Action onDetailsNavigated = null);
     }
 }
