@@ -8,8 +8,10 @@
 //   tab <n>                chooses tab n (from 0) of the tabbed page shown on top
 //   back                   presses the hardware back button
 //   answer <button>        answers the next dialog with that button
+//   sign                   draws a signature on the signature pad of the page on top
 //   photos <folder>        the camera's photos are taken from that folder
 //   pick <file>            the file picker picks that file
+//   wait <seconds>         leaves the app open that long (the message queues send what is queued)
 //   dotnet run --project example -- --app-data <folder> [intent data, e.g. veldatix.torvalix://login?...]
 using System.Reflection;
 using System.Windows.Input;
@@ -64,6 +66,9 @@ while ((line = Console.ReadLine()) != null)
         case "back":
             app.Container.Resolve<INavigationService>().GoBackAsync();
             break;
+        case "sign":
+            Example.Sign(app);
+            break;
         case "answer" when argument != null:
             Page.DialogAnswers.Enqueue(argument);
             break;
@@ -72,6 +77,9 @@ while ((line = Console.ReadLine()) != null)
             break;
         case "pick" when argument != null:
             Xamarin.Essentials.FilePicker.FileToPick = Path.GetFullPath(argument);
+            break;
+        case "wait" when int.TryParse(argument, out var seconds):
+            Thread.Sleep(TimeSpan.FromSeconds(seconds));
             break;
         default:
             continue;
@@ -139,10 +147,40 @@ static class Example
 
         foreach (var (item, i) in items.Select((x, i) => (x, i)))
         {
-            var simple = item?.GetType().GetProperties().Where(x => x.GetIndexParameters().Length == 0 && (x.PropertyType.IsPrimitive || x.PropertyType.IsEnum
+            var simple = item?.GetType().GetProperties().Where(x => x.GetMethod?.IsPublic == true && x.GetIndexParameters().Length == 0 && (x.PropertyType.IsPrimitive || x.PropertyType.IsEnum
                 || new[] { typeof(string), typeof(decimal), typeof(DateTime), typeof(Guid) }.Contains(Nullable.GetUnderlyingType(x.PropertyType) ?? x.PropertyType)));
             Console.WriteLine($"{path}[{i}]: " + (simple == null || item is string || item.GetType().IsValueType ? $"{item}"
-                : string.Join(", ", simple.Select(x => $"{x.Name}={x.GetValue(item)}"))));
+                : string.Join(", ", simple.Select(x => $"{x.Name}={read(x, item)}"))));
+        }
+    }
+
+    /// <summary>The value of the property, or what its getter threw.</summary>
+    private static object read(System.Reflection.PropertyInfo property, object item)
+    {
+        try
+        {
+            return property.GetValue(item);
+        }
+        catch (System.Reflection.TargetInvocationException exception)
+        {
+            return $"({exception.InnerException?.GetType().Name})";
+        }
+    }
+
+    /// <summary>Draws a signature (two strokes) with a finger on the signature pads of the page on top.</summary>
+    public static void Sign(PrismApplicationBase app)
+    {
+        var page = visiblePages(app).Last();
+        var pads = page.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+            .Where(x => x.FieldType == typeof(SignaturePad.Forms.SignaturePadView)).Select(x => (SignaturePad.Forms.SignaturePadView)x.GetValue(page)).ToList();
+        foreach (var pad in pads)
+        {
+            pad.Points = new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(-10000, -10000), new Point(60, 30), new Point(90, 30) };
+        }
+
+        if (pads.Count == 0)
+        {
+            Console.WriteLine("No page shown has a signature pad.");
         }
     }
 
@@ -226,7 +264,7 @@ static class Example
 
     /// <summary>Whether the view model, or one it holds, shows a busy or refreshing indicator.</summary>
     private static bool busy(object viewModel, int depth)
-        => viewModel.GetType().GetProperties().Where(x => x.GetIndexParameters().Length == 0).Any(x =>
+        => viewModel.GetType().GetProperties().Where(x => x.GetMethod?.IsPublic == true && x.GetIndexParameters().Length == 0).Any(x =>
             x.PropertyType == typeof(bool) ? x.Name is "IsBusy" or "IsRefreshing" or "IsSomethingLoading" && (bool)x.GetValue(viewModel)
             : depth > 0 && !x.PropertyType.IsValueType && x.GetValue(viewModel) is System.ComponentModel.INotifyPropertyChanged held
               and not System.Collections.IEnumerable && busy(held, depth - 1));

@@ -148,7 +148,7 @@ namespace Prism.Navigation
             }
 
             onNavigatedFrom(page, backParameters);
-            onNavigatedTo(visiblePage(), backParameters);
+            onNavigatedTo(currentTab(visiblePage()), backParameters);
             sendAppearing(shown);
             return await Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
         }
@@ -252,7 +252,7 @@ namespace Prism.Navigation
                 }
 
                 onNavigatedFrom(currentPage, backParameters);
-                onNavigatedTo(navigationPage.CurrentPage, backParameters);
+                onNavigatedTo(currentTab(navigationPage.CurrentPage), backParameters);
                 return;
             }
 
@@ -354,6 +354,9 @@ namespace Prism.Navigation
                 }
             }
         }
+
+        /// <summary>The page going back returns to: of a tabbed page its current tab, as Prism's PageUtilities finds it.</summary>
+        private static Page currentTab(Page page) => page is TabbedPage tabbedPage && tabbedPage.CurrentPage != null ? currentTab(tabbedPage.CurrentPage) : page;
 
         private static void sendAppearing(Page before)
         {

@@ -218,10 +218,19 @@ namespace Xamarin.Essentials
 
         public static bool IsCaptureSupported => PhotosFolder != null;
 
+        /// <summary>As a camera does, each photo taken is a new file (here a copy of the next image of the folder).</summary>
         public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null)
         {
             var photos = PhotosFolder == null ? new string[0] : Directory.GetFiles(PhotosFolder).OrderBy(x => x).ToArray();
-            return Task.FromResult(photos.Length == 0 ? null : new FileResult(photos[_taken++ % photos.Length]));
+            if (photos.Length == 0)
+            {
+                return Task.FromResult<FileResult>(null);
+            }
+
+            var photo = photos[_taken++ % photos.Length];
+            var taken = Path.Combine(Directory.CreateTempSubdirectory().FullName, Path.GetFileName(photo));
+            File.Copy(photo, taken);
+            return Task.FromResult(new FileResult(taken));
         }
     }
 
