@@ -21,17 +21,25 @@ namespace Veldatix.Torvalix.App.Tests
         /// <summary>The view model of the page on top, once navigation has brought a page with a TViewModel there.</summary>
         public static TViewModel Shows<TViewModel>(PrismApplicationBase app)
         {
+            TViewModel viewModel = default;
+            WaitUntil(() => Top(app)?.BindingContext is TViewModel shown && (viewModel = shown) != null, $"a page with a {typeof(TViewModel).Name}");
+            return viewModel;
+        }
+
+        /// <summary>Waits, as a user waits for the screen, until what the app shows meets the condition.</summary>
+        public static void WaitUntil(Func<bool> condition, string what = "what the test waits for")
+        {
             for (var i = 0; i < 60; i++)
             {
-                if (Top(app)?.BindingContext is TViewModel viewModel)
+                if (condition())
                 {
-                    return viewModel;
+                    return;
                 }
 
                 Thread.Sleep(250);
             }
 
-            throw new TimeoutException($"The app does not show a page with a {typeof(TViewModel).Name}.");
+            throw new TimeoutException($"The app does not show {what}.");
         }
     }
 }

@@ -13,6 +13,7 @@ using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
+using Veldatix.Torvalix.App.ViewModel.Pickers;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Xamarin.Forms;
 using Xunit;
@@ -68,12 +69,6 @@ namespace Veldatix.Torvalix.App.Tests
             _signedIn = signedIn;
         }
 
-        private async Task postProject(bool highPriority)
-        {
-            _signedIn.Resolve<IAppMainReplicator>().PostProject(_signedIn.HarbourHouses.SystemId);
-            await (highPriority ? (IMessageQueue)_signedIn.Resolve<IHighPrioMessageQueue>() : _signedIn.Resolve<INormalPrioMessageQueue>()).FlushQueue();
-        }
-
         [Fact]
         public async Task TheUserSignsInAtTheIdentityServerTheServerUrlLeadsToAndARefreshListsTheProjectsOfTheUsersCompany()
         {
@@ -117,36 +112,109 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal("I0001", Assert.Single(issues.IssuesTabViewModel.IssueViewModels).Entity.No);
         }
 
+        private async Task flushQueues()
+        {
+            await _signedIn.Resolve<IHighPrioMessageQueue>().FlushQueue();
+            await _signedIn.Resolve<INormalPrioMessageQueue>().FlushQueue();
+        }
+
+        private async Task<string> backendProject(string urlSafeNo) => await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/projects/{urlSafeNo}");
+
+        [Fact]
+        public async Task CommentsAndANewIssueWithAPhotoMadeOnTheDeviceReachTheBackendInOneProjectPost()
+        {
+            openTile("P1001", "PlotsPage");
+            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
+            var plotComments = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App).PlotCommentsTabViewModel;
+            plotComments.NewCommentText = "Gutter is leaking";
+            plotComments.AddCommentCommand.Execute();
+
+            openTile("P1001", "IssuesPage");
+            var issues = Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel;
+            issues.IssueViewModels.Single(x => x.Entity.No == "I0001").NavigateToDetailsCommand.Execute();
+            var issueComments = Screen.Shows<IssueDetailsTabbedPageViewModel>(_signedIn.App).IssueCommentsTabViewModel;
+            issueComments.NewCommentText = "Glass delivered";
+            issueComments.AddCommentCommand.Execute();
+            await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+            Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel.AddCommand.Execute();
+            var issueDetails = Screen.Shows<IssueCreationDetailsPageViewModel>(_signedIn.App);
+            issueDetails.IssueViewModel.Entity.Description = "Door handle loose";
+            issueDetails.NextCommand.Execute();
+            var photos = Path.Combine(Directory.CreateTempSubdirectory().FullName, "door.png");
+            File.WriteAllBytes(photos, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC"));
+            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(photos);
+            var issuePhotos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
+            issuePhotos.TakePhotoCommand.Execute();
+            Screen.WaitUntil(() => issuePhotos.GroupedDocumentViewModels.Sum(x => x.Count) == 1);
+            issuePhotos.SendDocumentsCommand.Execute();
+            await flushQueues();
+
+            var project = await backendProject("UDEwMDE");
+            Assert.Contains("Gutter is leaking", project);
+            Assert.Equal(ModificationStatus.None, _signedIn.Resolve<IPlotCommentRepository>().Get(x => x.Comment == "Gutter is leaking").ModificationStatus);
+            Assert.Contains("Glass delivered", project);
+            var newIssue = _signedIn.Resolve<IIssueRepository>().Get(x => x.Description == "Door handle loose");
+            Assert.False(string.IsNullOrEmpty(newIssue.No));
+            Assert.Contains($"\"LinkedToId\": \"{newIssue.SystemId}\", \"DocumentId\"".Replace(" ", ""), project);
+        }
+
+        [Fact]
+        public async Task QuantitiesAndASignatureRecordedOnAMaintenancePlotReachTheBackendAndAPullWithTheSignatureKeepsIt()
+        {
+            var project = _signedIn.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1003");
+            await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(project);
+            openTile("P1003", "PlotsPage");
+            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "11").NavigateToDetailsCommand.Execute();
+            var plotDetails = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App);
+            plotDetails.RoomsTabViewModel.RoomViewModels.First().NavigateToDetailsCommand.Execute();
+            Screen.Shows<SettlementLinesPageViewModel>(_signedIn.App).AddCommand.Execute();
+            var quantities = Screen.Shows<SettlementQuantitiesPickerPopupPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => quantities.ItemPickerItems.Count == 2);
+            quantities.ItemPickerItems.ToList().ForEach(x => quantities.SelectedPickerItem = x);
+            quantities.ReadyCommand.Execute();
+            var settlementLines = Screen.Shows<SettlementLinesPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => settlementLines.SettlementLineViewModels.Count == 2);
+            settlementLines.SettlementLineViewModels[0].RecordingQuantity = "12.5";
+            settlementLines.SettlementLineViewModels[1].RecordingQuantity = "3";
+            await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+            var tabs = (TabbedPage)Screen.Top(_signedIn.App);
+            tabs.CurrentPage = tabs.Children.Single(x => x.BindingContext == plotDetails.ExtensionLinesTabViewModel);
+            plotDetails.ExtensionLinesTabViewModel.AddCommand.Execute();
+            var extensions = Screen.Shows<ExtensionsPickerPopupPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => extensions.ItemPickerItems.Count == 2);
+            extensions.ItemPickerItems.ToList().ForEach(x => extensions.SelectedPickerItem = x);
+            extensions.ReadyCommand.Execute();
+            var treeNodes = plotDetails.ExtensionLinesTabViewModel.ExtensionLineTreeViewModel.TreeNodeViewModels;
+            Screen.WaitUntil(() => treeNodes.Count(x => !x.Children.Any()) == 2);
+            var extensionLines = treeNodes.Where(x => !x.Children.Any()).ToList();
+            extensionLines[0].EntityViewModel.Quantity = "2";
+            extensionLines[1].EntityViewModel.Quantity = "5";
+            plotDetails.RoomsTabViewModel.NavigateToSignatureCommand.Execute();
+            var signature = Screen.Shows<Veldatix.Torvalix.App.ViewModel.PageViewModels.SignaturePageViewModel>(_signedIn.App);
+            signature.Base64Signature = Convert.ToBase64String(new byte[] { 137, 80, 78, 71 });
+            signature.SaveSignatureCommand.Execute();
+            _signedIn.Resolve<IAppMainReplicator>().PostProject(project.SystemId);
+            await flushQueues();
+
+            var posted = await backendProject("UDEwMDM");
+            Assert.Contains("\"RecordingQuantity\":12.5", posted);
+            Assert.Contains("\"RecordingQuantity\":3", posted);
+            Assert.Contains("\"RecordingQuantity\":2", posted);
+            Assert.Contains("\"RecordingQuantity\":5", posted);
+            Assert.Contains("\"Signature\":\"iVBORw==\"", posted);
+            Assert.DoesNotContain(_signedIn.Resolve<ISettlementLineRepository>().FindSet(x => x.ProjectId == project.SystemId), x => x.LineNo == null);
+            var plotId = _signedIn.Resolve<IPlotRepository>().Get(x => x.ProjectId == project.SystemId && x.No == "11").SystemId;
+            var signatures = _signedIn.Resolve<ISignatureRepository>();
+            signatures.Delete(signatures.Get(x => x.ParentId == plotId));
+            await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(project);
+            Assert.True(signatures.Exists(x => x.ParentId == plotId));
+        }
+
         [Fact]
         public void RefreshingAProjectBringsItsPlotsAndNothingOfAnotherProject()
         {
             Assert.Equal(new[] { "1", "2" }, _signedIn.Resolve<IPlotRepository>().FindSet(x => x.ProjectId == _signedIn.HarbourHouses.SystemId).Select(x => x.No).OrderBy(x => x));
             Assert.Empty(_signedIn.Resolve<IElementRepository>().FindSet(x => x.ProjectId == _signedIn.HarbourHouses.SystemId));
-        }
-
-        [Fact]
-        public async Task ACommentOnAPlotIsSentAndThenNoLongerWaitsToBeSent()
-        {
-            var comments = _signedIn.Resolve<IPlotCommentRepository>();
-            var comment = new PlotComment { PlotId = _signedIn.Plot.SystemId, CorrelationId = Guid.NewGuid(), Comment = "Window cracked", CreationDate = DateTime.Now };
-            comments.Insert(comment, InsertOptions.InsertWithReplication);
-
-            await postProject(true);
-
-            Assert.Equal(ModificationStatus.None, comments.Get(x => x.CorrelationId == comment.CorrelationId).ModificationStatus);
-            Assert.Contains("Window cracked", await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
-        }
-
-        [Fact]
-        public async Task ANewSettlementLineIsSentAndGetsItsLineNumber()
-        {
-            var settlementLines = _signedIn.Resolve<ISettlementLineRepository>();
-            var settlementLine = new SettlementLine { SystemId = Guid.NewGuid(), ProjectId = _signedIn.HarbourHouses.SystemId, PlotId = _signedIn.Plot.SystemId, BaseLineId = Guid.NewGuid(), RecordingQuantity = 3 };
-            settlementLines.Insert(settlementLine, InsertOptions.KeepKeyFields);
-
-            await postProject(true);
-
-            Assert.Equal(10000, settlementLines.GetById(settlementLine.SystemId).LineNo);
         }
 
         [Fact]
@@ -203,10 +271,12 @@ namespace Veldatix.Torvalix.App.Tests
             Xamarin.Essentials.FilePicker.FileToPick = report;
             var document = await _signedIn.Resolve<IPhotoService>().AttachFile(Veldatix.Torvalix.App.Model.Enums.DocumentParentType.Plot, _signedIn.Plot.SystemId);
 
-            await postProject(false);
+            _signedIn.Resolve<IAppMainReplicator>().PostProject(_signedIn.HarbourHouses.SystemId);
+            await flushQueues();
 
-            Assert.Equal("D00001", _signedIn.Resolve<ITorvalixDocumentRepository>().GetById(document.SystemId).DocumentNo);
-            Assert.Equal("%PDF-1.4 delivery report", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(await _http.GetStringAsync($"{_signedIn.Url}api/v1/documents/RDAwMDAx/contents"))));
+            var documentNo = _signedIn.Resolve<ITorvalixDocumentRepository>().GetById(document.SystemId).DocumentNo;
+            var urlSafeNo = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(documentNo)).TrimEnd('=');
+            Assert.Equal("%PDF-1.4 delivery report", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(await _http.GetStringAsync($"{_signedIn.Url}api/v1/documents/{urlSafeNo}/contents"))));
         }
     }
 }

@@ -132,5 +132,21 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.True(isFilter);
             Assert.EndsWith(": villa, b2", text);
         }
+
+        [Fact]
+        public void AGetOrderLineWithoutQuantityIsRefusedAndOneWithoutPriceOnlyWarned()
+        {
+            var validator = new Veldatix.Torvalix.App.BusinessLogic.Validators.GetOrderLineValidator();
+
+            validator.Execute(new GetOrderLine { CostObject = "CRANE", Price = 100 });
+            Assert.False(validator.IsCheckOk(Veldatix.Base.App.Interface.Enums.ValidationResultType.Error));
+
+            validator.Execute(new GetOrderLine { CostObject = "CRANE", Quantity = 2 });
+            Assert.Equal((true, false), (validator.IsCheckOk(Veldatix.Base.App.Interface.Enums.ValidationResultType.Error),
+                validator.IsCheckOk(Veldatix.Base.App.Interface.Enums.ValidationResultType.Warning)));
+
+            validator.Execute(new GetOrderLine { CostObject = "CRANE", Quantity = 2, Price = 100 });
+            Assert.True(validator.IsCheckOk(Veldatix.Base.App.Interface.Enums.ValidationResultType.Warning));
+        }
     }
 }

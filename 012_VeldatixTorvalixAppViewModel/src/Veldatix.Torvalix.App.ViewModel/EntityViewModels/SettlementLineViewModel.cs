@@ -144,12 +144,12 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                 settlementLine.RecordingQuantity = (settlementLine.RecordingQuantity ?? 0) + newSettlementLine.RecordingQuantity;
                 settlementLine.ProductionRecordingQuantity = (settlementLine.ProductionRecordingQuantity ?? 0) + newSettlementLine.ProductionRecordingQuantity;
                 
-                EntityRepository.Modify(settlementLine);
+                EntityRepository.Modify(settlementLine, true);
                 
                 return;
             }
 
-            EntityRepository.Insert(newSettlementLine);
+            EntityRepository.Insert(newSettlementLine, Base.App.Model.Enums.InsertOptions.CreateOffline);
         }
 
         public DelegateCommand NavigateToDocumentsCommand { get; }

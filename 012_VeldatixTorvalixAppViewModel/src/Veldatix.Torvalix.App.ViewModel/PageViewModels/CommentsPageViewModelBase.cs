@@ -63,7 +63,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                 CreatedBy = _login.ResourceNo,
                 CreatedByName = _login.FullName,
             };
-            CommentRepository.Insert(comment);
+            CommentRepository.Insert(comment, Veldatix.Base.App.Model.Enums.InsertOptions.InsertWithReplication);
             CommentViewModels.Add(comment);
             NewCommentText = string.Empty;
         }

@@ -201,7 +201,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         {
             if (IssueViewModel.Entity.SystemId.IsNullOrEmpty())
             {
-                _issueRepository.Insert(IssueViewModel.Entity);
+                _issueRepository.Insert(IssueViewModel.Entity, Base.App.Model.Enums.InsertOptions.CreateOffline);
                 _issueLinkRepository.AddLink(IssueViewModel.Entity.SystemId, _linkedToType, _linkedToId);
             }
             else

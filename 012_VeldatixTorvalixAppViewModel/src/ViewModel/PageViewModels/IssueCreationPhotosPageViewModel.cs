@@ -155,7 +155,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 				Usage = DocumentUsageType.IssuePhoto
 			};
 
-			_documentUsageRepository.Insert(documentUsage);
+			_documentUsageRepository.Insert(documentUsage, Base.App.Model.Enums.InsertOptions.CreateOffline);
 
 			return base.TryAddDocument(document);
 		}

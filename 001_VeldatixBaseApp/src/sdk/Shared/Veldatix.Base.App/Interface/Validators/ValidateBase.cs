@@ -11,7 +11,7 @@ namespace Veldatix.Base.App.Interface.Validators
 
         public bool IsCheckOk(ValidationResultType threshold)
         {
-            return !Results.Exists(r => r.Type > threshold);
+            return !Results.Exists(r => r.Type >= threshold);
         }
 
         /// <returns>Returns a string of the validationResult's messages grouped by category and on separate lines.</returns>

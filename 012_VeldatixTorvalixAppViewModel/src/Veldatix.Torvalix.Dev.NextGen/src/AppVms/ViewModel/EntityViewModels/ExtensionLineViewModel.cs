@@ -186,14 +186,14 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                     x.OptionId == extensionLine.OptionId &&
                     x.RecordingDate == extensionLine.RecordingDate, out var originalExtensionLine))
             {
-                originalExtensionLine.PreRecordingQuantity += extensionLine.PreRecordingQuantity;
-                originalExtensionLine.RecordingQuantity += extensionLine.RecordingQuantity;
-                originalExtensionLine.ProductionRecordingQuantity += extensionLine.ProductionRecordingQuantity;
+                originalExtensionLine.PreRecordingQuantity = (originalExtensionLine.PreRecordingQuantity ?? 0) + extensionLine.PreRecordingQuantity;
+                originalExtensionLine.RecordingQuantity = (originalExtensionLine.RecordingQuantity ?? 0) + extensionLine.RecordingQuantity;
+                originalExtensionLine.ProductionRecordingQuantity = (originalExtensionLine.ProductionRecordingQuantity ?? 0) + extensionLine.ProductionRecordingQuantity;
 
-                EntityRepository.Modify(originalExtensionLine);
+                EntityRepository.Modify(originalExtensionLine, true);
             }
             else
-                EntityRepository.Insert(extensionLine);
+                EntityRepository.Insert(extensionLine, InsertOptions.CreateOffline);
         }
 
         private async Task navigateToDocuments()
