@@ -3,7 +3,8 @@
 // user would on the phone, after which the pages shown are printed:
 //   set <path> <value>     types a value into the property of the view model of the page shown that has it (the page
 //                          on top first; a dotted path reaches into the view model, [n] into a list)
-//   do <path> [parameter]  taps the command there; a parameter or value "@<path>" is that object of the shown view models
+//   do <path> [parameter]  taps the command there; a parameter or value "@<path>" is that object of the shown view models,
+//                          or the element of a shown page with that name
 //   show <path>            prints what the page shows there: the simple values of the object, or of each item of a list
 //   tab <n>                chooses tab n (from 0) of the tabbed page shown on top
 //   back                   presses the hardware back button
@@ -170,9 +171,7 @@ static class Example
     /// <summary>Draws a signature (two strokes) with a finger on the signature pads of the page on top.</summary>
     public static void Sign(PrismApplicationBase app)
     {
-        var page = visiblePages(app).Last();
-        var pads = page.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-            .Where(x => x.FieldType == typeof(SignaturePad.Forms.SignaturePadView)).Select(x => (SignaturePad.Forms.SignaturePadView)x.GetValue(page)).ToList();
+        var pads = elements(visiblePages(app).Last()).Select(x => x.Value).OfType<SignaturePad.Forms.SignaturePadView>().ToList();
         foreach (var pad in pads)
         {
             pad.Points = new[] { new Point(10, 40), new Point(30, 10), new Point(50, 40), new Point(-10000, -10000), new Point(60, 30), new Point(90, 30) };
@@ -197,9 +196,23 @@ static class Example
         tabbedPage.CurrentPage = tabbedPage.Children[tab];
     }
 
-    /// <summary>The object a path names in the first view model, from the page on top down, that has it.</summary>
+    /// <summary>The object a path names in the first view model, from the page on top down, that has it, else the element of
+    /// a shown page that has that name (x:Name), as a command parameter in XAML names it.</summary>
     private static object find(PrismApplicationBase app, string path)
-        => reachableViewModels(app).Select(x => path.Split('.').Aggregate((object)x, member)).FirstOrDefault(x => x != null);
+        => reachableViewModels(app).Select(x => path.Split('.').Aggregate((object)x, member)).FirstOrDefault(x => x != null)
+           ?? visiblePages(app).Reverse().SelectMany(elements).FirstOrDefault(x => x.Name == path).Value;
+
+    /// <summary>The named elements of a page (the fields its XAML makes, of its class and the classes it derives from).</summary>
+    private static IEnumerable<(string Name, object Value)> elements(Page page)
+    {
+        for (var type = page.GetType(); type != typeof(Page); type = type.BaseType)
+        {
+            foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                yield return (field.Name, field.GetValue(page));
+            }
+        }
+    }
 
     /// <summary>A property of the object, or an item of it where the name ends in [n] (an item of a list in a list: [n][m]).</summary>
     private static object member(object current, string name)

@@ -35,14 +35,19 @@ namespace Veldatix.Torvalix.App.Tests
 
         public T Resolve<T>() => App.Container.Resolve<T>();
 
-        public async Task InitializeAsync()
+        /// <summary>The backend stand-in with the example data, on a free loopback port.</summary>
+        public static (WebApplication Backend, string Url) StartBackend()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             var port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            Url = $"http://127.0.0.1:{port}/";
-            _backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
+            return (Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json")), $"http://127.0.0.1:{port}/");
+        }
+
+        public async Task InitializeAsync()
+        {
+            (_backend, Url) = StartBackend();
             App = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
 
             await Resolve<IAuthorizationService>().UpdateEndpoints(Url);

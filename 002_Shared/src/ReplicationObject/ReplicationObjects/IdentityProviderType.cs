@@ -6,12 +6,14 @@ namespace Veldatix.Base.Shared.Model.Enums
         GAP = 1,
         IdentityServer3 = 2,
         IdentityServer4 = 3,
-        Azure = 4,
-        Claims = 5,
         Veldatix = 6,
-        IdentityServer = 7,
 
         Gap = GAP,
-        Is3 = IdentityServer3
+        Is3 = IdentityServer3,
+        // The identity provider the user-data pushes (app version, client information, last common-data sync) are for:
+        // their routes are the GAP management routes.
+        Azure = GAP,
+        Claims = GAP,
+        IdentityServer = GAP
     }
 }

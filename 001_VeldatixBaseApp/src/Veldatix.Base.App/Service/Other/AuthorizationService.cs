@@ -789,8 +789,12 @@ public class AuthorizationService : IAuthorizationService
             Password = password
         });
 
-        if (!response.IsError)
-            return processAuthTokens(correlationId, response);
+        if (!response.IsError && processAuthTokens(correlationId, response))
+        {
+            _preferences.SetAuthenticationStatus(AuthenticationStatus.Authenticated);
+            _preferences.SetIsLogOutDoneManually(false);
+            return true;
+        }
 
         reportEvent(correlationId, $"ProcessAuthTokens, resourceNo {_login.ResourceNo}, Invalid token received");
         

@@ -1,22 +1,30 @@
 using System;
 using System.Web;
+using Veldatix.Base.App.Interface.Enums;
+using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
+using Veldatix.Base.App.Service.Localization;
 
 namespace Veldatix.Base.App.Service.Other
 {
     /// <summary>
     /// Applies the link the app was started with: "{proxyUrl}/login[?username=...]" sets the server
-    /// address (and the user name) in the app's settings.
+    /// address (only an http(s) link carries one) and the user name in the app's settings. While a user
+    /// is signed in, nothing is changed: the app says that the connection cannot be changed before logging out.
     /// </summary>
     public class StartUpUri : IStartUpUri
     {
         private const string LoginPath = "/login";
         private readonly IAppConfigRepository _appConfigRepository;
+        private readonly IStartupIssues _startupIssues;
+        private readonly INotificationService _notificationService;
 
-        public StartUpUri(IAppConfigRepository appConfigRepository)
+        public StartUpUri(IAppConfigRepository appConfigRepository, IStartupIssues startupIssues, INotificationService notificationService)
         {
             _appConfigRepository = appConfigRepository;
+            _startupIssues = startupIssues;
+            _notificationService = notificationService;
         }
 
         public void SetUri(Uri uri)
@@ -29,7 +37,18 @@ namespace Veldatix.Base.App.Service.Other
             }
 
             var appConfig = _appConfigRepository.Get(true);
-            appConfig.ProxyUrl = link.Substring(0, loginIndex).TrimEnd('/') + "/";
+            if (!string.IsNullOrEmpty(appConfig.AccessToken))
+            {
+                _startupIssues.Add(StartupIssue.CannotChangeProxy);
+                _notificationService.ShowToastMessage(EmbeddedResources.Instance.msgCannotChangeProxy);
+                return;
+            }
+
+            if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
+            {
+                appConfig.ProxyUrl = link.Substring(0, loginIndex).TrimEnd('/') + "/";
+            }
+
             var userName = HttpUtility.ParseQueryString(uri.Query)["username"];
             if (!string.IsNullOrEmpty(userName))
             {

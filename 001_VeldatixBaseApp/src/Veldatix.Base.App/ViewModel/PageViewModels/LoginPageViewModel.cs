@@ -239,6 +239,11 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
                     await Essentials.PageDialogService.DisplayAlertAsync(_res.Error, _res.msgLoginNotPossible,
                         _res.OK);
                 }
+                else
+                {
+                    _startupIssues.Remove(StartupIssue.MustLogin);
+                    _preferences.SetIsLogOutDoneManually(false);
+                }
             }
             catch (ResourceNoMismatchException e)
             {
@@ -327,7 +332,7 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
 
         public string Notification
         {
-            get => _notification = "";
+            get => _notification;
             set => SetProperty(ref _notification, value);
         }
 
@@ -480,6 +485,8 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
                     }
 
                     return false;
+                case IdentityProviderType.IdentityServer4:
+                    return true;
                 default:
                     return false;
             }

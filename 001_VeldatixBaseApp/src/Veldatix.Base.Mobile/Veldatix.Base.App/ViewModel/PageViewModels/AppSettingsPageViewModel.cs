@@ -380,7 +380,7 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
         {
             var appConfig = _appConfigRepository.Get(false);
 
-            if (appConfig.ProxyUrl == ProxyUrl)
+            if (appConfig.IdentityProviderType != IdentityProviderType.None)
             {
                 return;
             }
