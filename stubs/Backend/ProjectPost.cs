@@ -11,7 +11,7 @@ namespace Veldatix.Torvalix.Backend
         private const int PlotTable = 11012500, PlotCommentTable = 11012518, DeliveryTable = 11012507, ChecklistCopyTable = 11125902,
             ChecklistCopyLineTable = 11125903, ChecklistCopyLinkTable = 11125904, IssueTable = 11125907, IssueLinkTable = 11125908,
             ResponsibilityCodeTable = 5714, SettlementLineTable = 11072254, SettlementLineCommentTable = 11072257, ExtensionLineTable = 11012502,
-            ExtensionLineCommentTable = 11012511;
+            ExtensionLineCommentTable = 11012511, SignatureTable = 11012501;
 
         private const int Deleted = 3;
 
@@ -37,6 +37,8 @@ namespace Veldatix.Torvalix.Backend
                 foreach (var delivery in items(plot, "Deliveries"))
                 {
                     store("Deliveries", delivery["Delivery"] as JsonObject, "SystemId", DeliveryTable);
+                    signature(delivery["BuyerSignature"], SignatureTable);
+                    signature(delivery["SecondBuyerSignature"], SignatureTable);
                     links(delivery, 3, (string)delivery["Delivery"]?["SystemId"]);
                 }
 

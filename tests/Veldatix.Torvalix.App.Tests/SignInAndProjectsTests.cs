@@ -234,7 +234,7 @@ namespace Veldatix.Torvalix.App.Tests
             await _signedIn.Resolve<INormalPrioMessageQueue>().FlushQueue();
 
             var posted = getOrders.GetById(getOrder.SystemId);
-            Assert.Equal(("G00001", "PO00001", GetOrderStatusType.Released), (posted.No, posted.PurchaseOrderNo, posted.Status));
+            Assert.Equal(("G00002", "PO00002", GetOrderStatusType.Released), (posted.No, posted.PurchaseOrderNo, posted.Status));
         }
 
         [Fact]
@@ -245,8 +245,8 @@ namespace Veldatix.Torvalix.App.Tests
             await replicator.PullApplicationsAsync(_signedIn.HarbourHouses);
             var applications = _signedIn.Resolve<IApplicationRepository>();
             var applicationLines = _signedIn.Resolve<IApplicationLineRepository>();
-            var application = applications.FindAll().Single();
-            var line = applicationLines.FindAll().Single();
+            var application = applications.Get(x => x.No == "A0001");
+            var line = applicationLines.Get(x => x.ApplicationId == application.SystemId);
             line.QuantityToReceive = 4;
             line.ModificationStatus = ModificationStatus.Modified;
             applicationLines.Modify(line);
@@ -262,26 +262,101 @@ namespace Veldatix.Torvalix.App.Tests
             await queue.FlushQueue();
             Assert.Contains(applicationLines.FindSet(x => x.ApplicationId == application.SystemId), x => x.Description == "Extra crane day");
 
-            replicator.CreateApplication(_signedIn.Resolve<IPurchaseOrderRepository>().FindAll().Single().SystemId);
+            replicator.CreateApplication(_signedIn.Resolve<IPurchaseOrderRepository>().Get(x => x.No == "PO1001").SystemId);
             await queue.FlushQueue();
-            var created = applications.FindSet(x => x.PurchaseOrderNo == "PO1001").Single();
+            var created = applications.FindSet(x => x.PurchaseOrderNo == "PO1001").Single(x => x.No != "A0001");
             Assert.Equal("Crane hire", applicationLines.FindSet(x => x.ApplicationId == created.SystemId).Single().Description);
         }
 
-        [Fact]
-        public async Task AFileAttachedToAPlotIsSentWithItsContentAndGetsADocumentNumber()
+        private static string file(string name, byte[] content)
         {
-            var report = Path.Combine(Directory.CreateTempSubdirectory().FullName, "report.pdf");
-            File.WriteAllText(report, "%PDF-1.4 delivery report");
-            Xamarin.Essentials.FilePicker.FileToPick = report;
-            var document = await _signedIn.Resolve<IPhotoService>().AttachFile(Veldatix.Torvalix.App.Model.Enums.DocumentParentType.Plot, _signedIn.Plot.SystemId);
+            var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
+            File.WriteAllBytes(path, content);
+            return path;
+        }
+
+        private async Task<string> backendContent(string documentNo)
+            => await _http.GetStringAsync($"{_signedIn.Url}api/v1/documents/{Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(documentNo)).TrimEnd('=')}/contents");
+
+        [Fact]
+        public async Task ProjectDocumentsAreTakenAttachedLinkedAndDeletedAndWhatIsLeftArrivesWholeAndABackOfficeDocumentOpens()
+        {
+            openTile("P1001", "ProjectDocumentsPage");
+            var page = Screen.Shows<ProjectDocumentsPageViewModel>(_signedIn.App);
+            var handover = page.GroupedDocumentViewModels[0].Single(x => x.Entity.FileName == "handover.pdf");
+            handover.OpenDocument.Execute(null);
+            var opened = Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "handover.pdf");
+            Screen.WaitUntil(() => File.Exists(opened), "the back-office document opened");
+            Assert.StartsWith("%PDF-1.4 handover folder", File.ReadAllText(opened));
+
+            var local = page.GroupedDocumentViewModels[1];
+            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file("site.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+            page.TakePhotoCommand.Execute();
+            Screen.WaitUntil(() => local.Count == 1, "the photo");
+            foreach (var (name, content) in new[] { ("snags.pdf", "%PDF-1.4 snags"u8.ToArray()), ("notes.txt", "notes"u8.ToArray()), ("drawings.pdf", new byte[400000]) })
+            {
+                Xamarin.Essentials.FilePicker.FileToPick = file(name, content);
+                page.AttachFileCommand.Execute();
+                Thread.Sleep(300);
+            }
+
+            Screen.WaitUntil(() => local.Count == 3, "the photo and the two PDFs");
+            Assert.DoesNotContain(local, x => x.Entity.FileName.EndsWith(".txt"));
+            var photo = local.Single(x => x.Entity.FileName.EndsWith(".png") || x.Entity.FileName.EndsWith(".jpg"));
+            Page.DialogAnswers.Enqueue("Plots");
+            photo.LinkCommand.Execute();
+            var plots = Screen.Shows<PlotsPickerPopupPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => plots.ItemPickerItems.Count == 2, "the plots");
+            plots.ItemPickerItems.ToList().ForEach(x => plots.SelectedPickerItem = x);
+            plots.ReadyCommand.Execute();
+            Page.DialogAnswers.Enqueue("Delete");
+            local.Single(x => x.Entity.FileName == "snags.pdf").DeleteCommand.Execute();
+            Screen.WaitUntil(() => local.Count == 2, "the PDF deleted");
+            _signedIn.Resolve<IAppMainReplicator>().PostProject(_signedIn.HarbourHouses.SystemId);
+            var documents = _signedIn.Resolve<ITorvalixDocumentRepository>();
+            for (var flush = 0; flush < 4 && local.Any(x => string.IsNullOrEmpty(documents.GetById(x.Entity.SystemId).DocumentNo)); flush++)
+            {
+                await flushQueues();
+            }
+
+            var project = await backendProject("UDEwMDE");
+            Assert.Equal(3, project.Split($"\"DocumentId\":\"{photo.Entity.SystemId}\"").Length - 1);
+            Assert.DoesNotContain("snags.pdf", project);
+            Assert.Equal(400000, Convert.FromBase64String(await backendContent(documents.Get(x => x.FileName == "drawings.pdf").DocumentNo)).Length);
+        }
+
+        [Fact]
+        public async Task ADeliveryWithAnOpenChecklistIsNotSignedAndOneSignedByBothBuyersKeepsItsSignaturesThroughAPostAndARefresh()
+        {
+            var navigation = _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>();
+            openTile("P1001", "DeliveriesPage");
+            var deliveries = Screen.Shows<DeliveriesPageViewModel>(_signedIn.App).DeliveryViewModelGroups;
+            deliveries.SelectMany(x => x).Single(x => x.Entity.No == "DL002").NavigateToDetailsCommand.Execute();
+            Screen.Shows<DeliveryDetailsTabbedPageViewModel>(_signedIn.App).DeliverySummaryTabViewModel.NavigateToBuyerSignatureCommand.Execute();
+            Thread.Sleep(500);
+            Assert.IsType<DeliveryDetailsTabbedPageViewModel>(Screen.Top(_signedIn.App).BindingContext);
+            await navigation.GoBackAsync();
+
+            deliveries.SelectMany(x => x).Single(x => x.Entity.No == "DL001").NavigateToDetailsCommand.Execute();
+            var summary = Screen.Shows<DeliveryDetailsTabbedPageViewModel>(_signedIn.App).DeliverySummaryTabViewModel;
+            foreach (var signBuyer in new[] { summary.NavigateToBuyerSignatureCommand, summary.NavigateToSecondBuyerSignatureCommand })
+            {
+                signBuyer.Execute();
+                var signature = Screen.Shows<DeliverySignaturePageViewModel>(_signedIn.App);
+                signature.Base64Signature = Convert.ToBase64String(new byte[] { 137, 80, 78, 71 });
+                signature.SaveSignatureCommand.Execute();
+                await navigation.GoBackAsync();
+                Screen.Shows<DeliveryDetailsTabbedPageViewModel>(_signedIn.App);
+            }
 
             _signedIn.Resolve<IAppMainReplicator>().PostProject(_signedIn.HarbourHouses.SystemId);
             await flushQueues();
+            await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(_signedIn.HarbourHouses);
 
-            var documentNo = _signedIn.Resolve<ITorvalixDocumentRepository>().GetById(document.SystemId).DocumentNo;
-            var urlSafeNo = Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(documentNo)).TrimEnd('=');
-            Assert.Equal("%PDF-1.4 delivery report", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(await _http.GetStringAsync($"{_signedIn.Url}api/v1/documents/{urlSafeNo}/contents"))));
+            var delivery = _signedIn.Resolve<IDeliveryRepository>().Get(x => x.No == "DL001");
+            Assert.True(_signedIn.Resolve<ISignatureRepository>().Exists(x => x.ParentId == delivery.BuyerSignatureId));
+            Assert.True(_signedIn.Resolve<ISignatureRepository>().Exists(x => x.ParentId == delivery.SecondBuyerSignatureId));
+            Assert.Contains($"\"BuyerSignatureId\":\"{delivery.BuyerSignatureId}\"", await backendProject("UDEwMDE"));
         }
     }
 }

@@ -148,7 +148,10 @@ namespace Veldatix.Torvalix.App.BusinessLogic.Other
             entities.UnionWith(_projectRepository.FindAll().Select(x => new ProjectEntity(x.SystemId, x.SystemId)));
             entities.UnionWith(_plotRepository.FindAll().Select(x => new ProjectEntity(x.ProjectId, x.SystemId)));
             entities.UnionWith(_elementRepository.FindAll().Select(x => new ProjectEntity(x.ProjectId, x.SystemId)));
-            entities.UnionWith(_deliveryRepository.FindAll().Select(x => new ProjectEntity(x.ProjectId, x.SystemId)));
+            var deliveries = _deliveryRepository.FindAll().ToList();
+            entities.UnionWith(deliveries.Select(x => new ProjectEntity(x.ProjectId, x.SystemId)));
+            entities.UnionWith(deliveries.SelectMany(x => new[] { x.BuyerSignatureId, x.SecondBuyerSignatureId }, (x, signatureId) => new ProjectEntity(x.ProjectId, signatureId))
+                .Where(x => x.EntityId != null));
             entities.UnionWith(_issueRepository.FindAll().Select(x => new ProjectEntity(x.ProjectId, x.SystemId)));
             var checklistCopies = _checklistCopyRepository.FindAll().ToList();
             entities.UnionWith(checklistCopies.Select(x => new ProjectEntity(x.ProjectId, x.SystemId)));

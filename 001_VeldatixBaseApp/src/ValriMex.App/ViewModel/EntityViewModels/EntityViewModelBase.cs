@@ -113,8 +113,14 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
                 return;
             }
 
+            // A page that lists the entity deletes it with what hangs on it (a document with its links).
+            if (OnAfterDeleteAction != null)
+            {
+                OnAfterDeleteAction(Entity.Idx);
+                return;
+            }
+
             EntityRepository.Delete(Entity);
-            OnAfterDeleteAction?.Invoke(Entity.Idx);
         }
     }
 }

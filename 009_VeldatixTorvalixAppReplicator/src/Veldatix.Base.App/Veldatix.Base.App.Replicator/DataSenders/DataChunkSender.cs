@@ -24,6 +24,7 @@ namespace Veldatix.Torvalix.App.Replicator.DataSenders
         {
             if (_dataChunkRepository.TryGetByIdx(item.RelatedEntityIdx, out var dataChunk))
             {
+                await _dataChunkCommunicator.PostAsync(dataChunk);
                 _dataChunkRepository.Delete(dataChunk);
             }
             return true;

@@ -29,6 +29,9 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         ResponsibilityCode = 5714,
         Application = 11072250,
         ApplicationHead = Application,
-        ApplicationLine = 11072251
+        ApplicationLine = 11072251,
+        Project = 167,
+        Element = 11012505,
+        GetOrder = 11072260
     }
 }

@@ -34,7 +34,7 @@ namespace Veldatix.Base.App.Service.Other
                 yield return new DataChunk
                 {
                     Guid = Guid.NewGuid(),
-                    DataId = new Guid(document.Guid),
+                    DataId = document.SystemId.Value,
                     SequenceNo = sequenceNo++,
                     Offset = offset,
                     Size = chunk.Length,

@@ -40,9 +40,8 @@ namespace Veldatix.Base.App.Service.Exceptions.ErrorCodeProcessors
 
         public bool Process(IQueueItem queueItem, ErrorCodeException exception)
         {
-            var documentLink = _documentLinkRepository.GetByIdx(queueItem.RelatedEntityIdx);
-            var document = _documentRepository.GetByIdx(documentLink.DocumentIdx);
-            var dataId = new Guid(document.Guid);
+            var document = _documentRepository.GetByIdx(queueItem.RelatedEntityIdx);
+            var dataId = document.SystemId.Value;
             var queueItems = _queueItemRepository.FindSet(x => x.TransactionId == queueItem.TransactionId).OrderBy(x => x.SequenceNo).ToList();
 
             var existingDataChunks = _dataChunkRepository.FindSet(x => x.DataId == dataId).ToList();

@@ -136,6 +136,7 @@ namespace Veldatix.Base.App.Bootstrappers
             RegisterSingleton<IDocumentContentsCommunicator, DocumentContentsCommunicator>();
             RegisterSingleton<IDocumentCommunicator, DocumentCommunicator>();
             RegisterSingleton<IDataChunkCommunicator, DataChunkCommunicator>();
+            RegisterTransient<IErrorRule, ErrorCodeExceptionRule>(nameof(ErrorCodeExceptionRule));
             RegisterTransient<IErrorRule, InternalServerErrorExceptionRule>(nameof(InternalServerErrorExceptionRule));
             RegisterTransient<IErrorRule, NoNetworkExceptionRule>(nameof(NoNetworkExceptionRule));
             RegisterTransient<IErrorRule, UnauthorizedExceptionRule>(nameof(UnauthorizedExceptionRule));
