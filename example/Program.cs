@@ -122,6 +122,10 @@ static class Example
                 var parameterType = command.GetType().IsGenericType ? command.GetType().GetGenericArguments()[0] : typeof(object);
                 command.Execute(convert(argument, parameterType));
             }
+            else
+            {
+                Console.WriteLine($"The page shown offers no {path}.");
+            }
 
             return;
         }

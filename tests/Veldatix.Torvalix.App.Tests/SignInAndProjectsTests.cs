@@ -358,5 +358,118 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.True(_signedIn.Resolve<ISignatureRepository>().Exists(x => x.ParentId == delivery.SecondBuyerSignatureId));
             Assert.Contains($"\"BuyerSignatureId\":\"{delivery.BuyerSignatureId}\"", await backendProject("UDEwMDE"));
         }
+
+        [Fact]
+        public async Task AChecklistCopyIsMadeFilledRefusedWhileIncompleteSignedAndFinishedWithItsValuesAndSigner()
+        {
+            openTile("P1001", "ChecklistCopiesPage");
+            var copies = Screen.Shows<ChecklistCopiesPageViewModel>(_signedIn.App);
+            copies.AddCommand.Execute();
+            var creation = Screen.Shows<ChecklistCopyCreationPopupPageViewModel>(_signedIn.App);
+            creation.CreateCommand.Execute();
+            Assert.Empty(copies.ChecklistCopyViewModelGroups);
+            creation.PickChecklistCommand.Execute();
+            var picker = Screen.Shows<ChecklistPickerPopupPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => picker.ItemPickerItems.Count == 2, "the checklists");
+            picker.SelectedItem = picker.ItemPickerItems.Single(x => x.Code == "HANDOVER");
+            Screen.Shows<ChecklistCopyCreationPopupPageViewModel>(_signedIn.App);
+            Thread.Sleep(300);
+            creation.CreateCommand.Execute();
+            Screen.WaitUntil(() => copies.ChecklistCopyViewModelGroups.Count == 1, "the new checklist copy");
+            copies.ChecklistCopyViewModelGroups[0][0].NavigateToDetailsCommand.Execute();
+            var lines = Screen.Shows<ChecklistCopyLinesPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => lines.ChecklistCopyLineViewModels.Count == 4, "the lines without the one shown for an answer");
+
+            Page.DialogAnswers.Enqueue("Yes");
+            lines.PostCommand.Execute();
+            Screen.WaitUntil(() => !Page.DialogAnswers.Any(), "the question to finish");
+            lines.ChecklistCopyLineViewModels[1].NumericValue = "123456";
+            var keys = lines.ChecklistCopyLineViewModels[2];
+            keys.SelectedOptionValue = keys.ChecklistOptionValues.Single(x => x.Code == "YES");
+            Assert.Equal(new[] { "OUTSIDE", "METER", "KEYS", "KEYCOUNT" }, lines.ChecklistCopyLineViewModels.Select(x => x.Entity.LineCode));
+            lines.NavigateToSignatureCommand.Execute();
+            var signature = Screen.Shows<ChecklistCopySignaturePageViewModel>(_signedIn.App);
+            (signature.Signer, signature.EmailSigner, signature.IsEmailValid) = ("Bob Buyer", "bob@buyer.example", true);
+            signature.Base64Signature = Convert.ToBase64String(new byte[] { 137, 80, 78, 71 });
+            signature.SaveSignatureCommand.Execute();
+            await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+            Screen.Shows<ChecklistCopyLinesPageViewModel>(_signedIn.App);
+            Thread.Sleep(300);
+            lines.PostCommand.Execute();
+            var copy = lines.ChecklistCopyLineViewModels[0].Entity.ChecklistCopyId;
+            var checklistCopies = _signedIn.Resolve<IChecklistCopyRepository>();
+            Screen.WaitUntil(() => checklistCopies.GetById(copy).Status == ChecklistCopyStatusType.Finished, "the checklist copy finished");
+            await flushQueues();
+
+            var project = await backendProject("UDEwMDE");
+            Assert.Contains("\"Signer\":\"Bob Buyer\",\"EmailSigner\":\"bob@buyer.example\"", project);
+            Assert.Contains("\"LineCode\":\"METER\"", project.Substring(project.IndexOf("123456", StringComparison.Ordinal) - 400));
+            Assert.Contains($"\"ParentId\":\"{copy}\"", project);
+        }
+
+        [Fact]
+        public async Task AnIssueIsMadeOnAPlotsDrawingWithItsPinpointPhotoAndChecklistArrivesNumberedAndIsFinishedWithItsChecklist()
+        {
+            openTile("P1001", "PlotsPage");
+            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
+            var plotIssues = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel;
+            plotIssues.AddCommand.Execute();
+            var details = Screen.Shows<IssueCreationDetailsPageViewModel>(_signedIn.App);
+            details.IssueViewModel.Entity.Description = "Water on the bathroom floor";
+            details.IssueViewModel.PickIssueTypeCommand.Execute();
+            var issueTypes = Screen.Shows<IssueTypePopupPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => issueTypes.ItemPickerItems.Any(), "the issue types");
+            issueTypes.SelectedItem = issueTypes.ItemPickerItems.Single(x => x.Code == "WATER");
+            Screen.Shows<IssueCreationDetailsPageViewModel>(_signedIn.App).NextCommand.Execute();
+            var drawings = Screen.Shows<IssueCreationDrawingsPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => drawings.DocumentViewModels.Count == 1, "the plot's registration drawing");
+            drawings.DocumentViewModels[0].OpenDocument.Execute(null);
+            var pinpoint = Screen.Shows<IssueCreationPinpointPageViewModel>(_signedIn.App);
+            pinpoint.UpdatePinpointPositionInDatabase(0.5m, 0.25m, null);
+            pinpoint.NextCommand.Execute();
+            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file("tap.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+            var photos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
+            photos.TakePhotoCommand.Execute();
+            Screen.WaitUntil(() => photos.GroupedDocumentViewModels.Sum(x => x.Count) == 1, "the photo");
+            photos.NextCommand.Execute();
+            var checklist = Screen.Shows<ChecklistCopyLinesPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => checklist.ChecklistCopyLineViewModels.Count == 2, "the issue type's checklist");
+            checklist.ChecklistCopyLineViewModels[0].TextValue = "Leaking tap";
+            checklist.ChecklistCopyLineViewModels[1].SelectedOptionValue = checklist.ChecklistCopyLineViewModels[1].ChecklistOptionValues.Single(x => x.Code == "YES");
+            checklist.PostCommand.Execute();
+            Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App);
+            await flushQueues();
+
+            var issue = _signedIn.Resolve<IIssueRepository>().Get(x => x.Description == "Water on the bathroom floor");
+            Assert.False(string.IsNullOrEmpty(issue.No));
+            var project = await backendProject("UDEwMDE");
+            Assert.Contains($"\"IssueId\":\"{issue.SystemId}\",\"LinkedToType\":1", project);
+            Assert.Contains($"\"LinkedToId\":\"{issue.SystemId}\",\"DocumentId\":\"a7b8c9d0-0000-4000-8000-000000000001\",\"Usage\":0,\"PointX\":0.5,\"PointY\":0.25", project);
+
+            openTile("P1001", "IssuesPage");
+            var drawingsTab = Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App).IssueDrawingsTabViewModel;
+            drawingsTab.OnPageAppearing();
+            Screen.WaitUntil(() => drawingsTab.IssueDrawingViewModels.Count == 1, "the drawing with the issues' pins");
+            openTile("P1001", "PlotsPage");
+            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
+            plotIssues = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel;
+            plotIssues.OnPageAppearing();
+            Screen.WaitUntil(() => plotIssues.IssueViewModels.Any(x => x.Entity.SystemId == issue.SystemId), "the new issue on the plot");
+            plotIssues.IssueViewModels.Single(x => x.Entity.SystemId == issue.SystemId).NavigateToDetailsCommand.Execute();
+            var issueDetails = Screen.Shows<IssueDetailsTabbedPageViewModel>(_signedIn.App).IssueDetailsTabViewModel;
+            issueDetails.IssueViewModel.EditSolutionCommand.Execute();
+            var solution = Screen.Shows<IssueSolutionEditorPopupPageViewModel>(_signedIn.App);
+            solution.Solution = "Tap replaced";
+            solution.SaveCommand.Execute();
+            Screen.Shows<IssueDetailsTabbedPageViewModel>(_signedIn.App);
+            issueDetails.PostCommand.Execute();
+            Screen.WaitUntil(() => _signedIn.Resolve<IIssueRepository>().GetById(issue.SystemId).Status == IssueStatusType.Finished, "the issue finished");
+            await flushQueues();
+
+            project = await backendProject("UDEwMDE");
+            Assert.Contains($"\"No\":\"{issue.No}\",\"Description\":\"Water on the bathroom floor\",\"Status\":17", project);
+            var checklistCopyId = _signedIn.Resolve<IChecklistCopyLinkRepository>().Get(x => x.LinkedToId == issue.SystemId).ChecklistCopyId;
+            Assert.Equal(ChecklistCopyStatusType.Finished, _signedIn.Resolve<IChecklistCopyRepository>().GetById(checklistCopyId).Status);
+        }
     }
 }

@@ -10,7 +10,6 @@ namespace Veldatix.Base.Shared.Model.Enums
         ChecklistCopyLine = 5,
         GetOrder = 6,
         GetOrderLines = 7,
-        PlotReport = 8,
         SettlementLine = 9,
         ExtensionLine = 10,
         ChecklistTemplateVersionLine = 11,
@@ -20,6 +19,8 @@ namespace Veldatix.Base.Shared.Model.Enums
         VELDATIX_POSITION = Plot,
         VELDATIX_ELEMENT = Element,
         TorvalixIssue = Issue,
-        Report = PlotReport
+        // The plot's own checklists and issues (its report) are linked to the plot.
+        PlotReport = Plot,
+        Report = Plot
     }
 }

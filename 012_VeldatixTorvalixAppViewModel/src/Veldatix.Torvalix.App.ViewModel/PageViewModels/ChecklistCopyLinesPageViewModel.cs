@@ -227,6 +227,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
             if (!await _essentials.PageDialogService.DisplayAlertAsync(_res.Checklist, _res.msgDoYouWantToFinishTheChecklist, _res.Yes, _res.No))
                 return;
 
+            _checklistCopy = _checklistCopyRepository.GetById(_checklistCopy.SystemId);
             if (!await _checklistCopyFinisher.Value.Finish(_checklistCopy))
                 return;
 

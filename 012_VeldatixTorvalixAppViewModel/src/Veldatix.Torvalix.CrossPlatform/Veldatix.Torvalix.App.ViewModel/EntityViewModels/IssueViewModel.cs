@@ -58,9 +58,10 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
             _localize = localize;
             _isEditable = isEditable;
             _onTabletDetailsNavigated = onTabletDetailsNavigated;
-            // A finished issue may be reopened; an open one is finished elsewhere, so it is not offered.
-            _statusDictionaryFinished = enumDictionary.GetDictionary<IssueStatusType>();
-            _statusDictionary = _statusDictionaryFinished.Where(x => x.Key != IssueStatusType.Finished).ToDictionary(x => x.Key, x => x.Value);
+            // A finished issue stays finished; an open one is finished by posting it, so Finished is not offered to it.
+            var statuses = enumDictionary.GetDictionary<IssueStatusType>();
+            _statusDictionaryFinished = statuses.Where(x => x.Key == IssueStatusType.Finished).ToDictionary(x => x.Key, x => x.Value);
+            _statusDictionary = statuses.Where(x => x.Key != IssueStatusType.Finished).ToDictionary(x => x.Key, x => x.Value);
             _statusList = new RangeObservableCollection<string>();
             UpdateStatusList();
             UpdateTexts();
