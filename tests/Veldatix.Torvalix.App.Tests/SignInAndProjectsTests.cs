@@ -222,52 +222,6 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Empty(_signedIn.Resolve<IElementRepository>().FindSet(x => x.ProjectId == _signedIn.HarbourHouses.SystemId));
         }
 
-        [Fact]
-        public async Task ASubmittedGetOrderIsSentAndGetsItsNumbersAndIsReleased()
-        {
-            var getOrders = _signedIn.Resolve<IGetOrderRepository>();
-            var getOrder = new GetOrder { SystemId = Guid.NewGuid(), ProjectId = _signedIn.HarbourHouses.SystemId, OrderDate = DateTime.Today, Status = GetOrderStatusType.Submitted, VendorNo = "V0001" };
-            getOrders.Insert(getOrder, InsertOptions.KeepKeyFields);
-            _signedIn.Resolve<IGetOrderLineRepository>().Insert(new GetOrderLine { SystemId = Guid.NewGuid(), ProjectId = _signedIn.HarbourHouses.SystemId, GetOrderId = getOrder.SystemId, Description = "Crane day", Quantity = 2 }, InsertOptions.KeepKeyFields);
-
-            _signedIn.Resolve<IAppMainReplicator>().PostGetOrder(getOrder.SystemId);
-            await _signedIn.Resolve<INormalPrioMessageQueue>().FlushQueue();
-
-            var posted = getOrders.GetById(getOrder.SystemId);
-            Assert.Equal(("G00002", "PO00002", GetOrderStatusType.Released), (posted.No, posted.PurchaseOrderNo, posted.Status));
-        }
-
-        [Fact]
-        public async Task AnApplicationInReviewIsPostedGetsAnExtraReceiptAndAPurchaseOrderMakesANewOne()
-        {
-            var replicator = _signedIn.Resolve<IAppMainReplicator>();
-            var queue = _signedIn.Resolve<INormalPrioMessageQueue>();
-            await replicator.PullApplicationsAsync(_signedIn.HarbourHouses);
-            var applications = _signedIn.Resolve<IApplicationRepository>();
-            var applicationLines = _signedIn.Resolve<IApplicationLineRepository>();
-            var application = applications.Get(x => x.No == "A0001");
-            var line = applicationLines.Get(x => x.ApplicationId == application.SystemId);
-            line.QuantityToReceive = 4;
-            line.ModificationStatus = ModificationStatus.Modified;
-            applicationLines.Modify(line);
-            application.Status = ApplicationStatusType.InReview;
-            applications.Modify(application);
-
-            replicator.PostApplication(application.SystemId);
-            await queue.FlushQueue();
-            Assert.Equal(ApplicationStatusType.Posted, applications.GetById(application.SystemId).Status);
-            Assert.Contains("\"QuantityReceived\":4", await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/applications/UDEwMDE"));
-
-            replicator.AddExtraReceipt(new ExtraReceipt { ProjectId = _signedIn.HarbourHouses.SystemId, ApplicationLineId = line.SystemId, Description = "Extra crane day", Quantity = 1, UnitOfMeasure = "DAY" });
-            await queue.FlushQueue();
-            Assert.Contains(applicationLines.FindSet(x => x.ApplicationId == application.SystemId), x => x.Description == "Extra crane day");
-
-            replicator.CreateApplication(_signedIn.Resolve<IPurchaseOrderRepository>().Get(x => x.No == "PO1001").SystemId);
-            await queue.FlushQueue();
-            var created = applications.FindSet(x => x.PurchaseOrderNo == "PO1001").Single(x => x.No != "A0001");
-            Assert.Equal("Crane hire", applicationLines.FindSet(x => x.ApplicationId == created.SystemId).Single().Description);
-        }
-
         private static string file(string name, byte[] content)
         {
             var path = Path.Combine(Directory.CreateTempSubdirectory().FullName, name);
@@ -470,6 +424,94 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Contains($"\"No\":\"{issue.No}\",\"Description\":\"Water on the bathroom floor\",\"Status\":17", project);
             var checklistCopyId = _signedIn.Resolve<IChecklistCopyLinkRepository>().Get(x => x.LinkedToId == issue.SystemId).ChecklistCopyId;
             Assert.Equal(ChecklistCopyStatusType.Finished, _signedIn.Resolve<IChecklistCopyRepository>().GetById(checklistCopyId).Status);
+        }
+
+        [Fact]
+        public async Task AnOpenApplicationIsPostedWithItsReceiptsAnApprovedOneIsNotAndAPurchaseOrderMakesANewOne()
+        {
+            openTile("P1001", "VendorsPage");
+            var vendors = Screen.Shows<VendorsPageViewModel>(_signedIn.App);
+            vendors.RefreshService.RefreshCommand.Execute();
+            Screen.WaitUntil(() => vendors.VendorViewModels.Count == 2, "the vendors");
+            vendors.VendorViewModels.Single(x => x.Entity.No == "V0002").NavigateToDetailsCommand.Execute();
+            Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).ApplicationViewModels.Single(x => x.Entity.No == "A0002").NavigateToDetailsCommand.Execute();
+            Screen.Shows<ApplicationDetailsTabbedPageViewModel>(_signedIn.App).PostCommand.Execute();
+            Assert.Empty(_signedIn.Resolve<IQueueItemRepository>().FindAll());
+            var navigation = _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>();
+            await navigation.GoBackAsync();
+            await navigation.GoBackAsync();
+
+            vendors.VendorViewModels.Single(x => x.Entity.No == "V0001").NavigateToDetailsCommand.Execute();
+            var applications = Screen.Shows<ApplicationsPageViewModel>(_signedIn.App);
+            applications.ApplicationViewModels.Single(x => x.Entity.No == "A0001").NavigateToDetailsCommand.Execute();
+            var details = Screen.Shows<ApplicationDetailsTabbedPageViewModel>(_signedIn.App);
+            var line = details.ApplicationLinesTabViewModel.ApplicationLineViewModels.Single();
+            line.QuantityToReceive = "4";
+            details.ApplicationLinesTabViewModel.SelectedViewModel = line;
+            details.ApplicationLinesTabViewModel.AddCommand.Execute();
+            var extraReceipt = Screen.Shows<ExtraReceiptCreationPopupPageViewModel>(_signedIn.App);
+            (extraReceipt.ExtraReceipt.Description, extraReceipt.ExtraReceipt.Quantity, extraReceipt.ExtraReceipt.UnitOfMeasure) = ("Extra crane day", 1, "DAY");
+            extraReceipt.AddCommand.Execute();
+            Screen.Shows<ApplicationDetailsTabbedPageViewModel>(_signedIn.App).PostCommand.Execute();
+            await flushQueues();
+
+            var backend = await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/applications/UDEwMDE");
+            Assert.Contains("\"QuantityReceived\":4", backend);
+            Assert.Contains("Extra crane day", backend);
+            Assert.Equal(ApplicationStatusType.Released, _signedIn.Resolve<IApplicationRepository>().Get(x => x.No == "A0001").Status);
+
+            await navigation.GoBackAsync();
+            Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).AddCommand.Execute();
+            Screen.Shows<PurchaseOrdersPageViewModel>(_signedIn.App).PurchaseOrderViewModels.Single(x => x.Entity.No == "PO1001").NavigateToDetailsCommand.Execute();
+            Screen.Shows<PurchaseLinesPageViewModel>(_signedIn.App).CreateApplicationCommand.Execute();
+            await flushQueues();
+            var created = _signedIn.Resolve<IApplicationRepository>().FindSet(x => x.PurchaseOrderNo == "PO1001").Single(x => x.No != "A0001");
+            Assert.Equal("Crane hire", _signedIn.Resolve<IApplicationLineRepository>().Get(x => x.ApplicationId == created.SystemId).Description);
+        }
+
+        [Fact]
+        public async Task AGetOrderMadeForAVendorGetsItsLinesButNoneWithoutQuantityAndIsPostedAndNumbered()
+        {
+            openTile("P1001", "GetOrdersPage");
+            var getOrders = Screen.Shows<GetOrdersPageViewModel>(_signedIn.App);
+            getOrders.AddCommand.Execute();
+            var vendors = Screen.Shows<VendorPickerPopupPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => vendors.ItemPickerItems.Count == 2, "the vendors");
+            vendors.SelectedItem = vendors.ItemPickerItems.Single(x => x.Code == "V0002");
+            Screen.WaitUntil(() => getOrders.GetOrderViewModels.Any(x => x.Entity.VendorNo == "V0002"), "the new get order");
+            getOrders.GetOrderViewModels.Single(x => x.Entity.VendorNo == "V0002").NavigateToDetailsCommand.Execute();
+            var details = Screen.Shows<GetOrderDetailsTabbedPageViewModel>(_signedIn.App);
+            foreach (var (costObject, quantity) in new[] { ("SCAFFOLD", (decimal?)null), ("SCAFFOLD", 3m), ("CRANE", 1m) })
+            {
+                details.GetOrderLinesTabViewModel.AddCommand.Execute();
+                var creation = Screen.Shows<GetOrderLineCreationPopupPageViewModel>(_signedIn.App);
+                creation.GetOrderLineViewModel.CostTypeIndex = (int)CostTypeType.Plant;
+                creation.GetOrderLineViewModel.PickCostObjectCommand.Execute();
+                var costObjects = Screen.Shows<CostObjectPickerPopupPageViewModel>(_signedIn.App);
+                Screen.WaitUntil(() => costObjects.ItemPickerItems.Any(), "the cost objects");
+                costObjects.SelectedItem = costObjects.ItemPickerItems.Single(x => x.Code == costObject);
+                Screen.Shows<GetOrderLineCreationPopupPageViewModel>(_signedIn.App);
+                creation.GetOrderLineViewModel.Entity.Quantity = quantity;
+                creation.GetOrderLineViewModel.PriceInCurrency = "100";
+                creation.CreateCommand.Execute();
+                Thread.Sleep(300);
+                if (quantity == null)
+                {
+                    await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+                }
+
+                Screen.Shows<GetOrderDetailsTabbedPageViewModel>(_signedIn.App);
+            }
+
+            var getOrderId = details.GetOrderViewModel.Entity.SystemId;
+            Assert.Equal(new decimal?[] { 3, 1 }, _signedIn.Resolve<IGetOrderLineRepository>().FindSet(x => x.GetOrderId == getOrderId).Select(x => x.Quantity).OrderByDescending(x => x));
+            details.PostCommand.Execute();
+            await flushQueues();
+
+            var posted = _signedIn.Resolve<IGetOrderRepository>().GetById(getOrderId);
+            Assert.Equal(GetOrderStatusType.Posted, posted.Status);
+            Assert.Contains($"\"No\":\"{posted.No}\",\"OrderDate\"", await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/getorders/UDEwMDE"));
+            Assert.False(string.IsNullOrEmpty(posted.PurchaseOrderNo));
         }
     }
 }

@@ -322,7 +322,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 
         private void pickVendor()
         {
-            var page = Enum.GetName(typeof(UiExperience), UiExperience.VendorPickerPopup);
+            var page = UiExperience.VendorPickerPopup.ToString();
             if (AppDevice.IsTablet())
             {
                 _isVendorPickerOpen = true;
@@ -335,7 +335,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
 
         private void openFilterPopup()
         {
-            var page = Enum.GetName(typeof(UiExperience), UiExperience.GetOrderFilterPopupPage);
+            var page = UiExperience.GetOrderFilterPopupPage.ToString();
             if (AppDevice.IsTablet())
             {
                 _isFilterPopupOpen = true;

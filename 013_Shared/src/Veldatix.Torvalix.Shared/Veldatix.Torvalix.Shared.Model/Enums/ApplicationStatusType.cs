@@ -7,12 +7,13 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Approved = 2,
         Closed = 3,
         Cancelled = 7,
-        // Names the app uses: a new application is open and one released is in review.
+        // Names the app uses: a new application is open, and reviewed and posted (released) by the user while open;
+        // one the backend asks a quotation for is sent again.
         New = Open,
         Created = Open,
-        InReview = Released,
+        InReview = Open,
+        Posted = Released,
         InQuotation = 4,
-        Rejected = 5,
-        Posted = 6
+        Rejected = InQuotation
     }
 }

@@ -3,10 +3,11 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
     public enum GetOrderStatusType
     {
         Open = 0,
-        Released = 1,
         Posted = 4,
-        // Names the app uses: a get order is gathered while open and submitted by posting it.
+        // Names the app uses: a get order is gathered while open, submitted by posting it while still open, and released
+        // (posted) once the backend has taken it.
         Gathering = Open,
-        Submitted = Posted
+        Submitted = Open,
+        Released = Posted
     }
 }
