@@ -1,6 +1,7 @@
 // Part of the backend stand-in (see Backend.cs): applies a ProjectPost replication message to the project data
 // it holds and answers, for each record it applied, the ResponseData the app's ProjectSender reads: new checklist
-// copies and issues get the next number, new settlement lines the next line number.
+// copies and issues get the next number, new settlement lines the next line number; a settlement or extension line for
+// a quantity or extension the project has not is answered with a message and not applied.
 using System.Text.Json.Nodes;
 
 namespace Veldatix.Torvalix.Backend
@@ -44,6 +45,11 @@ namespace Veldatix.Torvalix.Backend
 
                 foreach (var settlementLine in items(plot, "SettlementLines"))
                 {
+                    if (refused(settlementLine["SettlementLine"] as JsonObject, "SettlementQuantityId", "SettlementQuantities", SettlementLineTable))
+                    {
+                        continue;
+                    }
+
                     store("SettlementLines", settlementLine["SettlementLine"] as JsonObject, "SystemId", SettlementLineTable, lineNo: true);
                     foreach (var comment in items(settlementLine, "Comments"))
                     {
@@ -53,6 +59,11 @@ namespace Veldatix.Torvalix.Backend
 
                 foreach (var extensionLine in items(plot, "ExtensionLines"))
                 {
+                    if (refused(extensionLine["ExtensionLine"] as JsonObject, "ExtensionId", "Extensions", ExtensionLineTable))
+                    {
+                        continue;
+                    }
+
                     store("ExtensionLines", extensionLine["ExtensionLine"] as JsonObject, "SystemId", ExtensionLineTable);
                     foreach (var comment in items(extensionLine, "Comments"))
                     {
@@ -117,6 +128,23 @@ namespace Veldatix.Torvalix.Backend
                 var stored = new JsonObject { ["SystemId"] = (string)link["SystemId"], ["IssueId"] = (string)issue?["SystemId"], ["LinkedToType"] = linkedToType, ["LinkedToId"] = linkedToId, ["LastModified"] = link["LastModified"]?.DeepClone(), ["ModificationStatus"] = link["ModificationStatus"]?.DeepClone() };
                 store("IssueLinks", stored, "SystemId", IssueLinkTable);
             }
+        }
+
+        /// <summary>
+        /// A line for a quantity or extension the project has not is not applied: the answer says so (Message), as the
+        /// backend answers what it cannot process.
+        /// </summary>
+        private bool refused(JsonObject line, string field, string list, int table)
+        {
+            var id = (string)line?[field];
+            if (line == null || (_projectData[list] as JsonArray ?? new JsonArray()).Any(x => (string)x!["SystemId"] == id))
+            {
+                return false;
+            }
+
+            _responses.Add(new { Table = table, CorrelationId = (string)line["SystemId"], Key = new object[] { (string)line["SystemId"] }, LastModified = line["LastModified"]?.DeepClone(),
+                Message = $"{(string)line["Description"]}: the project has no {field.Replace("Id", "")} {id}." });
+            return true;
         }
 
         private void signature(JsonNode signature, int table)

@@ -513,5 +513,29 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Contains($"\"No\":\"{posted.No}\",\"OrderDate\"", await _http.GetStringAsync($"{_signedIn.Url}api/v1/companies/Q1JPTlVT/getorders/UDEwMDE"));
             Assert.False(string.IsNullOrEmpty(posted.PurchaseOrderNo));
         }
+
+        [Fact]
+        public async Task ASettlementLineTheBackendCannotApplyComesBackAsAProcessingErrorThatIsListedAndResolved()
+        {
+            var project = _signedIn.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1003");
+            await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(project);
+            var plot = _signedIn.Resolve<IPlotRepository>().Get(x => x.ProjectId == project.SystemId && x.No == "12");
+            var lineId = Guid.NewGuid();
+            var withdrawnQuantity = new SettlementLine { SystemId = lineId, BaseLineId = lineId, ProjectId = project.SystemId, PlotId = plot.SystemId, SettlementQuantityId = Guid.NewGuid(), Description = "Withdrawn quantity", RecordingDate = DateTime.Today, RecordingQuantity = 2 };
+            _signedIn.Resolve<ISettlementLineRepository>().Insert(withdrawnQuantity, InsertOptions.CreateOffline);
+            _signedIn.Resolve<IAppMainReplicator>().PostProject(project.SystemId);
+            await flushQueues();
+
+            var menu = (MainPageViewModel)_signedIn.App.MainPage.BindingContext;
+            menu.MenuItems.ElementAt(1).Command.Execute(menu.MenuItems.ElementAt(1).CommandParameter);
+            var errors = Screen.Shows<TorvalixAppSettingsPageViewModel>(_signedIn.App).ProcessingErrorsTabViewModel;
+            errors.OnNavigatedTo(new Prism.Navigation.NavigationParameters());
+            Assert.Contains("Withdrawn quantity", Assert.Single(errors.ProcessingErrorViewModels).Entity.Message);
+            errors.ProcessingErrorViewModels[0].NavigateToDetailsCommand.Execute();
+            Screen.Shows<ProcessingErrorDetailsPageViewModel>(_signedIn.App).ResolveCommand.Execute();
+
+            Assert.False(_signedIn.Resolve<ISettlementLineRepository>().Exists(x => x.SystemId == lineId));
+            Assert.Empty(_signedIn.Resolve<IProcessingErrorRepository>().FindAll());
+        }
     }
 }
