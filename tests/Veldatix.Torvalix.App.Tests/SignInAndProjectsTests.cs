@@ -337,6 +337,9 @@ namespace Veldatix.Torvalix.App.Tests
             Page.DialogAnswers.Enqueue("Yes");
             lines.PostCommand.Execute();
             Screen.WaitUntil(() => !Page.DialogAnswers.Any(), "the question to finish");
+            var copy = lines.ChecklistCopyLineViewModels[0].Entity.ChecklistCopyId;
+            var checklistCopies = _signedIn.Resolve<IChecklistCopyRepository>();
+            Assert.Equal(ChecklistCopyStatusType.Open, checklistCopies.GetById(copy).Status);
             lines.ChecklistCopyLineViewModels[1].NumericValue = "123456";
             var keys = lines.ChecklistCopyLineViewModels[2];
             keys.SelectedOptionValue = keys.ChecklistOptionValues.Single(x => x.Code == "YES");
@@ -350,8 +353,6 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.Shows<ChecklistCopyLinesPageViewModel>(_signedIn.App);
             Thread.Sleep(300);
             lines.PostCommand.Execute();
-            var copy = lines.ChecklistCopyLineViewModels[0].Entity.ChecklistCopyId;
-            var checklistCopies = _signedIn.Resolve<IChecklistCopyRepository>();
             Screen.WaitUntil(() => checklistCopies.GetById(copy).Status == ChecklistCopyStatusType.Finished, "the checklist copy finished");
             await flushQueues();
 
