@@ -26,6 +26,10 @@ namespace Veldatix.Torvalix.App.Tests
             return viewModel;
         }
 
+        /// <summary>Waits as a user reads the first page: the start's login check, on another thread, ends (the app's startup
+        /// issues are not kept for two threads at once).</summary>
+        public static void LetStartSettle() => Thread.Sleep(1000);
+
         /// <summary>Waits, as a user waits for the screen, until what the app shows meets the condition.</summary>
         public static void WaitUntil(Func<bool> condition, string what = "what the test waits for")
         {

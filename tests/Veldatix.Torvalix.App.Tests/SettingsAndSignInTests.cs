@@ -20,6 +20,7 @@ namespace Veldatix.Torvalix.App.Tests
         public void ALoginLinkSetsTheServerOnlyWhenItIsAnHttpLinkAndChangesNothingWhileAUserIsSignedIn()
         {
             var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
+            Screen.LetStartSettle();
             var startUpUri = app.Container.Resolve<IStartUpUri>();
             var config = app.Container.Resolve<IAppConfigRepository>();
 
@@ -43,7 +44,9 @@ namespace Veldatix.Torvalix.App.Tests
             var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
             var config = app.Container.Resolve<IAppConfigRepository>();
 
-            Screen.Shows<TorvalixAppSettingsPageViewModel>(app).ProxyUrl = url;
+            var settings = Screen.Shows<TorvalixAppSettingsPageViewModel>(app);
+            Screen.LetStartSettle();
+            settings.ProxyUrl = url;
             var menu = (MainPageViewModel)app.MainPage.BindingContext;
             menu.MenuItems.First().Command.Execute(menu.MenuItems.First().CommandParameter);
             Screen.WaitUntil(() => config.Get().IdentityProviderType == IdentityProviderType.IdentityServer4, "the identity server found");

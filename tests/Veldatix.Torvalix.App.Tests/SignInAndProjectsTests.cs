@@ -49,6 +49,7 @@ namespace Veldatix.Torvalix.App.Tests
         {
             (_backend, Url) = StartBackend();
             App = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
+            Screen.LetStartSettle();
 
             await Resolve<IAuthorizationService>().UpdateEndpoints(Url);
             await Resolve<IAuthorizationService>().LoginIdentityServer4("anna", "anna-example");

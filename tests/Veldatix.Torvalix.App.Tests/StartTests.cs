@@ -22,6 +22,7 @@ namespace Veldatix.Torvalix.App.Tests
             app.SendStart();
 
             Screen.Shows<TorvalixAppSettingsPageViewModel>(app);
+            Screen.LetStartSettle();
             Assert.True(File.Exists(Path.Combine(appData, "Documents", "Torvalix.SQLite.db3")));
             Assert.True(app.Container.Resolve<IAppModelVersionUpdater>().IsDataUpgradeCompleted(app.Container.Resolve<IAppModel>()));
             var appConfigRepository = app.Container.Resolve<IAppConfigRepository>();

@@ -273,9 +273,10 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 
         private void updateDownloadStatus(FileDownloadStatus status)
         {
-            CurrentDownload?.GetType().GetMethod("updateDownloadStatus",
+            var currentDownload = CurrentDownload;
+            currentDownload?.GetType().GetMethod("updateDownloadStatus",
                 System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(
-                CurrentDownload, new object[] { status });
+                currentDownload, new object[] { status });
         }
 
         private async Task deleteDocument()
