@@ -62,20 +62,20 @@ namespace Prism.Navigation
         Task<INavigationResult> GoBackAsync(INavigationParameters parameters, bool? useModalNavigation, bool animated);
     }
 
-    /// <summary>The pages registered for navigation, by name.</summary>
+    /// <summary>The pages registered for navigation, by name (their view models, by view, are the locator's).</summary>
     public static class PageNavigationRegistry
     {
-        private static readonly Dictionary<string, (Type View, Type ViewModel)> _pages = new Dictionary<string, (Type, Type)>();
+        private static readonly Dictionary<string, Type> _pages = new Dictionary<string, Type>();
 
-        public static void Register(string name, Type view, Type viewModel)
+        public static void Register(string name, Type view)
         {
             lock (_pages)
             {
-                _pages[name] = (view, viewModel);
+                _pages[name] = view;
             }
         }
 
-        public static (Type View, Type ViewModel) Get(string name)
+        public static Type Get(string name)
         {
             lock (_pages)
             {
@@ -191,7 +191,7 @@ namespace Prism.Navigation
             INavigationParameters parameters, bool? useModalNavigation)
         {
             var detail = currentPage.Detail;
-            if (detail != null && detail.GetType() == PageNavigationRegistry.Get(segmentName(segment)).View)
+            if (detail != null && detail.GetType() == PageNavigationRegistry.Get(segmentName(segment)))
             {
                 await processNavigation(detail, segments, parameters, useModalNavigation);
                 navigated(null, segment, detail, parameters, () => currentPage.IsPresented = false);
@@ -211,7 +211,7 @@ namespace Prism.Navigation
             INavigationParameters parameters)
         {
             var top = currentPage.CurrentPage;
-            if (top != null && top.GetType() == PageNavigationRegistry.Get(segmentName(segment)).View)
+            if (top != null && top.GetType() == PageNavigationRegistry.Get(segmentName(segment)))
             {
                 await processNavigation(top, segments, parameters, false);
                 navigated(top, segment, top, parameters, null);
@@ -373,7 +373,7 @@ namespace Prism.Navigation
         /// <summary>The page, with its view model from the locator unless its XAML already autowired one, as Prism does.</summary>
         private Page createPage(string segment)
         {
-            var page = (Page)_container.Resolve(PageNavigationRegistry.Get(segmentName(segment)).View);
+            var page = (Page)_container.Resolve(PageNavigationRegistry.Get(segmentName(segment)));
             if (Prism.Mvvm.ViewModelLocator.GetAutowireViewModel(page) == null)
             {
                 Prism.Mvvm.ViewModelLocator.SetAutowireViewModel(page, true);
@@ -437,7 +437,7 @@ namespace Prism.Ioc
         public static void RegisterForNavigation<TView, TViewModel>(this IContainerRegistry containerRegistry, string name = null)
             where TView : Page
         {
-            PageNavigationRegistry.Register(name ?? typeof(TView).Name, typeof(TView), typeof(TViewModel));
+            PageNavigationRegistry.Register(name ?? typeof(TView).Name, typeof(TView));
             Prism.Mvvm.ViewModelLocationProvider.Register(typeof(TView), typeof(TViewModel));
         }
 

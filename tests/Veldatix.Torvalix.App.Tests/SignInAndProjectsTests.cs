@@ -95,15 +95,28 @@ namespace Veldatix.Torvalix.App.Tests
             feature.Command.Execute(feature.CommandParameter);
         }
 
+        /// <summary>Opens the project's Plots tile and taps the plot.</summary>
+        private PlotDetailsTabbedPageViewModel openPlot(string projectNo, string plotNo)
+        {
+            openTile(projectNo, "PlotsPage");
+            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == plotNo).NavigateToDetailsCommand.Execute();
+            return Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App);
+        }
+
+        /// <summary>Presses the back button.</summary>
+        private Task goBack() => _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+
+        /// <summary>The camera takes a one-pixel photo of that name.</summary>
+        private static void cameraTakes(string name)
+            => Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file(name, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+
         private object[] tabViewModels() => ((TabbedPage)Screen.Top(_signedIn.App)).Children.Select(x => x.BindingContext).ToArray();
 
         [Fact]
         public void APlotTappedInItsProjectOpensWithATabForEachOfItsPartsEachWithItsOwnViewModel()
         {
-            openTile("P1001", "PlotsPage");
-            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
+            var plotDetails = openPlot("P1001", "1");
 
-            var plotDetails = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App);
             Assert.Equal(new object[] { plotDetails.PlotDocumentsTabViewModel, plotDetails.PlotCommentsTabViewModel, plotDetails.ChecklistCopiesTabViewModel, plotDetails.IssuesTabViewModel },
                 tabViewModels());
         }
@@ -129,9 +142,7 @@ namespace Veldatix.Torvalix.App.Tests
         [Fact]
         public async Task CommentsAndANewIssueWithAPhotoMadeOnTheDeviceReachTheBackendInOneProjectPost()
         {
-            openTile("P1001", "PlotsPage");
-            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
-            var plotComments = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App).PlotCommentsTabViewModel;
+            var plotComments = openPlot("P1001", "1").PlotCommentsTabViewModel;
             plotComments.NewCommentText = "Gutter is leaking";
             plotComments.AddCommentCommand.Execute();
 
@@ -141,14 +152,12 @@ namespace Veldatix.Torvalix.App.Tests
             var issueComments = Screen.Shows<IssueDetailsTabbedPageViewModel>(_signedIn.App).IssueCommentsTabViewModel;
             issueComments.NewCommentText = "Glass delivered";
             issueComments.AddCommentCommand.Execute();
-            await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+            await goBack();
             Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel.AddCommand.Execute();
             var issueDetails = Screen.Shows<IssueCreationDetailsPageViewModel>(_signedIn.App);
             issueDetails.IssueViewModel.Entity.Description = "Door handle loose";
             issueDetails.NextCommand.Execute();
-            var photos = Path.Combine(Directory.CreateTempSubdirectory().FullName, "door.png");
-            File.WriteAllBytes(photos, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC"));
-            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(photos);
+            cameraTakes("door.png");
             var issuePhotos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
             issuePhotos.TakePhotoCommand.Execute();
             Screen.WaitUntil(() => issuePhotos.GroupedDocumentViewModels.Sum(x => x.Count) == 1);
@@ -169,9 +178,7 @@ namespace Veldatix.Torvalix.App.Tests
         {
             var project = _signedIn.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1003");
             await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(project);
-            openTile("P1003", "PlotsPage");
-            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "11").NavigateToDetailsCommand.Execute();
-            var plotDetails = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App);
+            var plotDetails = openPlot("P1003", "11");
             plotDetails.RoomsTabViewModel.RoomViewModels.First().NavigateToDetailsCommand.Execute();
             Screen.Shows<SettlementLinesPageViewModel>(_signedIn.App).AddCommand.Execute();
             var quantities = Screen.Shows<SettlementQuantitiesPickerPopupPageViewModel>(_signedIn.App);
@@ -182,7 +189,7 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.WaitUntil(() => settlementLines.SettlementLineViewModels.Count == 2);
             settlementLines.SettlementLineViewModels[0].RecordingQuantity = "12.5";
             settlementLines.SettlementLineViewModels[1].RecordingQuantity = "3";
-            await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+            await goBack();
             var tabs = (TabbedPage)Screen.Top(_signedIn.App);
             tabs.CurrentPage = tabs.Children.Single(x => x.BindingContext == plotDetails.ExtensionLinesTabViewModel);
             plotDetails.ExtensionLinesTabViewModel.AddCommand.Execute();
@@ -245,7 +252,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.StartsWith("%PDF-1.4 handover folder", File.ReadAllText(opened));
 
             var local = page.GroupedDocumentViewModels[1];
-            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file("site.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+            cameraTakes("site.png");
             page.TakePhotoCommand.Execute();
             Screen.WaitUntil(() => local.Count == 1, "the photo");
             foreach (var (name, content) in new[] { ("snags.pdf", "%PDF-1.4 snags"u8.ToArray()), ("notes.txt", "notes"u8.ToArray()), ("drawings.pdf", new byte[400000]) })
@@ -283,14 +290,13 @@ namespace Veldatix.Torvalix.App.Tests
         [Fact]
         public async Task ADeliveryWithAnOpenChecklistIsNotSignedAndOneSignedByBothBuyersKeepsItsSignaturesThroughAPostAndARefresh()
         {
-            var navigation = _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>();
             openTile("P1001", "DeliveriesPage");
             var deliveries = Screen.Shows<DeliveriesPageViewModel>(_signedIn.App).DeliveryViewModelGroups;
             deliveries.SelectMany(x => x).Single(x => x.Entity.No == "DL002").NavigateToDetailsCommand.Execute();
             Screen.Shows<DeliveryDetailsTabbedPageViewModel>(_signedIn.App).DeliverySummaryTabViewModel.NavigateToBuyerSignatureCommand.Execute();
             Thread.Sleep(500);
             Assert.IsType<DeliveryDetailsTabbedPageViewModel>(Screen.Top(_signedIn.App).BindingContext);
-            await navigation.GoBackAsync();
+            await goBack();
 
             deliveries.SelectMany(x => x).Single(x => x.Entity.No == "DL001").NavigateToDetailsCommand.Execute();
             var summary = Screen.Shows<DeliveryDetailsTabbedPageViewModel>(_signedIn.App).DeliverySummaryTabViewModel;
@@ -300,7 +306,7 @@ namespace Veldatix.Torvalix.App.Tests
                 var signature = Screen.Shows<DeliverySignaturePageViewModel>(_signedIn.App);
                 signature.Base64Signature = Convert.ToBase64String(new byte[] { 137, 80, 78, 71 });
                 signature.SaveSignatureCommand.Execute();
-                await navigation.GoBackAsync();
+                await goBack();
                 Screen.Shows<DeliveryDetailsTabbedPageViewModel>(_signedIn.App);
             }
 
@@ -350,7 +356,7 @@ namespace Veldatix.Torvalix.App.Tests
             (signature.Signer, signature.EmailSigner, signature.IsEmailValid) = ("Bob Buyer", "bob@buyer.example", true);
             signature.Base64Signature = Convert.ToBase64String(new byte[] { 137, 80, 78, 71 });
             signature.SaveSignatureCommand.Execute();
-            await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+            await goBack();
             Screen.Shows<ChecklistCopyLinesPageViewModel>(_signedIn.App);
             Thread.Sleep(300);
             lines.PostCommand.Execute();
@@ -366,9 +372,7 @@ namespace Veldatix.Torvalix.App.Tests
         [Fact]
         public async Task AnIssueIsMadeOnAPlotsDrawingWithItsPinpointPhotoAndChecklistArrivesNumberedAndIsFinishedWithItsChecklist()
         {
-            openTile("P1001", "PlotsPage");
-            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
-            var plotIssues = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel;
+            var plotIssues = openPlot("P1001", "1").IssuesTabViewModel;
             plotIssues.AddCommand.Execute();
             var details = Screen.Shows<IssueCreationDetailsPageViewModel>(_signedIn.App);
             details.IssueViewModel.Entity.Description = "Water on the bathroom floor";
@@ -383,7 +387,7 @@ namespace Veldatix.Torvalix.App.Tests
             var pinpoint = Screen.Shows<IssueCreationPinpointPageViewModel>(_signedIn.App);
             pinpoint.UpdatePinpointPositionInDatabase(0.5m, 0.25m, null);
             pinpoint.NextCommand.Execute();
-            Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file("tap.png", Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+            cameraTakes("tap.png");
             var photos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
             photos.TakePhotoCommand.Execute();
             Screen.WaitUntil(() => photos.GroupedDocumentViewModels.Sum(x => x.Count) == 1, "the photo");
@@ -406,9 +410,7 @@ namespace Veldatix.Torvalix.App.Tests
             var drawingsTab = Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App).IssueDrawingsTabViewModel;
             drawingsTab.OnPageAppearing();
             Screen.WaitUntil(() => drawingsTab.IssueDrawingViewModels.Count == 1, "the drawing with the issues' pins");
-            openTile("P1001", "PlotsPage");
-            Screen.Shows<PlotsPageViewModel>(_signedIn.App).PlotViewModelGroups.SelectMany(x => x).Single(x => x.Entity.No == "1").NavigateToDetailsCommand.Execute();
-            plotIssues = Screen.Shows<PlotDetailsTabbedPageViewModel>(_signedIn.App).IssuesTabViewModel;
+            plotIssues = openPlot("P1001", "1").IssuesTabViewModel;
             plotIssues.OnPageAppearing();
             Screen.WaitUntil(() => plotIssues.IssueViewModels.Any(x => x.Entity.SystemId == issue.SystemId), "the new issue on the plot");
             plotIssues.IssueViewModels.Single(x => x.Entity.SystemId == issue.SystemId).NavigateToDetailsCommand.Execute();
@@ -439,9 +441,8 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).ApplicationViewModels.Single(x => x.Entity.No == "A0002").NavigateToDetailsCommand.Execute();
             Screen.Shows<ApplicationDetailsTabbedPageViewModel>(_signedIn.App).PostCommand.Execute();
             Assert.Empty(_signedIn.Resolve<IQueueItemRepository>().FindAll());
-            var navigation = _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>();
-            await navigation.GoBackAsync();
-            await navigation.GoBackAsync();
+            await goBack();
+            await goBack();
 
             vendors.VendorViewModels.Single(x => x.Entity.No == "V0001").NavigateToDetailsCommand.Execute();
             var applications = Screen.Shows<ApplicationsPageViewModel>(_signedIn.App);
@@ -462,7 +463,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Contains("Extra crane day", backend);
             Assert.Equal(ApplicationStatusType.Released, _signedIn.Resolve<IApplicationRepository>().Get(x => x.No == "A0001").Status);
 
-            await navigation.GoBackAsync();
+            await goBack();
             Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).AddCommand.Execute();
             Screen.Shows<PurchaseOrdersPageViewModel>(_signedIn.App).PurchaseOrderViewModels.Single(x => x.Entity.No == "PO1001").NavigateToDetailsCommand.Execute();
             Screen.Shows<PurchaseLinesPageViewModel>(_signedIn.App).CreateApplicationCommand.Execute();
@@ -499,7 +500,7 @@ namespace Veldatix.Torvalix.App.Tests
                 Thread.Sleep(300);
                 if (quantity == null)
                 {
-                    await _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
+                    await goBack();
                 }
 
                 Screen.Shows<GetOrderDetailsTabbedPageViewModel>(_signedIn.App);
