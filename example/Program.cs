@@ -13,6 +13,7 @@
 //   photos <folder>        the camera's photos are taken from that folder
 //   pick <file>            the file picker picks that file
 //   wait <seconds>         leaves the app open that long (the message queues send what is queued)
+//   link <data>            a link sent to the running app, as Android's MainActivity.OnNewIntent hands it on
 //   dotnet run --project example -- --app-data <folder> [intent data, e.g. veldatix.torvalix://login?...]
 using System.Reflection;
 using System.Windows.Input;
@@ -82,6 +83,9 @@ while ((line = Console.ReadLine()) != null)
         case "wait" when int.TryParse(argument, out var seconds):
             Thread.Sleep(TimeSpan.FromSeconds(seconds));
             break;
+        case "link" when argument != null:
+            Veldatix.Base.App.AppBase.Instance.ProcessIntent(argument);
+            break;
         default:
             continue;
     }
@@ -104,9 +108,7 @@ static class Example
     {
         foreach (var viewModel in reachableViewModels(app))
         {
-            var names = path.Split('.');
-            var target = names.SkipLast(1).Aggregate((object)viewModel, member);
-            var property = target?.GetType().GetProperty(indexed(names.Last()).Name);
+            var (target, property) = propertyAt(viewModel, path);
             if (property == null)
             {
                 continue;
@@ -117,7 +119,7 @@ static class Example
             {
                 property.SetValue(target, convert(argument, property.PropertyType));
             }
-            else if (member(target, names.Last()) is ICommand command)
+            else if (member(target, path.Split('.').Last()) is ICommand command)
             {
                 var parameterType = command.GetType().IsGenericType ? command.GetType().GetGenericArguments()[0] : typeof(object);
                 command.Execute(convert(argument, parameterType));
@@ -140,7 +142,7 @@ static class Example
         var value = find(app, path);
         if (value == null)
         {
-            Console.WriteLine($"No page shown has {path}.");
+            Console.WriteLine(reachableViewModels(app).Any(x => propertyAt(x, path).Property != null) ? $"{path}: empty" : $"No page shown has {path}.");
             return;
         }
 
@@ -216,6 +218,14 @@ static class Example
                 yield return (field.Name, field.GetValue(page));
             }
         }
+    }
+
+    /// <summary>The object a dotted path leads to in the view model, up to its last name, and the property that name gives it.</summary>
+    private static (object Target, System.Reflection.PropertyInfo Property) propertyAt(object viewModel, string path)
+    {
+        var names = path.Split('.');
+        var target = names.SkipLast(1).Aggregate(viewModel, member);
+        return (target, target?.GetType().GetProperty(indexed(names.Last()).Name));
     }
 
     /// <summary>A property of the object, or an item of it where the name ends in [n] (an item of a list in a list: [n][m]).</summary>

@@ -17,7 +17,7 @@ namespace Veldatix.Torvalix.App.Tests
     public class SettingsAndSignInTests
     {
         [Fact]
-        public void ALoginLinkSetsTheServerOnlyWhenItIsAnHttpLinkAndChangesNothingWhileAUserIsSignedIn()
+        public void ALoginLinkSetsTheServerOnlyWhenItIsAnHttpLinkAnotherServersProviderIsFoundAgainAndNothingChangesWhileAUserIsSignedIn()
         {
             var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
             Screen.LetStartSettle();
@@ -27,12 +27,16 @@ namespace Veldatix.Torvalix.App.Tests
             startUpUri.SetUri(new Uri("https://backend.example/login?username=anna"));
             Assert.Equal(("https://backend.example/", "anna"), (config.Get().ProxyUrl, config.Get().UserName));
 
+            (config.Get().GapUrl, config.Get().IdentityProviderType) = ("https://gap.example/", IdentityProviderType.GAP);
             startUpUri.SetUri(new Uri("veldatix.torvalix://login?username=bob"));
-            Assert.Equal(("https://backend.example/", "bob"), (config.Get().ProxyUrl, config.Get().UserName));
+            Assert.Equal(("https://backend.example/", "bob", IdentityProviderType.GAP), (config.Get().ProxyUrl, config.Get().UserName, config.Get().IdentityProviderType));
+
+            startUpUri.SetUri(new Uri("https://other.example/login"));
+            Assert.Equal(("https://other.example/", null, IdentityProviderType.None), (config.Get().ProxyUrl, config.Get().GapUrl, config.Get().IdentityProviderType));
 
             config.Get().AccessToken = "token";
-            startUpUri.SetUri(new Uri("https://other.example/login?username=carl"));
-            Assert.Equal(("https://backend.example/", "bob"), (config.Get().ProxyUrl, config.Get().UserName));
+            startUpUri.SetUri(new Uri("https://third.example/login?username=carl"));
+            Assert.Equal(("https://other.example/", "bob"), (config.Get().ProxyUrl, config.Get().UserName));
             Assert.True(app.Container.Resolve<IStartupIssues>().HasIssue(StartupIssue.CannotChangeProxy));
         }
 

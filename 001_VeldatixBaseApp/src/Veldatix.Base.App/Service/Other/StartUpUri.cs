@@ -5,12 +5,13 @@ using Veldatix.Base.App.Interface.Other;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.Service.Localization;
+using Veldatix.Base.Shared.Model.Enums;
 
 namespace Veldatix.Base.App.Service.Other
 {
     /// <summary>
     /// Applies the link the app was started with: "{proxyUrl}/login[?username=...]" sets the server
-    /// address (only an http(s) link carries one) and the user name in the app's settings. While a user
+    /// address (only an http(s) link carries one; another server's identity provider is found again) and the user name in the app's settings. While a user
     /// is signed in, nothing is changed: the app says that the connection cannot be changed before logging out.
     /// </summary>
     public class StartUpUri : IStartUpUri
@@ -46,7 +47,15 @@ namespace Veldatix.Base.App.Service.Other
 
             if (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps)
             {
-                appConfig.ProxyUrl = link.Substring(0, loginIndex).TrimEnd('/') + "/";
+                var proxyUrl = link.Substring(0, loginIndex).TrimEnd('/') + "/";
+                if (!string.Equals(proxyUrl, appConfig.ProxyUrl, StringComparison.OrdinalIgnoreCase))
+                {
+                    // Another server: its identity provider is found again, as when the URL is changed in the settings.
+                    appConfig.GapUrl = null;
+                    appConfig.IdentityProviderType = IdentityProviderType.None;
+                }
+
+                appConfig.ProxyUrl = proxyUrl;
             }
 
             var userName = HttpUtility.ParseQueryString(uri.Query)["username"];
