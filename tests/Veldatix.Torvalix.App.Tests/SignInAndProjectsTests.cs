@@ -241,7 +241,7 @@ namespace Veldatix.Torvalix.App.Tests
             => await _http.GetStringAsync($"{_signedIn.Url}api/v1/documents/{Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(documentNo)).TrimEnd('=')}/contents");
 
         [Fact]
-        public async Task ProjectDocumentsAreTakenAttachedLinkedAndDeletedAndWhatIsLeftArrivesWholeAndABackOfficeDocumentOpens()
+        public async Task ProjectDocumentsAreTakenAttachedDescribedLinkedAndDeletedAndWhatIsLeftArrivesWholeTheLargeOneAfterOneSetOfChunksAndABackOfficeDocumentOpens()
         {
             openTile("P1001", "ProjectDocumentsPage");
             var page = Screen.Shows<ProjectDocumentsPageViewModel>(_signedIn.App);
@@ -265,6 +265,7 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.WaitUntil(() => local.Count == 3, "the photo and the two PDFs");
             Assert.DoesNotContain(local, x => x.Entity.FileName.EndsWith(".txt"));
             var photo = local.Single(x => x.Entity.FileName.EndsWith(".png") || x.Entity.FileName.EndsWith(".jpg"));
+            photo.Description = "Site entrance";
             Page.DialogAnswers.Enqueue("Plots");
             photo.LinkCommand.Execute();
             var plots = Screen.Shows<PlotsPickerPopupPageViewModel>(_signedIn.App);
@@ -276,12 +277,12 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.WaitUntil(() => local.Count == 2, "the PDF deleted");
             _signedIn.Resolve<IAppMainReplicator>().PostProject(_signedIn.HarbourHouses.SystemId);
             var documents = _signedIn.Resolve<ITorvalixDocumentRepository>();
-            for (var flush = 0; flush < 4 && local.Any(x => string.IsNullOrEmpty(documents.GetById(x.Entity.SystemId).DocumentNo)); flush++)
-            {
-                await flushQueues();
-            }
+            await flushQueues();
+            await flushQueues();
 
+            Assert.DoesNotContain(local, x => string.IsNullOrEmpty(documents.GetById(x.Entity.SystemId).DocumentNo));
             var project = await backendProject("UDEwMDE");
+            Assert.Contains("\"Description\":\"Site entrance\"", project);
             Assert.Equal(3, project.Split($"\"DocumentId\":\"{photo.Entity.SystemId}\"").Length - 1);
             Assert.DoesNotContain("snags.pdf", project);
             Assert.Equal(400000, Convert.FromBase64String(await backendContent(documents.Get(x => x.FileName == "drawings.pdf").DocumentNo)).Length);

@@ -51,8 +51,25 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
         /// <summary>True when the user may not download the contents now.</summary>
         public bool PreventFileDownload { get; set; }
 
-        /// <summary>The download of the contents; null while they are on the device.</summary>
-        public FileDownloadViewModel CurrentDownload => storedDocument().IsBlobBinded() ? null : DownloadViewModel;
+        /// <summary>What the user writes about the document, saved as its other edits are.</summary>
+        public string Description
+        {
+            get => Entity.Description;
+            set
+            {
+                if (Entity.Description == value)
+                {
+                    return;
+                }
+
+                Entity.Description = value;
+                Save(false);
+                RaisePropertyChanged();
+            }
+        }
+
+        /// <summary>The download of the contents (finished once they are on the device); null for a document the backend has not numbered.</summary>
+        public FileDownloadViewModel CurrentDownload => string.IsNullOrEmpty(Entity.DocumentNo) ? null : DownloadViewModel;
 
         public FileDownloadViewModel DownloadViewModel => _fileDownloadViewModelFactory.Value.GetFileDownloadViewModel(Entity.DocumentNo);
 
@@ -80,6 +97,15 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
             return EntityRepository.TryGetByIdx(Entity.Idx, out var document) ? document : Entity;
         }
 
+        /// <summary>After a download, the document shown knows where its contents are kept and which version they are.</summary>
+        protected virtual void TakeDownloadedContent()
+        {
+            var document = storedDocument();
+            Entity.BlobIdx = document.BlobIdx;
+            Entity.ContentMajorVersion = document.ContentMajorVersion;
+            Entity.ContentMinorVersion = document.ContentMinorVersion;
+        }
+
         private async Task openDocument()
         {
             if (IsDownloading)
@@ -95,6 +121,7 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
                 if (download != null && !PreventFileDownload)
                 {
                     await download.DownloadAsync();
+                    TakeDownloadedContent();
                 }
 
                 var blob = BlobFile;

@@ -225,6 +225,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                 try
                 {
                     await CurrentDownload.DownloadAsync();
+                    TakeDownloadedContent();
                     var content = BlobFile;
                     RaisePropertyChanged(nameof(HasNewVersion));
                     if (content == null)
@@ -255,6 +256,12 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
             });
         }
         
+        protected override void TakeDownloadedContent()
+        {
+            base.TakeDownloadedContent();
+            HasNewVersion = hasNewVersion();
+        }
+
         private bool hasNewVersion()
         {
             return new Version(Entity.ContentMajorVersion, Entity.ContentMinorVersion) <

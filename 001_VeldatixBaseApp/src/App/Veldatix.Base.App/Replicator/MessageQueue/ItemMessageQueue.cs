@@ -136,7 +136,7 @@ namespace Veldatix.Base.App.Replicator.MessageQueue
         protected override async Task FlushQueueWithinSemaphore()
         {
             var transactionIdCache = new HashSet<string>();
-            var allQueueItems = _queueItemRepository.FindAll().ToList();
+            var allQueueItems = _queueItemRepository.FindAll().OrderBy(x => x.SequenceNo).ToList();
             MessageQueueProgressReporter.ItemsToProcess(allQueueItems);
 
             foreach (var queueItem in allQueueItems)

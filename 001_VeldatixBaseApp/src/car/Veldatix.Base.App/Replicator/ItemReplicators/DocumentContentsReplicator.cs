@@ -41,6 +41,8 @@ namespace Veldatix.Base.App.Replicator.ItemReplicators
             var blob = Convert.FromBase64String(base64String);
             blobExtension.InsertBlob(blob);
             document.Thumbnail = await _documentService.GetDocumentThumbnail(blob, document.FileName);
+            document.ContentMajorVersion = document.MajorVersion;
+            document.ContentMinorVersion = document.MinorVersion;
             _documentRepository.Modify(document, false);
         }
     }

@@ -105,7 +105,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                 return;
             }
 
-            if(parameters.GetNavigationMode() == NavigationMode.New)
+            if(parameters.GetNavigationMode() == NavigationMode.Back)
             {
                 _breadcrumbService.Remove(_breadcrumbId);
             }
