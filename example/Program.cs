@@ -10,6 +10,7 @@
 //   back                   presses the hardware back button
 //   answer <button>        answers the next dialog with that button
 //   sign                   draws a signature on the signature pad of the page on top
+//   touch <x> <y>          draws the drawing canvas of the page on top and presses and releases a finger at (x, y) on it
 //   photos <folder>        the camera's photos are taken from that folder
 //   pick <file>            the file picker picks that file
 //   wait <seconds>         leaves the app open that long (the message queues send what is queued)
@@ -70,6 +71,10 @@ while ((line = Console.ReadLine()) != null)
             break;
         case "sign":
             Example.Sign(app);
+            break;
+        case "touch" when words.Length == 3 && float.TryParse(words[1], System.Globalization.CultureInfo.InvariantCulture, out var x)
+                                            && float.TryParse(words[2], System.Globalization.CultureInfo.InvariantCulture, out var y):
+            Example.Touch(app, x, y);
             break;
         case "answer" when argument != null:
             Page.DialogAnswers.Enqueue(argument);
@@ -186,6 +191,25 @@ static class Example
         if (pads.Count == 0)
         {
             Console.WriteLine("No page shown has a signature pad.");
+        }
+    }
+
+    /// <summary>Draws the drawing canvases of the page on top (laid out as a phone's page, 360 x 640) and touches them at (x, y) with a finger.</summary>
+    public static void Touch(PrismApplicationBase app, float x, float y)
+    {
+        var canvases = elements(visiblePages(app).Last()).Select(e => e.Value).OfType<SkiaSharp.Views.Forms.SKCanvasView>().ToList();
+        foreach (var canvas in canvases)
+        {
+            canvas.InvalidateSurface();
+            foreach (var action in new[] { SkiaSharp.Views.Forms.SKTouchAction.Pressed, SkiaSharp.Views.Forms.SKTouchAction.Released })
+            {
+                canvas.SendTouch(new SkiaSharp.Views.Forms.SKTouchEventArgs(1, action, new SkiaSharp.SKPoint(x, y), action == SkiaSharp.Views.Forms.SKTouchAction.Pressed));
+            }
+        }
+
+        if (canvases.Count == 0)
+        {
+            Console.WriteLine("No page shown has a drawing to touch.");
         }
     }
 

@@ -1,6 +1,6 @@
 // Part of the backend stand-in (see Backend.cs): applies a ProjectPost replication message to the project data
 // it holds and answers, for each record it applied, the ResponseData the app's ProjectSender reads: new checklist
-// copies and issues get the next number, new settlement lines the next line number; a settlement or extension line for
+// copies and issues get the next number (their lines keep their dependencies), new settlement lines the next line number; a settlement or extension line for
 // a quantity or extension the project has not is answered with a message and not applied.
 using System.Text.Json.Nodes;
 
@@ -97,6 +97,7 @@ namespace Veldatix.Torvalix.Backend
                     foreach (var line in items(checklistCopy, "ChecklistCopyLines"))
                     {
                         store("ChecklistCopyLines", line["ChecklistCopyLine"] as JsonObject, "SystemId", ChecklistCopyLineTable);
+                        dependencies((string)line["ChecklistCopyLine"]?["SystemId"], items(line, "ChecklistCopyLineDependencies"));
                         foreach (var comment in items(line, "Comments"))
                         {
                             store("ChecklistCopyLineComments", comment, "CorrelationId", ResponsibilityCodeTable);
@@ -145,6 +146,21 @@ namespace Veldatix.Torvalix.Backend
             _responses.Add(new { Table = table, CorrelationId = (string)line["SystemId"], Key = new object[] { (string)line["SystemId"] }, LastModified = line["LastModified"]?.DeepClone(),
                 Message = $"{(string)line["Description"]}: the project has no {field.Replace("Id", "")} {id}." });
             return true;
+        }
+
+        /// <summary>Keeps a checklist copy line's dependencies (which answer shows it) as sent, in place of those it had.</summary>
+        private void dependencies(string lineId, IEnumerable<JsonObject> sent)
+        {
+            var stored = (_projectData["ChecklistCopyLineDependencies"] ??= new JsonArray()).AsArray();
+            foreach (var dependency in stored.Where(x => (string)x!["ChecklistCopyLineId"] == lineId).ToList())
+            {
+                stored.Remove(dependency);
+            }
+
+            foreach (var dependency in sent)
+            {
+                stored.Add(dependency.DeepClone());
+            }
         }
 
         private void signature(JsonNode signature, int table)

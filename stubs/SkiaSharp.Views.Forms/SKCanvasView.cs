@@ -59,9 +59,9 @@ namespace SkiaSharp.Views.Forms
 
         public bool EnableTouchEvents { get; set; }
 
-        /// <summary>The size drawn into: the view's size, else its requested size, else 1x1.</summary>
-        public SKSize CanvasSize => new SKSize((float)Math.Max(1, Width > 0 ? Width : WidthRequest),
-            (float)Math.Max(1, Height > 0 ? Height : HeightRequest));
+        /// <summary>The size drawn into: the view's size, else its requested size, else that of a phone's page (360 x 640), as nothing lays it out here.</summary>
+        public SKSize CanvasSize => new SKSize((float)(Width > 0 ? Width : WidthRequest > 0 ? WidthRequest : 360),
+            (float)(Height > 0 ? Height : HeightRequest > 0 ? HeightRequest : 640));
 
         public void InvalidateSurface()
         {

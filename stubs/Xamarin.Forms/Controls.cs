@@ -84,22 +84,15 @@ namespace Xamarin.Forms
 
     public class InputView : View
     {
-        private string _text;
+        public static readonly BindableProperty TextProperty = BindableProperty.Create(nameof(Text), typeof(string), typeof(InputView),
+            propertyChanged: (bindable, oldValue, newValue) => ((InputView)bindable).TextChanged?.Invoke(bindable, new TextChangedEventArgs((string)oldValue, (string)newValue)));
 
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
         public string Text
         {
-            get => _text;
-            set
-            {
-                var oldText = _text;
-                _text = value;
-                if (oldText != value)
-                {
-                    TextChanged?.Invoke(this, new TextChangedEventArgs(oldText, value));
-                }
-            }
+            get => (string)GetValue(TextProperty);
+            set => SetValue(TextProperty, value);
         }
 
         public Color TextColor { get; set; }
@@ -174,6 +167,16 @@ namespace Xamarin.Forms
 
         public event EventHandler<SelectedItemChangedEventArgs> ItemSelected;
 
+        public event EventHandler<ItemVisibilityEventArgs> ItemAppearing;
+
+        public event EventHandler<ItemTappedEventArgs> ItemTapped;
+
+        public event EventHandler Refreshing;
+
+        public bool HasUnevenRows { get; set; }
+
+        public bool IsPullToRefreshEnabled { get; set; }
+
         public object SelectedItem
         {
             get => _selectedItem;
@@ -236,6 +239,8 @@ namespace Xamarin.Forms
             BindableProperty.Create(nameof(IconImageSource), typeof(ImageSource), typeof(MenuItem));
 
         public event EventHandler Clicked;
+
+        public bool IsDestructive { get; set; }
 
         public string Text
         {

@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using Microsoft.AspNetCore.Builder;
 using Prism.Ioc;
 using Veldatix.Base.App.Interface.Replicators;
@@ -14,6 +15,8 @@ using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Veldatix.Torvalix.App.ViewModel.Pickers;
+using SkiaSharp.Views.Forms;
+using Veldatix.Torvalix.App.Views;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Xamarin.Forms;
 using Xunit;
@@ -354,9 +357,8 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal(new[] { "OUTSIDE", "METER", "KEYS", "KEYCOUNT" }, lines.ChecklistCopyLineViewModels.Select(x => x.Entity.LineCode));
             lines.NavigateToSignatureCommand.Execute();
             var signature = Screen.Shows<ChecklistCopySignaturePageViewModel>(_signedIn.App);
-            (signature.Signer, signature.EmailSigner, signature.IsEmailValid) = ("Bob Buyer", "bob@buyer.example", true);
+            (signature.Signer, signature.EmailSigner) = ("Bob Buyer", "bob@buyer.example");
             signature.Base64Signature = Convert.ToBase64String(new byte[] { 137, 80, 78, 71 });
-            signature.SaveSignatureCommand.Execute();
             await goBack();
             Screen.Shows<ChecklistCopyLinesPageViewModel>(_signedIn.App);
             Thread.Sleep(300);
@@ -386,7 +388,14 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.WaitUntil(() => drawings.DocumentViewModels.Count == 1, "the plot's registration drawing");
             drawings.DocumentViewModels[0].OpenDocument.Execute(null);
             var pinpoint = Screen.Shows<IssueCreationPinpointPageViewModel>(_signedIn.App);
-            pinpoint.UpdatePinpointPositionInDatabase(0.5m, 0.25m, null);
+            var canvas = (SKCanvasView)typeof(IssuePinpointTab).GetField("canvasView", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(Screen.Top(_signedIn.App));
+            Screen.WaitUntil(() => pinpoint.DocumentViewModel?.Entity.BlobIdx != null, "the drawing");
+            canvas.InvalidateSurface();
+            foreach (var touch in new[] { SKTouchAction.Pressed, SKTouchAction.Released })
+            {
+                canvas.SendTouch(new SKTouchEventArgs(1, touch, new SkiaSharp.SKPoint(180, 135), touch == SKTouchAction.Pressed));
+            }
+
             pinpoint.NextCommand.Execute();
             cameraTakes("tap.png");
             var photos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
@@ -405,7 +414,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.False(string.IsNullOrEmpty(issue.No));
             var project = await backendProject("UDEwMDE");
             Assert.Contains($"\"IssueId\":\"{issue.SystemId}\",\"LinkedToType\":1", project);
-            Assert.Contains($"\"LinkedToId\":\"{issue.SystemId}\",\"DocumentId\":\"a7b8c9d0-0000-4000-8000-000000000001\",\"Usage\":0,\"PointX\":0.5,\"PointY\":0.25", project);
+            Assert.Contains($"\"LinkedToId\":\"{issue.SystemId}\",\"DocumentId\":\"a7b8c9d0-0000-4000-8000-000000000001\",\"Usage\":0,\"PointX\":32.0,\"PointY\":24.0", project);
 
             openTile("P1001", "IssuesPage");
             var drawingsTab = Screen.Shows<IssuesTabbedPageViewModel>(_signedIn.App).IssueDrawingsTabViewModel;
@@ -415,7 +424,11 @@ namespace Veldatix.Torvalix.App.Tests
             plotIssues.OnPageAppearing();
             Screen.WaitUntil(() => plotIssues.IssueViewModels.Any(x => x.Entity.SystemId == issue.SystemId), "the new issue on the plot");
             plotIssues.IssueViewModels.Single(x => x.Entity.SystemId == issue.SystemId).NavigateToDetailsCommand.Execute();
-            var issueDetails = Screen.Shows<IssueDetailsTabbedPageViewModel>(_signedIn.App).IssueDetailsTabViewModel;
+            var issuePage = Screen.Shows<IssueDetailsTabbedPageViewModel>(_signedIn.App);
+            var issueTabs = (TabbedPage)Screen.Top(_signedIn.App);
+            issueTabs.CurrentPage = issueTabs.Children[2];
+            Screen.WaitUntil(() => issuePage.IssuePinpointTabViewModel.DocumentUsage is { PointX: 32m, PointY: 24m }, "the issue's pinpoint on its tab");
+            var issueDetails = issuePage.IssueDetailsTabViewModel;
             issueDetails.IssueViewModel.EditSolutionCommand.Execute();
             var solution = Screen.Shows<IssueSolutionEditorPopupPageViewModel>(_signedIn.App);
             solution.Solution = "Tap replaced";

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Veldatix.Base.App.Interface.Enums;
 using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.Interface.Storage;
@@ -97,6 +98,18 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
             return EntityRepository.TryGetByIdx(Entity.Idx, out var document) ? document : Entity;
         }
 
+        /// <summary>Downloads the contents, or waits for the download of them another view of the document started, and takes them.</summary>
+        protected async Task DownloadContent(FileDownloadViewModel download)
+        {
+            await download.DownloadAsync();
+            while (download.DownloadStatus == FileDownloadStatus.Started)
+            {
+                await Task.Delay(100);
+            }
+
+            TakeDownloadedContent();
+        }
+
         /// <summary>After a download, the document shown knows where its contents are kept and which version they are.</summary>
         protected virtual void TakeDownloadedContent()
         {
@@ -120,8 +133,7 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
                 var download = CurrentDownload;
                 if (download != null && !PreventFileDownload)
                 {
-                    await download.DownloadAsync();
-                    TakeDownloadedContent();
+                    await DownloadContent(download);
                 }
 
                 var blob = BlobFile;

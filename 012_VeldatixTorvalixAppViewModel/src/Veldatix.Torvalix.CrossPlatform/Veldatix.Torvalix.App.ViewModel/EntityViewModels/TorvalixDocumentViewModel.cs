@@ -224,8 +224,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 
                 try
                 {
-                    await CurrentDownload.DownloadAsync();
-                    TakeDownloadedContent();
+                    await DownloadContent(CurrentDownload);
                     var content = BlobFile;
                     RaisePropertyChanged(nameof(HasNewVersion));
                     if (content == null)

@@ -4,22 +4,23 @@ using Xamarin.Forms;
 namespace Veldatix.Base.App.Behaviors
 {
     /// <summary>Tells whether the text of the entry it is attached to is an e-mail address.</summary>
-    public class EmailValidatorBehavior : Behavior
+    public class EmailValidatorBehavior : Behavior<Entry>
     {
         private static readonly Regex _emailRegex = new Regex(@"^[^@\s]+@[^@\s]+\.[^@\s]+$");
 
         public bool IsValid { get; private set; }
 
-        protected override void OnAttach()
+        protected override void OnAttachedTo(Entry entry)
         {
-            var entry = (Entry)AssociatedObject;
+            base.OnAttachedTo(entry);
             entry.TextChanged += onTextChanged;
             validate(entry.Text);
         }
 
-        protected override void OnDetach()
+        protected override void OnDetachingFrom(Entry entry)
         {
-            ((Entry)AssociatedObject).TextChanged -= onTextChanged;
+            entry.TextChanged -= onTextChanged;
+            base.OnDetachingFrom(entry);
         }
 
         private void onTextChanged(object sender, TextChangedEventArgs e)

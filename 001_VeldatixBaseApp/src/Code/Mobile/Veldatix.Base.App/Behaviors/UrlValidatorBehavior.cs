@@ -6,7 +6,7 @@ using Xamarin.Forms;
 namespace Veldatix.Base.App.Behaviors
 {
     /// <summary>Tells whether the server address of the entry it is attached to, once tested, is an absolute http(s) address.</summary>
-    public class UrlValidatorBehavior : Behavior, IUrlValidator
+    public class UrlValidatorBehavior : Behavior<Entry>, IUrlValidator
     {
         public bool IsValid { get; private set; }
 
@@ -14,14 +14,6 @@ namespace Veldatix.Base.App.Behaviors
         {
             IsValid = Uri.TryCreate(url, UriKind.Absolute, out var uri) && (uri.Scheme == Uri.UriSchemeHttp || uri.Scheme == Uri.UriSchemeHttps);
             return Task.CompletedTask;
-        }
-
-        protected override void OnAttach()
-        {
-        }
-
-        protected override void OnDetach()
-        {
         }
     }
 }
