@@ -316,8 +316,8 @@ static class Example
     /// <summary>Whether the view model, or one it holds, shows a busy or refreshing indicator.</summary>
     private static bool busy(object viewModel, int depth)
         => viewModel.GetType().GetProperties().Where(x => x.GetMethod?.IsPublic == true && x.GetIndexParameters().Length == 0).Any(x =>
-            x.PropertyType == typeof(bool) ? x.Name is "IsBusy" or "IsRefreshing" or "IsSomethingLoading" && (bool)x.GetValue(viewModel)
-            : depth > 0 && !x.PropertyType.IsValueType && x.GetValue(viewModel) is System.ComponentModel.INotifyPropertyChanged held
+            x.PropertyType == typeof(bool) ? x.Name is "IsBusy" or "IsRefreshing" or "IsSomethingLoading" && read(x, viewModel) is true
+            : depth > 0 && !x.PropertyType.IsValueType && read(x, viewModel) is System.ComponentModel.INotifyPropertyChanged held
               and not System.Collections.IEnumerable && busy(held, depth - 1));
 
     /// <summary>The main page down to its current pages, then the modal pages and the popups over it.</summary>

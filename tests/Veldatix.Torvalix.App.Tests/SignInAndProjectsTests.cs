@@ -445,7 +445,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task AnOpenApplicationIsPostedWithItsReceiptsAnApprovedOneIsNotAndAPurchaseOrderMakesANewOne()
+        public async Task AnOpenApplicationIsPostedWithItsReceiptsAnApprovedOneIsNotOneInQuotationIsSentAgainAndAPurchaseOrderMakesANewOne()
         {
             openTile("P1001", "VendorsPage");
             var vendors = Screen.Shows<VendorsPageViewModel>(_signedIn.App);
@@ -455,6 +455,13 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).ApplicationViewModels.Single(x => x.Entity.No == "A0002").NavigateToDetailsCommand.Execute();
             Screen.Shows<ApplicationDetailsTabbedPageViewModel>(_signedIn.App).PostCommand.Execute();
             Assert.Empty(_signedIn.Resolve<IQueueItemRepository>().FindAll());
+            await goBack();
+            var inQuotation = Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).ApplicationViewModels.Single(x => x.Entity.No == "A0003");
+            Assert.Equal(("Open", true), (inQuotation.StatusDescription, inQuotation.IsEditable));
+            inQuotation.NavigateToDetailsCommand.Execute();
+            var quotationDetails = Screen.Shows<ApplicationDetailsTabbedPageViewModel>(_signedIn.App);
+            quotationDetails.ApplicationLinesTabViewModel.ApplicationLineViewModels.Single().QuantityToReceive = "1";
+            quotationDetails.PostCommand.Execute();
             await goBack();
             await goBack();
 
@@ -476,6 +483,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Contains("\"QuantityReceived\":4", backend);
             Assert.Contains("Extra crane day", backend);
             Assert.Equal(ApplicationStatusType.Released, _signedIn.Resolve<IApplicationRepository>().Get(x => x.No == "A0001").Status);
+            Assert.Equal(ApplicationStatusType.Released, _signedIn.Resolve<IApplicationRepository>().Get(x => x.No == "A0003").Status);
 
             await goBack();
             Screen.Shows<ApplicationsPageViewModel>(_signedIn.App).AddCommand.Execute();

@@ -173,8 +173,8 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         {
             _eventSubscriber.SubscribeToEvent<GetOrderPosted, Guid?>(id =>
             {
-                if (_getOrderRepository.TryGetById(id, out var getOrder))
-                    setTitle(getOrder.No);
+                if (_getOrderRepository.TryGetById(id, out var getOrder) && !AppDevice.IsTablet())
+                    Title = _breadcrumbService.UpdateAndGetPath(_breadcrumbId, getOrder.No);
             });
         }
 

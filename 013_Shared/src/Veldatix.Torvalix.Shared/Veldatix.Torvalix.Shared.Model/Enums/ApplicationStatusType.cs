@@ -8,12 +8,12 @@ namespace Veldatix.Torvalix.Shared.Model.Enums
         Closed = 3,
         Cancelled = 7,
         // Names the app uses: a new application is open, and reviewed and posted (released) by the user while open;
-        // one the backend asks a quotation for is sent again.
+        // one the backend asks a quotation for comes back open (the backend has no other status for it) and is sent again.
         New = Open,
         Created = Open,
         InReview = Open,
         Posted = Released,
-        InQuotation = 4,
+        InQuotation = Open,
         Rejected = InQuotation
     }
 }
