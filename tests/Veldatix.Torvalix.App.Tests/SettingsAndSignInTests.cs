@@ -9,7 +9,13 @@ using Veldatix.Base.App.ViewModel.PageViewModels;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
+using Veldatix.Base.App.Interface.Replicators;
+using Veldatix.Base.App.Interface.Storage;
+using Veldatix.Torvalix.App.Interface.Replicators;
+using Veldatix.Torvalix.App.Interface.Repositories;
+using Veldatix.Torvalix.App.Model.Models;
 using Xamarin.Essentials.Interfaces;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Veldatix.Torvalix.App.Tests
@@ -67,6 +73,67 @@ namespace Veldatix.Torvalix.App.Tests
             config.Get().TokenExp = DateTime.Now.AddMinutes(10);
             Assert.Equal(LoginCheckStatus.Valid, await app.Container.Resolve<IAuthorizationService>().TryRefreshBecauseExpiryIsNear());
             Assert.True(config.Get().TokenExp > DateTime.Now.AddMinutes(30));
+        }
+
+        [Fact]
+        public async Task TheDatabaseIsSentToSupportExportedToAFileTheMessageNamesAndImportedFromIt()
+        {
+            var signedIn = new SignedInApp();
+            await signedIn.InitializeAsync();
+            try
+            {
+                var appData = Xamarin.Essentials.FileSystem.AppDataDirectory;
+                var menu = (MainPageViewModel)signedIn.App.MainPage.BindingContext;
+                menu.MenuItems.ElementAt(1).Command.Execute(menu.MenuItems.ElementAt(1).CommandParameter);
+                var settings = Screen.Shows<TorvalixAppSettingsPageViewModel>(signedIn.App);
+
+                var backups = Path.Combine(appData, "Documents", "Backup");
+                Page.DialogAnswers.Enqueue("OK");
+                settings.SendDbToServerCommand.Execute();
+                Screen.WaitUntil(() => Page.DialogAnswers.IsEmpty && !Directory.EnumerateFiles(backups).Any(), "the database sent and its archive removed once the backend took it");
+
+                Page.DialogAnswers.Enqueue("Yes");
+                Page.DialogAnswers.Enqueue("OK");
+                settings.ExportDatabaseCommand.Execute();
+                Screen.WaitUntil(() => Page.DialogAnswers.IsEmpty, "the database exported");
+                var export = Assert.Single(Directory.GetFiles(backups, "DbBackup.SQLite.*.anna.zip"));
+
+                var projects = signedIn.Resolve<IProjectRepository>();
+                projects.Delete(projects.FindAll().Single(x => x.No == "P1002"));
+                Xamarin.Essentials.FilePicker.FileToPick = export;
+                Page.DialogAnswers.Enqueue("Yes");
+                settings.ImportDatabaseCommand.Execute();
+                Screen.WaitUntil(() => ((CloseApplicationService)signedIn.Resolve<ICloseApplicationService>()).IsRequested, "the app closed after the import");
+
+                var restarted = new App(new PlatformInitializer(appData));
+                Assert.Contains("P1002", restarted.Container.Resolve<IProjectRepository>().FindAll().Select(x => x.No));
+            }
+            finally
+            {
+                await signedIn.DisposeAsync();
+            }
+        }
+
+        [Fact]
+        public async Task AProjectPostWaitsInTheQueueWithItsErrorWhileTheBackendIsUnreachableAndGoesOutOnceItAnswers()
+        {
+            var signedIn = new SignedInApp();
+            await signedIn.InitializeAsync();
+            var port = new Uri(signedIn.Url).Port;
+            await signedIn.Backend.DisposeAsync();
+            var queue = signedIn.Resolve<IHighPrioMessageQueue>();
+            signedIn.Resolve<IPlotCommentRepository>().Insert(new PlotComment { PlotId = signedIn.Plot.SystemId, Comment = "Paint the fence", CreationDate = DateTime.Now },
+                InsertOptions.CreateOffline);
+            signedIn.Resolve<IAppMainReplicator>().PostProject(signedIn.HarbourHouses.SystemId);
+
+            await queue.FlushQueue();
+            Assert.NotNull(Assert.Single(((Veldatix.Base.App.Replicator.MessageQueue.MessageQueueProgressReporter)signedIn.Resolve<IMessageQueueProgressReporter>()).QueueItems, x => x.QueueItem.Command == "ProjectPost").Exception);
+            Assert.Single(signedIn.Resolve<IHighPrioQueueItemRepository>().FindAll());
+
+            await using var backend = Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json"));
+            await queue.FlushQueue();
+            Assert.Empty(signedIn.Resolve<IHighPrioQueueItemRepository>().FindAll());
+            Assert.Contains("Paint the fence", await new HttpClient().GetStringAsync($"{signedIn.Url}api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
         }
     }
 }

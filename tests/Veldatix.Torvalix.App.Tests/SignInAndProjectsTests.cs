@@ -26,7 +26,7 @@ namespace Veldatix.Torvalix.App.Tests
     /// <summary>The app signed in as anna at the backend stand-in, with the projects and the plots of P1001 refreshed.</summary>
     public class SignedInApp : IAsyncLifetime
     {
-        private WebApplication _backend;
+        public WebApplication Backend { get; private set; }
 
         public App App { get; private set; }
 
@@ -50,7 +50,7 @@ namespace Veldatix.Torvalix.App.Tests
 
         public async Task InitializeAsync()
         {
-            (_backend, Url) = StartBackend();
+            (Backend, Url) = StartBackend();
             App = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
             Screen.LetStartSettle();
 
@@ -65,7 +65,7 @@ namespace Veldatix.Torvalix.App.Tests
             }
         }
 
-        public async Task DisposeAsync() => await _backend.DisposeAsync();
+        public async Task DisposeAsync() => await Backend.DisposeAsync();
     }
 
     public class SignInAndProjectsTests : IClassFixture<SignedInApp>
@@ -224,6 +224,24 @@ namespace Veldatix.Torvalix.App.Tests
             signatures.Delete(signatures.Get(x => x.ParentId == plotId));
             await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(project);
             Assert.True(signatures.Exists(x => x.ParentId == plotId));
+        }
+
+        [Fact]
+        public async Task AProjectsElementsAreListedFoundBySearchAndAnElementOpensWithItsDocumentsChecklistsAndIssues()
+        {
+            await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(_signedIn.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1002"));
+            openTile("P1002", "ElementsPage");
+            var elements = Screen.Shows<ElementsPageViewModel>(_signedIn.App);
+            Screen.WaitUntil(() => elements.ElementViewModels.Count == 2, "the project's two elements");
+
+            elements.SearchFilter = "roo";
+            Screen.WaitUntil(() => elements.ElementViewModels.Count == 1, "the element found");
+            elements.ElementViewModels.Single().NavigateToDetailsCommand.Execute();
+
+            var details = Screen.Shows<ElementDetailsTabbedPageViewModel>(_signedIn.App);
+            Assert.Equal(new object[] { details.ElementDocumentsTabViewModel, details.ChecklistCopiesTabViewModel, details.IssuesTabViewModel }, tabViewModels());
+            Assert.DoesNotContain(null, tabViewModels());
+            Assert.EndsWith("ROOF", details.Title);
         }
 
         [Fact]
