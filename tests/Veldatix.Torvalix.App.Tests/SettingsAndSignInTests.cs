@@ -76,7 +76,7 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
-        public async Task TheDatabaseIsSentToSupportExportedToAFileTheMessageNamesAndImportedFromIt()
+        public async Task TheDatabaseIsSentToSupportExportedToAFileAndImportedFromIt()
         {
             var signedIn = new SignedInApp();
             await signedIn.InitializeAsync();
