@@ -10,7 +10,10 @@
 //   back                   presses the hardware back button
 //   answer <button>        answers the next dialog with that button
 //   sign                   draws a signature on the signature pad of the page on top
-//   touch <x> <y>          draws the drawing canvas of the page on top and presses and releases a finger at (x, y) on it
+//   touch <x> <y> [<x2> <y2>]  draws the drawing canvases of the page on top and touches them and its touch effects with a
+//                          finger: pressed at (x, y), moved to (x2, y2) where given, and released
+//   tap <name>             taps what the page on top shows by its name: an element's x:Name, a toolbar item's text or an
+//                          image's resource name
 //   photos <folder>        the camera's photos are taken from that folder
 //   pick <file>            the file picker picks that file
 //   wait <seconds>         leaves the app open that long (the message queues send what is queued)
@@ -72,9 +75,11 @@ while ((line = Console.ReadLine()) != null)
         case "sign":
             Example.Sign(app);
             break;
-        case "touch" when words.Length == 3 && float.TryParse(words[1], System.Globalization.CultureInfo.InvariantCulture, out var x)
-                                            && float.TryParse(words[2], System.Globalization.CultureInfo.InvariantCulture, out var y):
-            Example.Touch(app, x, y);
+        case "touch" when Example.Points(argument) is { Length: 2 or 4 } points:
+            Example.Touch(app, points);
+            break;
+        case "tap" when argument != null:
+            Example.Tap(app, argument);
             break;
         case "answer" when argument != null:
             Page.DialogAnswers.Enqueue(argument);
@@ -194,22 +199,69 @@ static class Example
         }
     }
 
-    /// <summary>Draws the drawing canvases of the page on top (laid out as a phone's page, 360 x 640) and touches them at (x, y) with a finger.</summary>
-    public static void Touch(PrismApplicationBase app, float x, float y)
+    /// <summary>The numbers of the words, or null where one is not a number.</summary>
+    public static float[] Points(string words)
     {
-        var canvases = elements(visiblePages(app).Last()).Select(e => e.Value).OfType<SkiaSharp.Views.Forms.SKCanvasView>().ToList();
+        var numbers = (words ?? "").Split(' ', StringSplitOptions.RemoveEmptyEntries)
+            .Select(x => float.TryParse(x, System.Globalization.CultureInfo.InvariantCulture, out var number) ? number : float.NaN).ToArray();
+        return numbers.Any(float.IsNaN) ? null : numbers;
+    }
+
+    /// <summary>Draws the drawing canvases of the page on top and of the views of its shown tab (laid out as a phone's page, 360 x 640),
+    /// and touches them and the touch effects there with a finger: pressed at the first point, moved to the second where given,
+    /// and released.</summary>
+    public static void Touch(PrismApplicationBase app, float[] points)
+    {
+        var shown = shownElements(app).Select(x => x.Element).Distinct().ToList();
+        var canvases = shown.OfType<SkiaSharp.Views.Forms.SKCanvasView>().ToList();
+        var effects = shown.SelectMany(x => x.Effects.OfType<Veldatix.Base.App.Behaviors.CustomEventArgs.TouchEffect>().Select(effect => (Element: x, Effect: effect))).ToList();
         foreach (var canvas in canvases)
         {
+            canvas.Layout(new Rectangle(0, 0, canvas.CanvasSize.Width, canvas.CanvasSize.Height));
             canvas.InvalidateSurface();
-            foreach (var action in new[] { SkiaSharp.Views.Forms.SKTouchAction.Pressed, SkiaSharp.Views.Forms.SKTouchAction.Released })
+        }
+
+        var pressed = Veldatix.Base.App.Behaviors.CustomEventArgs.TouchActionType.Pressed;
+        var moved = Veldatix.Base.App.Behaviors.CustomEventArgs.TouchActionType.Moved;
+        var released = Veldatix.Base.App.Behaviors.CustomEventArgs.TouchActionType.Released;
+        foreach (var (action, at) in points.Length == 4 ? new[] { (pressed, 0), (moved, 2), (released, 2) } : new[] { (pressed, 0), (released, 0) })
+        {
+            foreach (var canvas in canvases)
             {
-                canvas.SendTouch(new SkiaSharp.Views.Forms.SKTouchEventArgs(1, action, new SkiaSharp.SKPoint(x, y), action == SkiaSharp.Views.Forms.SKTouchAction.Pressed));
+                canvas.SendTouch(new SkiaSharp.Views.Forms.SKTouchEventArgs(1, Enum.Parse<SkiaSharp.Views.Forms.SKTouchAction>(action.ToString()),
+                    new SkiaSharp.SKPoint(points[at], points[at + 1]), action != released));
+            }
+
+            foreach (var (element, effect) in effects)
+            {
+                effect.OnTouchAction(element, new Veldatix.Base.App.Behaviors.CustomEventArgs.TouchActionEventArgs(1, action, new Point(points[at], points[at + 1]), action != released));
             }
         }
 
-        if (canvases.Count == 0)
+        if (canvases.Count == 0 && effects.Count == 0)
         {
             Console.WriteLine("No page shown has a drawing to touch.");
+        }
+    }
+
+    /// <summary>Taps what the page on top shows by its name: an element's x:Name (the view in it that takes taps), a toolbar item's
+    /// text or an image's resource name (whole or its end).</summary>
+    public static void Tap(PrismApplicationBase app, string name)
+    {
+        var element = shownElements(app).FirstOrDefault(x => x.Name == name || x.Element is MenuItem { Text: var text } && text == name
+            || x.Element is Image { Source: StreamImageSource { Resource: { } resource } } && (resource == name || resource.EndsWith("." + name))).Element;
+        var view = element == null ? null : descendants(element).Select(x => x.Element).OfType<View>().FirstOrDefault(x => x.GestureRecognizers.Any());
+        if (element is MenuItem item)
+        {
+            item.Activate();
+        }
+        else if (view != null)
+        {
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(x => x.SendTapped(view));
+        }
+        else
+        {
+            Console.WriteLine($"The page shown has no {name} to tap.");
         }
     }
 
@@ -232,14 +284,37 @@ static class Example
         => reachableViewModels(app).Select(x => path.Split('.').Aggregate((object)x, member)).FirstOrDefault(x => x != null)
            ?? visiblePages(app).Reverse().SelectMany(elements).FirstOrDefault(x => x.Name == path).Value;
 
-    /// <summary>The named elements of a page (the fields its XAML makes, of its class and the classes it derives from).</summary>
-    private static IEnumerable<(string Name, object Value)> elements(Page page)
+    /// <summary>The named elements of a page or view (the fields its XAML makes, of its class and the classes it derives from).</summary>
+    private static IEnumerable<(string Name, object Value)> elements(Element element)
     {
-        for (var type = page.GetType(); type != typeof(Page); type = type.BaseType)
+        for (var type = element.GetType(); type.Assembly != typeof(Page).Assembly; type = type.BaseType)
         {
             foreach (var field in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
             {
-                yield return (field.Name, field.GetValue(page));
+                yield return (field.Name, field.GetValue(element));
+            }
+        }
+    }
+
+    /// <summary>What the page on top shows: it, the views in it and in them (their content and named views), its toolbar items.</summary>
+    private static IEnumerable<(string Name, Element Element)> shownElements(PrismApplicationBase app)
+        => descendants(visiblePages(app).Last()).Concat(visiblePages(app).Last().ToolbarItems.Select(x => ((string)null, (Element)x)));
+
+    private static IEnumerable<(string Name, Element Element)> descendants(Element root)
+    {
+        var seen = new HashSet<Element> { root };
+        var pending = new Queue<Element>(new[] { root });
+        yield return (null, root);
+        while (pending.TryDequeue(out var element))
+        {
+            foreach (var (name, child) in elements(element).Where(x => x.Value is View).Select(x => (x.Name, (Element)x.Value))
+                         .Concat(element.LogicalChildren.Select(x => ((string)null, x))))
+            {
+                yield return (name, child);
+                if (seen.Add(child))
+                {
+                    pending.Enqueue(child);
+                }
             }
         }
     }

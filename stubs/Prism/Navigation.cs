@@ -147,9 +147,10 @@ namespace Prism.Navigation
                 return new NavigationResult { Exception = new InvalidOperationException("There is no page to go back to.") };
             }
 
+            // The popped page disappears during the pop, before Prism tells it it was navigated from.
+            sendAppearing(shown);
             onNavigatedFrom(page, backParameters);
             onNavigatedTo(currentTab(visiblePage()), backParameters);
-            sendAppearing(shown);
             return await Task.FromResult<INavigationResult>(new NavigationResult { Success = true });
         }
 

@@ -255,6 +255,13 @@ namespace Xamarin.Forms
         }
 
         public ICommand Command { get; set; }
+
+        /// <summary>What the platform does when the item is tapped.</summary>
+        public void Activate()
+        {
+            Command?.Execute(null);
+            Clicked?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public class ToolbarItem : MenuItem

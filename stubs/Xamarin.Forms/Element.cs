@@ -281,6 +281,7 @@ namespace Xamarin.Forms
         }
     }
 
+    [ContentProperty(nameof(Content))]
     public class ContentView : Layout
     {
         private View _content;

@@ -141,7 +141,7 @@ namespace Xamarin.Forms
         public static ImageSource FromResource(string resource, Assembly sourceAssembly = null)
         {
             sourceAssembly ??= Assembly.GetCallingAssembly();
-            return new StreamImageSource { Stream = _ => Task.FromResult(sourceAssembly.GetManifestResourceStream(resource)) };
+            return new StreamImageSource { Resource = resource, Stream = _ => Task.FromResult(sourceAssembly.GetManifestResourceStream(resource)) };
         }
 
         public static implicit operator ImageSource(string source) => FromFile(source);
@@ -155,6 +155,9 @@ namespace Xamarin.Forms
     public sealed class StreamImageSource : ImageSource
     {
         public Func<CancellationToken, Task<Stream>> Stream { get; set; }
+
+        /// <summary>The embedded resource it streams, where it was made from one (the name a user's tap finds an image by).</summary>
+        public string Resource { get; set; }
     }
 
     public abstract class WebViewSource : BindableObject

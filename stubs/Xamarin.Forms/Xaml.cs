@@ -1,6 +1,9 @@
 // Stand-in for Xamarin.Forms (not the library): the Xamarin.Forms.Xaml members that code-behind and
 // the generated InitializeComponent use. XAML markup is not interpreted.
 using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
 
 namespace Xamarin.Forms.Xaml
 {
@@ -38,6 +41,21 @@ namespace Xamarin.Forms.Xaml
         public static TXaml LoadFromXaml<TXaml>(this TXaml view, Type callingType)
         {
             return view;
+        }
+
+        /// <summary>Puts an element written inside another where the XAML loader puts it: in the other's content property.</summary>
+        public static void AddContent(object parent, object child)
+        {
+            var name = parent.GetType().GetCustomAttribute<ContentPropertyAttribute>(true).Name;
+            var property = parent.GetType().GetProperties().First(x => x.Name == name);
+            if (property.GetValue(parent) is IList list)
+            {
+                list.Add(child);
+            }
+            else
+            {
+                property.SetValue(parent, child);
+            }
         }
     }
 

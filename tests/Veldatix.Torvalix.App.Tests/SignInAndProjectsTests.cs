@@ -15,7 +15,12 @@ using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Veldatix.Torvalix.App.ViewModel.Pickers;
+using SkiaSharp;
 using SkiaSharp.Views.Forms;
+using Veldatix.Base.App.Behaviors.CustomEventArgs;
+using Veldatix.Base.App.Controls;
+using Veldatix.Base.App.Interface.Storage;
+using Veldatix.Base.App.Views;
 using Veldatix.Torvalix.App.Views;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Xamarin.Forms;
@@ -109,9 +114,25 @@ namespace Veldatix.Torvalix.App.Tests
         /// <summary>Presses the back button.</summary>
         private Task goBack() => _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
 
-        /// <summary>The camera takes a one-pixel photo of that name.</summary>
-        private static void cameraTakes(string name)
-            => Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file(name, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+        /// <summary>The camera takes a photo of that name: one pixel, unless the content is given.</summary>
+        private static void cameraTakes(string name, byte[] content = null)
+            => Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file(name, content ?? Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
+
+        /// <summary>A finger on the drawing of a view, laid out as a phone's page (360 x 640): pressed at the first point, moved to the
+        /// others and released, on the touch effect its XAML gives it.</summary>
+        private static void touch(VisualElement view, string canvasName, params Point[] points)
+        {
+            var canvas = (SKCanvasView)view.GetType().GetField(canvasName, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(view);
+            canvas.Layout(new Rectangle(0, 0, 360, 640));
+            canvas.InvalidateSurface();
+            var effectOwner = view.LogicalChildren.Single(x => x.Effects.Any());
+            var effect = (Veldatix.Base.App.Behaviors.CustomEventArgs.TouchEffect)effectOwner.Effects.Single();
+            var actions = points.Select((x, i) => (Point: x, Type: i == 0 ? TouchActionType.Pressed : TouchActionType.Moved)).Append((Point: points[^1], Type: TouchActionType.Released));
+            foreach (var (point, type) in actions)
+            {
+                effect.OnTouchAction(effectOwner, new TouchActionEventArgs(1, type, point, type != TouchActionType.Released));
+            }
+        }
 
         private object[] tabViewModels() => ((TabbedPage)Screen.Top(_signedIn.App)).Children.Select(x => x.BindingContext).ToArray();
 
@@ -310,6 +331,39 @@ namespace Veldatix.Torvalix.App.Tests
         }
 
         [Fact]
+        public async Task APhotoDrawnOnInRedIsSavedWithTheStrokeAndANewThumbnail()
+        {
+            openTile("P1001", "ProjectDocumentsPage");
+            var page = Screen.Shows<ProjectDocumentsPageViewModel>(_signedIn.App);
+            var local = page.GroupedDocumentViewModels[1];
+            var before = local.Select(x => x.Entity.SystemId).ToList();
+            using (var grey = new SKBitmap(240, 160))
+            {
+                grey.Erase(SKColors.Gray);
+                cameraTakes("wall.png", SKImage.FromBitmap(grey).Encode(SKEncodedImageFormat.Png, 100).ToArray());
+            }
+
+            page.TakePhotoCommand.Execute();
+            Screen.WaitUntil(() => local.Count == before.Count + 1, "the photo");
+            var card = local.Single(x => !before.Contains(x.Entity.SystemId));
+            var documents = _signedIn.Resolve<ITorvalixDocumentRepository>();
+            var photo = documents.GetById(card.Entity.SystemId);
+            card.DrawCommand.Execute();
+            Screen.Shows<PhotoEditPageViewModel>(_signedIn.App);
+            var editor = (PhotoEditPage)Screen.Top(_signedIn.App);
+            var colors = (ColorPicker)typeof(PhotoEditPage).GetField("_colorPicker", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(editor);
+            var red = (BoxView)((ContentView)typeof(ColorPicker).GetField("_redColorContentView", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(colors)).Content;
+            red.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(red);
+            touch(editor, "_canvasView", new Point(20, 20), new Point(200, 100));
+            Page.DialogAnswers.Enqueue("OK");
+            await goBack();
+
+            Screen.WaitUntil(() => !documents.GetById(photo.SystemId).Thumbnail.SequenceEqual(photo.Thumbnail), "the drawn photo saved");
+            using var drawn = SKBitmap.Decode(_signedIn.Resolve<ISqliteBlobStorage>().Get(photo.BlobIdx).Blob);
+            Assert.Equal((240, 160, SKColors.Red, SKColors.Gray), (drawn.Width, drawn.Height, drawn.GetPixel(110, 60), drawn.GetPixel(20, 140)));
+        }
+
+        [Fact]
         public async Task ADeliveryWithAnOpenChecklistIsNotSignedAndOneSignedByBothBuyersKeepsItsSignaturesThroughAPostAndARefresh()
         {
             openTile("P1001", "DeliveriesPage");
@@ -446,6 +500,10 @@ namespace Veldatix.Torvalix.App.Tests
             var issueTabs = (TabbedPage)Screen.Top(_signedIn.App);
             issueTabs.CurrentPage = issueTabs.Children[2];
             Screen.WaitUntil(() => issuePage.IssuePinpointTabViewModel.DocumentUsage is { PointX: 32m, PointY: 24m }, "the issue's pinpoint on its tab");
+            Page.DialogAnswers.Enqueue("OK");
+            touch(((ContentPage)issueTabs.CurrentPage).Content, "canvasView", new Point(90, 90));
+            var usages = _signedIn.Resolve<Veldatix.Torvalix.App.Interface.Repositories.IDocumentUsageRepository>();
+            Screen.WaitUntil(() => usages.GetById(issuePage.IssuePinpointTabViewModel.DocumentUsage.SystemId) is { PointX: 16m, PointY: 16m }, "the pinpoint moved");
             var issueDetails = issuePage.IssueDetailsTabViewModel;
             issueDetails.IssueViewModel.EditSolutionCommand.Execute();
             var solution = Screen.Shows<IssueSolutionEditorPopupPageViewModel>(_signedIn.App);
