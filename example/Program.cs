@@ -298,7 +298,10 @@ static class Example
 
     /// <summary>What the page on top shows: it, the views in it and in them (their content and named views), its toolbar items.</summary>
     private static IEnumerable<(string Name, Element Element)> shownElements(PrismApplicationBase app)
-        => descendants(visiblePages(app).Last()).Concat(visiblePages(app).Last().ToolbarItems.Select(x => ((string)null, (Element)x)));
+    {
+        var top = visiblePages(app).Last();
+        return descendants(top).Concat(top.ToolbarItems.Select(x => ((string)null, (Element)x)));
+    }
 
     private static IEnumerable<(string Name, Element Element)> descendants(Element root)
     {

@@ -21,7 +21,6 @@ using Veldatix.Base.App.Behaviors.CustomEventArgs;
 using Veldatix.Base.App.Controls;
 using Veldatix.Base.App.Interface.Storage;
 using Veldatix.Base.App.Views;
-using Veldatix.Torvalix.App.Views;
 using Veldatix.Torvalix.Shared.Model.Enums;
 using Xamarin.Forms;
 using Xunit;
@@ -118,11 +117,23 @@ namespace Veldatix.Torvalix.App.Tests
         private static void cameraTakes(string name, byte[] content = null)
             => Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file(name, content ?? Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
 
+        /// <summary>The element of a page or view that its XAML (or that of the class it derives from) names so.</summary>
+        private static T named<T>(object view, string name)
+        {
+            var type = view.GetType();
+            while (type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic) == null)
+            {
+                type = type.BaseType;
+            }
+
+            return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(view);
+        }
+
         /// <summary>A finger on the drawing of a view, laid out as a phone's page (360 x 640): pressed at the first point, moved to the
         /// others and released, on the touch effect its XAML gives it.</summary>
         private static void touch(VisualElement view, string canvasName, params Point[] points)
         {
-            var canvas = (SKCanvasView)view.GetType().GetField(canvasName, BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(view);
+            var canvas = named<SKCanvasView>(view, canvasName);
             canvas.Layout(new Rectangle(0, 0, 360, 640));
             canvas.InvalidateSurface();
             var effectOwner = view.LogicalChildren.Single(x => x.Effects.Any());
@@ -351,8 +362,7 @@ namespace Veldatix.Torvalix.App.Tests
             card.DrawCommand.Execute();
             Screen.Shows<PhotoEditPageViewModel>(_signedIn.App);
             var editor = (PhotoEditPage)Screen.Top(_signedIn.App);
-            var colors = (ColorPicker)typeof(PhotoEditPage).GetField("_colorPicker", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(editor);
-            var red = (BoxView)((ContentView)typeof(ColorPicker).GetField("_redColorContentView", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(colors)).Content;
+            var red = (BoxView)named<ContentView>(named<ColorPicker>(editor, "_colorPicker"), "_redColorContentView").Content;
             red.GestureRecognizers.OfType<TapGestureRecognizer>().Single().SendTapped(red);
             touch(editor, "_canvasView", new Point(20, 20), new Point(200, 100));
             Page.DialogAnswers.Enqueue("OK");
@@ -460,7 +470,7 @@ namespace Veldatix.Torvalix.App.Tests
             Screen.WaitUntil(() => drawings.DocumentViewModels.Count == 1, "the plot's registration drawing");
             drawings.DocumentViewModels[0].OpenDocument.Execute(null);
             var pinpoint = Screen.Shows<IssueCreationPinpointPageViewModel>(_signedIn.App);
-            var canvas = (SKCanvasView)typeof(IssuePinpointTab).GetField("canvasView", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(Screen.Top(_signedIn.App));
+            var canvas = named<SKCanvasView>(Screen.Top(_signedIn.App), "canvasView");
             Screen.WaitUntil(() => pinpoint.DocumentViewModel?.Entity.BlobIdx != null, "the drawing");
             canvas.InvalidateSurface();
             foreach (var touch in new[] { SKTouchAction.Pressed, SKTouchAction.Released })
