@@ -1,4 +1,6 @@
 using Prism;
+using Veldatix.Base.App.ViewModel.PageViewModels;
+using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Xamarin.Forms;
 
 namespace Veldatix.Torvalix.App.Tests
@@ -24,6 +26,16 @@ namespace Veldatix.Torvalix.App.Tests
             TViewModel viewModel = default;
             WaitUntil(() => Top(app)?.BindingContext is TViewModel shown && (viewModel = shown) != null, $"a page with a {typeof(TViewModel).Name}");
             return viewModel;
+        }
+
+        /// <summary>Taps the Projects menu item, the project and the tile, as a user does.</summary>
+        public static void OpenTile(PrismApplicationBase app, string projectNo, string tile)
+        {
+            var menuItem = ((MainPageViewModel)app.MainPage.BindingContext).MenuItems.First();
+            menuItem.Command.Execute(menuItem.CommandParameter);
+            Shows<ProjectsPageViewModel>(app).ProjectViewModels.Single(x => x.Entity.No == projectNo).NavigateToDetailsCommand.Execute();
+            var feature = Shows<ProjectLandingPageViewModel>(app).ProjectFeatures.Single(x => x.CommandParameter == tile);
+            feature.Command.Execute(feature.CommandParameter);
         }
 
         /// <summary>Waits as a user reads the first page: the start's login check, on another thread, ends (the app's startup

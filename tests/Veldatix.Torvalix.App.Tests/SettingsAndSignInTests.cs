@@ -135,5 +135,26 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Empty(signedIn.Resolve<IHighPrioQueueItemRepository>().FindAll());
             Assert.Contains("Paint the fence", await new HttpClient().GetStringAsync($"{signedIn.Url}api/v1/companies/Q1JPTlVT/projects/UDEwMDE"));
         }
+
+        [Fact]
+        public async Task APhotoOneDeviceTookBeforeItsFirstProjectPullAndSentIsPulledWithTheProjectOnAnother()
+        {
+            var (backend, url) = SignedInApp.StartBackend();
+            await using var _ = backend;
+            var taking = await SignedInApp.SignIn(url);
+            Screen.OpenTile(taking, "P1001", "ProjectDocumentsPage");
+            var documentsPage = Screen.Shows<ProjectDocumentsPageViewModel>(taking);
+            SignInAndProjectsTests.CameraTakes("site.png");
+            documentsPage.TakePhotoCommand.Execute();
+            Screen.WaitUntil(() => documentsPage.GroupedDocumentViewModels[1].Count == 1, "the photo");
+            taking.Container.Resolve<IAppMainReplicator>().PostProject(taking.Container.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1001").SystemId);
+            await taking.Container.Resolve<IHighPrioMessageQueue>().FlushQueue();
+            await taking.Container.Resolve<INormalPrioMessageQueue>().FlushQueue();
+
+            var pulling = await SignedInApp.SignIn(url);
+            await pulling.Container.Resolve<IAppMainReplicator>().PullProjectAsync(pulling.Container.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1001"));
+
+            Assert.Equal(new[] { "BO0001", "BO0002", "D00003" }, pulling.Container.Resolve<ITorvalixDocumentRepository>().FindAll().Select(x => x.DocumentNo).OrderBy(x => x));
+        }
     }
 }

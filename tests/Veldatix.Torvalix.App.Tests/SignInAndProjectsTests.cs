@@ -52,15 +52,22 @@ namespace Veldatix.Torvalix.App.Tests
             return (Veldatix.Torvalix.Backend.Backend.Start(port, Path.Combine(AppContext.BaseDirectory, "example-data.json")), $"http://127.0.0.1:{port}/");
         }
 
+        /// <summary>A new device signed in as anna at the backend, with the projects refreshed.</summary>
+        public static async Task<App> SignIn(string url)
+        {
+            var app = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
+            Screen.LetStartSettle();
+
+            await app.Container.Resolve<IAuthorizationService>().UpdateEndpoints(url);
+            await app.Container.Resolve<IAuthorizationService>().LoginIdentityServer4("anna", "anna-example");
+            await app.Container.Resolve<IAppMainReplicator>().PullProjectsAsync();
+            return app;
+        }
+
         public async Task InitializeAsync()
         {
             (Backend, Url) = StartBackend();
-            App = new App(new PlatformInitializer(Directory.CreateTempSubdirectory().FullName));
-            Screen.LetStartSettle();
-
-            await Resolve<IAuthorizationService>().UpdateEndpoints(Url);
-            await Resolve<IAuthorizationService>().LoginIdentityServer4("anna", "anna-example");
-            await Resolve<IAppMainReplicator>().PullProjectsAsync();
+            App = await SignIn(Url);
             HarbourHouses = Resolve<IProjectRepository>().FindAll().SingleOrDefault(x => x.No == "P1001");
             if (HarbourHouses != null)
             {
@@ -92,15 +99,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal(new[] { "P1001", "P1002", "P1003" }, _signedIn.Resolve<IProjectRepository>().FindAll().Select(x => x.No).OrderBy(x => x));
         }
 
-        /// <summary>Taps the Projects menu item, the project and the tile, as a user does.</summary>
-        private void openTile(string projectNo, string tile)
-        {
-            var menuItem = ((MainPageViewModel)_signedIn.App.MainPage.BindingContext).MenuItems.First();
-            menuItem.Command.Execute(menuItem.CommandParameter);
-            Screen.Shows<ProjectsPageViewModel>(_signedIn.App).ProjectViewModels.Single(x => x.Entity.No == projectNo).NavigateToDetailsCommand.Execute();
-            var feature = Screen.Shows<ProjectLandingPageViewModel>(_signedIn.App).ProjectFeatures.Single(x => x.CommandParameter == tile);
-            feature.Command.Execute(feature.CommandParameter);
-        }
+        private void openTile(string projectNo, string tile) => Screen.OpenTile(_signedIn.App, projectNo, tile);
 
         /// <summary>Opens the project's Plots tile and taps the plot.</summary>
         private PlotDetailsTabbedPageViewModel openPlot(string projectNo, string plotNo)
@@ -114,7 +113,7 @@ namespace Veldatix.Torvalix.App.Tests
         private Task goBack() => _signedIn.App.Container.Resolve<Prism.Navigation.INavigationService>().GoBackAsync();
 
         /// <summary>The camera takes a photo of that name: one pixel, unless the content is given.</summary>
-        private static void cameraTakes(string name, byte[] content = null)
+        internal static void CameraTakes(string name, byte[] content = null)
             => Xamarin.Essentials.MediaPicker.PhotosFolder = Path.GetDirectoryName(file(name, content ?? Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAIAAACQd1PeAAAADElEQVR4nGNgYGAAAAAEAAH2FzhVAAAAAElFTkSuQmCC")));
 
         /// <summary>The element of a page or view that its XAML (or that of the class it derives from) names so.</summary>
@@ -192,7 +191,7 @@ namespace Veldatix.Torvalix.App.Tests
             var issueDetails = Screen.Shows<IssueCreationDetailsPageViewModel>(_signedIn.App);
             issueDetails.IssueViewModel.Entity.Description = "Door handle loose";
             issueDetails.NextCommand.Execute();
-            cameraTakes("door.png");
+            CameraTakes("door.png");
             var issuePhotos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
             issuePhotos.TakePhotoCommand.Execute();
             Screen.WaitUntil(() => issuePhotos.GroupedDocumentViewModels.Sum(x => x.Count) == 1);
@@ -305,7 +304,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.StartsWith("%PDF-1.4 handover folder", File.ReadAllText(opened));
 
             var local = page.GroupedDocumentViewModels[1];
-            cameraTakes("site.png");
+            CameraTakes("site.png");
             page.TakePhotoCommand.Execute();
             Screen.WaitUntil(() => local.Count == 1, "the photo");
             foreach (var (name, content) in new[] { ("snags.pdf", "%PDF-1.4 snags"u8.ToArray()), ("notes.txt", "notes"u8.ToArray()), ("drawings.pdf", new byte[400000]) })
@@ -351,7 +350,7 @@ namespace Veldatix.Torvalix.App.Tests
             using (var grey = new SKBitmap(240, 160))
             {
                 grey.Erase(SKColors.Gray);
-                cameraTakes("wall.png", SKImage.FromBitmap(grey).Encode(SKEncodedImageFormat.Png, 100).ToArray());
+                CameraTakes("wall.png", SKImage.FromBitmap(grey).Encode(SKEncodedImageFormat.Png, 100).ToArray());
             }
 
             page.TakePhotoCommand.Execute();
@@ -479,7 +478,7 @@ namespace Veldatix.Torvalix.App.Tests
             }
 
             pinpoint.NextCommand.Execute();
-            cameraTakes("tap.png");
+            CameraTakes("tap.png");
             var photos = Screen.Shows<IssueCreationPhotosPageViewModel>(_signedIn.App);
             photos.TakePhotoCommand.Execute();
             Screen.WaitUntil(() => photos.GroupedDocumentViewModels.Sum(x => x.Count) == 1, "the photo");
