@@ -9,7 +9,7 @@ namespace Veldatix.Base.App.Service.Other
         public static void CallPhoneNumber(string phoneNumber)
         {
             if (string.IsNullOrEmpty(phoneNumber)) { return; }
-            var cleanPhoneNumber = Regex.Replace(phoneNumber, @"[^\d]", "");
+            var cleanPhoneNumber = Regex.Replace(phoneNumber, @"[^\d+]", "");
 
             var uri = new Uri($"tel:{cleanPhoneNumber}");
             if (Launcher.CanOpenAsync(uri).Result)
