@@ -48,6 +48,8 @@ namespace Veldatix.Base.App.Service.Other
                 await fileStream.CopyToAsync(memoryStream);
             }
 
+            memoryStream.Position = 0;
+
             deleteTempFile(filename);
 
             return memoryStream;
