@@ -44,6 +44,8 @@ namespace Veldatix.Base.App.Controls
             await Task.Delay(_delayBeforeKeyboardOpen);
             if (_parentPage == null)
                 _parentPage = GetParentPage();
+            if (_parentPage == null)
+                return;
 
             _defaultBottomPadding = _parentPage.Padding;
             var padding = _defaultBottomPadding;
@@ -54,10 +56,10 @@ namespace Veldatix.Base.App.Controls
         protected virtual Page GetParentPage()
         {
             Element element = this;
-            while (!(element.Parent is NavigationPage))
+            while (element.Parent != null && !(element.Parent is NavigationPage) && !(element.Parent is Application))
                 element = element.Parent;
 
-            return (Page) element;
+            return element as Page;
         }
     }
 }
