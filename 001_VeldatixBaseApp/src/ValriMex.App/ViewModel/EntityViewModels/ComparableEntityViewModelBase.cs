@@ -22,7 +22,10 @@ namespace Veldatix.Base.App.ViewModel.EntityViewModels
 
         public int CompareTo(TV other)
         {
-            return ABeforeB((TV)this, other) ? -1 : 1;
+            if (ReferenceEquals(this, other)) return 0;
+            if (other == null) return 1;
+            if (ABeforeB((TV)this, other)) return -1;
+            return ABeforeB(other, (TV)this) ? 1 : 0;
         }
 
         protected virtual bool ABeforeB(TV a, TV b)
