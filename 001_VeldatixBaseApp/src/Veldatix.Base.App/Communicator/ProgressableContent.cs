@@ -67,7 +67,7 @@ namespace Veldatix.Base.App.Communicator
         {
             length = _content.Headers.ContentLength ?? 0;
 
-            return true;
+            return _content.Headers.ContentLength.HasValue;
         }
 
         protected override void Dispose(bool disposing)
