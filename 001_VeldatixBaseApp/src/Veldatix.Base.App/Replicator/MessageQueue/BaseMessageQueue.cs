@@ -133,7 +133,7 @@ namespace Veldatix.Base.App.Replicator.MessageQueue
                     _flushLoopTask = new Task(flushLoop);
                 }
 
-                if (_flushLoopTask.Status == TaskStatus.Running)
+                if (_flushLoopTask.Status != TaskStatus.Created)
                 {
                     return;
                 }
