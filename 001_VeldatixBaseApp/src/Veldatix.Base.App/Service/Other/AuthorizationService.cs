@@ -834,6 +834,9 @@ public class AuthorizationService : IAuthorizationService
             RefreshToken = appConfig.RefreshToken
         });
 
+        if (tokenResponse.IsError && tokenResponse.ErrorType == ResponseErrorType.Exception)
+            return LoginCheckStatus.None;
+
         return tokenResponse.IsError || !processAuthTokens(correlationId, tokenResponse)
             ? LoginCheckStatus.Invalid
             : LoginCheckStatus.Valid;
