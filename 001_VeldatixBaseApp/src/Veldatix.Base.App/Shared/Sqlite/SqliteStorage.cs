@@ -60,11 +60,11 @@ namespace Veldatix.Base.App.Sqlite {
 
         public void DropObsoleteTableFields<T>() where T : ModelBase, new() {
             var backupRecords = FindAll<T>().ToList();
-            Lock(connection => {
+            Lock(connection => connection.RunInTransaction(() => {
                 connection.DropTable<T>();
                 connection.CreateTable<T>();
                 connection.InsertAll(backupRecords);
-            });
+            }));
         }
 
         public void DropTable<T>() where T : ModelBase, new() {
