@@ -67,6 +67,6 @@ namespace Veldatix.Base.App.Controls.TableViewControls
             set => SetValue(AutomationIdNameProperty, value);
         }
 
-        private ICommand command => new Command(() => { Command?.Execute(null); }, () => { return IsEnabled; });
+        private ICommand command => new Command(() => { Command?.Execute(CommandParameter); }, () => { return IsEnabled; });
     }
 }
