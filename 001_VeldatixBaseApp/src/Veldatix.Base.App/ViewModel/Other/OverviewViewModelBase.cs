@@ -22,6 +22,7 @@ namespace Veldatix.Base.App.ViewModel.Other
                     _selectedItem?.NavigateToDetailsCommand?.Execute();
                 }
                 _selectedItem = default;
+                RaisePropertyChanged(nameof(SelectedItem));
             }
         }
 
