@@ -40,7 +40,24 @@ public class ProgressBarPopupPageViewModel : Prism.Mvvm.BindableBase, Prism.Navi
         _progressReporter = _progressReporterFactory.GetProgressReporter();
         _progressReporter.ProgressChanged += ProgressUpdater_ProgressChanged;
 
-        _dbExportReplicator.SendDbToServerAsync(DatabaseType.All, _progressReporter);
+        SendDbToServer();
+    }
+
+    private async void SendDbToServer()
+    {
+        try
+        {
+            await _dbExportReplicator.SendDbToServerAsync(DatabaseType.All, _progressReporter);
+        }
+        catch (Exception ex)
+        {
+            _progressReporter.ProgressChanged -= ProgressUpdater_ProgressChanged;
+            _deviceService.BeginInvokeOnMainThread(async () =>
+            {
+                await _navigationService.GoBackAsync();
+                await PageDialogService.DisplayAlertAsync(Resources.DbSendStatus, ex.Message, Resources.OK);
+            });
+        }
     }
 
 
