@@ -68,7 +68,6 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
                 return false;
             }
 
-            var count = FilteredItems.Count;
             var toAdd = 0;
 
             for (var i = AllItems.IndexOf(item) + 1; toAdd < PageSize && i < AllItems.Count; i++)
@@ -80,7 +79,7 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
                     !Items.Any(x => KeySelector(x) == KeySelector(item)))
                 {
                     // If we have too many items in the list, then remove the top item
-                    if (count >= PageSize * 2)
+                    if (Items.Count >= PageSize * 2)
                     {
                         Items.RemoveAt(0);
                     }
@@ -109,7 +108,6 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
                 return false;
             }
 
-            var count = FilteredItems.Count;
             var toAdd = 0;
 
             for (var i = AllItems.IndexOf(item) - 1; toAdd < PageSize && i >= 0; i--)
@@ -121,7 +119,7 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
                     !Items.Any(x => KeySelector(x) == KeySelector(item)))
                 {
                     // If we have too many items in the list then remove the bottom item
-                    if (count >= PageSize * 2)
+                    if (Items.Count >= PageSize * 2)
                     {
                         Items.RemoveAt(Items.Count - 1);
                     }
