@@ -163,7 +163,7 @@ namespace Veldatix.Base.App.ViewModel.PageViewModels
             Task.Run(async () =>
             {
                 await Task.Delay(2000);
-                startLoginFlow();
+                Essentials.DeviceService.BeginInvokeOnMainThread(startLoginFlow);
             }, _cancellationTokenSource.Token);
         }
 
