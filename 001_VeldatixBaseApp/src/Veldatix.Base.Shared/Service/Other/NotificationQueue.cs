@@ -60,6 +60,7 @@ namespace Veldatix.Base.App.Service.Other
             {
                 _timer.Stop();
                 _queue.Clear();
+                _issueInProcess = false;
                 _handledIssues.Clear();
                 Enable();
             }
