@@ -32,8 +32,12 @@ namespace Veldatix.Base.App.Service.Other
 
             using (var ms = new MemoryStream())
             {
-                ms.SetLength(input.Length);
+                if (input.CanSeek)
+                {
+                    ms.SetLength(input.Length);
+                }
                 input.CopyTo(ms);
+                ms.SetLength(ms.Position);
                 return ms.ToArray();
             }
         }
