@@ -9,7 +9,7 @@ namespace Veldatix.Base.App.Controls
 	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class ImageButtonDatePicker : StackLayout
 	{
-        public static DatePicker extraDatePickerForIos;
+        private DatePicker _extraDatePickerForIos;
 
 		public static readonly BindableProperty MininmumDateProperty = BindableProperty.Create(
 			propertyName: "MininmumDate",
@@ -20,8 +20,8 @@ namespace Veldatix.Base.App.Controls
                 ImageButtonDatePicker imageButtonDatePicker = (ImageButtonDatePicker)bindable;
                 if (Device.RuntimePlatform == "iOS")
                 {
-                    extraDatePickerForIos.MinimumDate = (DateTime)newValue;
-                    extraDatePickerForIos.Date = DateTime.Now;
+                    imageButtonDatePicker.getExtraDatePickerForIos().MinimumDate = (DateTime)newValue;
+                    imageButtonDatePicker.getExtraDatePickerForIos().Date = DateTime.Now;
                 }
                 else imageButtonDatePicker._datePicker.MinimumDate = (DateTime)newValue;
             },
@@ -37,8 +37,8 @@ namespace Veldatix.Base.App.Controls
                 ImageButtonDatePicker imageButtonDatePicker = (ImageButtonDatePicker)bindable;
                 if (Device.RuntimePlatform == "iOS")
                 {
-                    extraDatePickerForIos.MaximumDate = (DateTime)newValue;
-                    extraDatePickerForIos.Date = DateTime.Now;
+                    imageButtonDatePicker.getExtraDatePickerForIos().MaximumDate = (DateTime)newValue;
+                    imageButtonDatePicker.getExtraDatePickerForIos().Date = DateTime.Now;
                 }
                 else imageButtonDatePicker._datePicker.MaximumDate = (DateTime)newValue;
             },
@@ -110,24 +110,33 @@ namespace Veldatix.Base.App.Controls
             {
                 if (Device.RuntimePlatform == Device.iOS)
                 {
-                    if (extraDatePickerForIos == null) 
+                    var datePicker = getExtraDatePickerForIos();
+                    if (!Children.Contains(datePicker))
                     {
-                        var datePicker = new DatePicker();
-                        datePicker.IsVisible = false;
-                        datePicker.Date = _datePicker.Date;
-                        extraDatePickerForIos = datePicker;
+                        Children.Add(datePicker);
                     }
-                    Children.Add(extraDatePickerForIos);
-                    extraDatePickerForIos.PropertyChanged += datePickerForIosPropertyChanged;
                 }
             }
+        }
+
+        private DatePicker getExtraDatePickerForIos()
+        {
+            if (_extraDatePickerForIos == null)
+            {
+                var datePicker = new DatePicker();
+                datePicker.IsVisible = false;
+                datePicker.Date = _datePicker.Date;
+                datePicker.PropertyChanged += datePickerForIosPropertyChanged;
+                _extraDatePickerForIos = datePicker;
+            }
+            return _extraDatePickerForIos;
         }
 
         private void datePickerForIosPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "IsFocused")
             {
-                _datePicker.Date = extraDatePickerForIos.Date;
+                _datePicker.Date = getExtraDatePickerForIos().Date;
             }
         }
 
@@ -137,7 +146,7 @@ namespace Veldatix.Base.App.Controls
             {
                 Device.BeginInvokeOnMainThread(() =>
                 {
-                    extraDatePickerForIos.Focus();
+                    getExtraDatePickerForIos().Focus();
                 });
             }
             else 
