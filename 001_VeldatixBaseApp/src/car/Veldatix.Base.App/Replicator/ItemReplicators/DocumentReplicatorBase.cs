@@ -141,7 +141,7 @@ namespace Veldatix.Base.App.Replicator.ItemReplicators
             foreach (var linkInRepo in linksInRepo)
             {
                 var documentInRepo = _documentRepository.GetByIdx(linkInRepo.DocumentIdx);
-                if (!documents.Any(x => x.DocumentNo == documentInRepo.DocumentNo))
+                if (!string.IsNullOrEmpty(documentInRepo.DocumentNo) && !documents.Any(x => x.DocumentNo == documentInRepo.DocumentNo))
                 {
                     _documentRepository.RemoveLink(DocumentParentType, parentIdx, documentInRepo.Idx);
                     _documentRepository.RemoveDocIfNoLinkExist(documentInRepo.Idx);
