@@ -113,7 +113,7 @@ namespace Veldatix.Base.App.Interface.Repositories
 
         public (int idx, Dictionary<string, object> changedProperties) Build()
         {
-            return (_idx, _multiUpdater.Build()[_idx]);
+            return (_idx, _multiUpdater.Build().TryGetValue(_idx, out var changed) ? changed : new Dictionary<string, object>());
         }
     }
 
