@@ -55,12 +55,12 @@ namespace Veldatix.Base.Shared.Model.Services
 
         public INode<T> GetNode(int id)
         {
-            if (id == Id)
+            if ((uint)id == Id)
             {
                 return this;
             }
 
-            if (id < Id)
+            if ((uint)id < Id)
             {
                 return Left?.GetNode(id);
             }
