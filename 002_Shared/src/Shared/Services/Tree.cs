@@ -57,7 +57,8 @@ namespace Veldatix.Base.Shared.Model.Services
             var i = 0;
             return new Tree<TY>
             {
-                _root = CreateNode(data, data.Count, ref i, equalityComparer)
+                _root = CreateNode(data, data.Count, ref i, equalityComparer),
+                Count = data.Count
             };
         }
 
