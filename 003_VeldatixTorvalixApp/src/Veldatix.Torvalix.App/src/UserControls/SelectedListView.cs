@@ -14,6 +14,7 @@ namespace Veldatix.Torvalix.App.UserControls
 		public SelectedListView()
 			:base()
 		{
+			ItemSelected += onItemSelected;
 		}
 
 		public SelectedListView(ListViewCachingStrategy cachingStrategy)
