@@ -43,7 +43,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         public void DeleteOrphans(Guid? projectIdRefresh, DateTime lastModifiedBefore, HashSet<ProjectEntity> linkedToEntities)
         {
             var existingDeliveries = _deliveryRepository
-                .FindSet(x => x.ProjectId == projectIdRefresh)
+                .FindSet(x => x.ProjectId == projectIdRefresh && x.LastModified < lastModifiedBefore)
                 .ToList();
             var orphans = existingDeliveries
                 .Where(x => linkedToEntities.All(e => e.EntityId != x.PlotId))
