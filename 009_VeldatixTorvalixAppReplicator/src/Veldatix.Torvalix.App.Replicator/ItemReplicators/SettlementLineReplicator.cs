@@ -85,7 +85,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
         public void DeleteOrphans(Guid? projectIdRefresh, DateTime lastModifiedBefore, HashSet<ProjectEntity> linkedToEntities)
         {
             //Delete Settlement Lines that are not linked to a linkedToEntity
-            var orphanLines = _settlementLineRepository.FindSet(x => x.ProjectId == projectIdRefresh).ToList()
+            var orphanLines = _settlementLineRepository.FindSet(x => x.ProjectId == projectIdRefresh && x.LastModified < lastModifiedBefore).ToList()
                 .Where(x => linkedToEntities.All(e => e.EntityId != x.PlotId)).ToList();
             foreach (var settlementLine in orphanLines)
             {
