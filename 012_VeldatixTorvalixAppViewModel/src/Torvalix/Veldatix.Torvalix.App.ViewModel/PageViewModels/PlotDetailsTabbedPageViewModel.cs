@@ -141,7 +141,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
                 
                 ChecklistCopiesTabViewModel =
                     _checklistCopiesTabViewModelFactory.GetChecklistCopiesTabViewModel(_navigationService, projectId,
-                        LinkedToType.PlotReport, plotId, plot.BuyerName, plot.BuyerEmail, isEditable);
+                        LinkedToType.PlotReport, plotId, plot?.BuyerName, plot?.BuyerEmail, isEditable);
 
                 IssuesTabViewModel =
                     _issuesTabViewModelFactory.GetIssuesTabViewModel(_navigationService, projectId,
