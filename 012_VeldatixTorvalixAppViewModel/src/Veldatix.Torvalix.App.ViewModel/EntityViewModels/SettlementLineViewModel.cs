@@ -140,9 +140,9 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
             
             if (EntityRepository.TryGet(x => x.BaseLineId == newSettlementLine.BaseLineId && x.RecordingDate == newSettlementLine.RecordingDate, out var settlementLine))
             {
-                settlementLine.PreRecordingQuantity = (settlementLine.PreRecordingQuantity ?? 0) + newSettlementLine.PreRecordingQuantity;
-                settlementLine.RecordingQuantity = (settlementLine.RecordingQuantity ?? 0) + newSettlementLine.RecordingQuantity;
-                settlementLine.ProductionRecordingQuantity = (settlementLine.ProductionRecordingQuantity ?? 0) + newSettlementLine.ProductionRecordingQuantity;
+                settlementLine.PreRecordingQuantity = newSettlementLine.PreRecordingQuantity == null ? settlementLine.PreRecordingQuantity : (settlementLine.PreRecordingQuantity ?? 0) + newSettlementLine.PreRecordingQuantity;
+                settlementLine.RecordingQuantity = newSettlementLine.RecordingQuantity == null ? settlementLine.RecordingQuantity : (settlementLine.RecordingQuantity ?? 0) + newSettlementLine.RecordingQuantity;
+                settlementLine.ProductionRecordingQuantity = newSettlementLine.ProductionRecordingQuantity == null ? settlementLine.ProductionRecordingQuantity : (settlementLine.ProductionRecordingQuantity ?? 0) + newSettlementLine.ProductionRecordingQuantity;
                 
                 EntityRepository.Modify(settlementLine, true);
                 
@@ -199,7 +199,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
         }
 
         public bool IsiOS => Device.RuntimePlatform == Device.iOS;
-        public bool IsDocumentsVisible => DocumentViewModels.Count > 0;
+        public bool IsDocumentsVisible => DocumentViewModels?.Count > 0;
         public bool IsLastCommentVisible => !string.IsNullOrEmpty(LastComment);
 
         private async Task navigateToDocuments()
