@@ -173,7 +173,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         {
             _eventSubscriber.SubscribeToEvent<GetOrderPosted, Guid?>(id =>
             {
-                if (_getOrderRepository.TryGetById(id, out var getOrder) && !AppDevice.IsTablet())
+                if (id == GetOrderViewModel?.Entity?.SystemId && _getOrderRepository.TryGetById(id, out var getOrder) && !AppDevice.IsTablet())
                     Title = _breadcrumbService.UpdateAndGetPath(_breadcrumbId, getOrder.No);
             });
         }
