@@ -372,7 +372,8 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         protected virtual void DeleteDocument(int? idx)
         {
             var document = DocumentRepository.GetByIdx(idx);
-            var documentLinks = DocumentLinkRepository.FindSet(x => x.DocumentId == document.SystemId);
+            var parentType = DocumentParentType.ToString();
+            var documentLinks = DocumentLinkRepository.FindSet(x => x.DocumentId == document.SystemId && x.ParentType == parentType && x.ParentId == Parent.SystemId);
             DocumentLinkRepository.DeleteSet(documentLinks);
             DocumentRepository.RemoveDocIfNoLinkExist(document.SystemId);
             RemoveDocumentFromGroupedDocumentViewModels(document.SystemId);
