@@ -183,7 +183,7 @@ namespace Veldatix.Torvalix.App.ViewModel.PageViewModels
         {
             if (LinkedToType == LinkedToType.Delivery && _userSettings.IssueFilterLevel == IssueFilterLevelType.AllGroupingsInProject)
             {
-                return IssueRepository.FindSet(x => x.ProjectId == LinkedToId).ToList();
+                return IssueRepository.FindSet(x => x.ProjectId == _projectId).ToList();
             }
 
             var ids = _userSettings.IssueFilterLevel == IssueFilterLevelType.AllGroupingsInProject
