@@ -198,6 +198,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                 await NavigateToDetails();
                 if (PreventFileDownload)
                 {
+                    IsDownloading = false;
                     return;
                 }
 
