@@ -186,9 +186,9 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
                     x.OptionId == extensionLine.OptionId &&
                     x.RecordingDate == extensionLine.RecordingDate, out var originalExtensionLine))
             {
-                originalExtensionLine.PreRecordingQuantity = (originalExtensionLine.PreRecordingQuantity ?? 0) + extensionLine.PreRecordingQuantity;
-                originalExtensionLine.RecordingQuantity = (originalExtensionLine.RecordingQuantity ?? 0) + extensionLine.RecordingQuantity;
-                originalExtensionLine.ProductionRecordingQuantity = (originalExtensionLine.ProductionRecordingQuantity ?? 0) + extensionLine.ProductionRecordingQuantity;
+                originalExtensionLine.PreRecordingQuantity = extensionLine.PreRecordingQuantity.HasValue ? (originalExtensionLine.PreRecordingQuantity ?? 0) + extensionLine.PreRecordingQuantity : originalExtensionLine.PreRecordingQuantity;
+                originalExtensionLine.RecordingQuantity = extensionLine.RecordingQuantity.HasValue ? (originalExtensionLine.RecordingQuantity ?? 0) + extensionLine.RecordingQuantity : originalExtensionLine.RecordingQuantity;
+                originalExtensionLine.ProductionRecordingQuantity = extensionLine.ProductionRecordingQuantity.HasValue ? (originalExtensionLine.ProductionRecordingQuantity ?? 0) + extensionLine.ProductionRecordingQuantity : originalExtensionLine.ProductionRecordingQuantity;
 
                 EntityRepository.Modify(originalExtensionLine, true);
             }
