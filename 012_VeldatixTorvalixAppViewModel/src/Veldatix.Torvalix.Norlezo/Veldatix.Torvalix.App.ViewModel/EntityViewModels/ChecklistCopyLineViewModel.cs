@@ -306,7 +306,7 @@ namespace Veldatix.Torvalix.App.ViewModel.EntityViewModels
 
         public bool IsiOS => Xamarin.Forms.Device.RuntimePlatform == Xamarin.Forms.Device.iOS;
 
-        public bool IsDocumentsVisible => DocumentViewModels.Count > 0;
+        public bool IsDocumentsVisible => DocumentViewModels?.Count > 0;
 
         public bool IsLastCommentVisible => !string.IsNullOrEmpty(LastComment);
 
