@@ -52,7 +52,7 @@ namespace Veldatix.Torvalix.App.Replicator.ItemReplicators
 
         public void DeleteOrphans(Guid? projectIdRefresh, DateTime lastModifiedBefore, HashSet<ProjectEntity> linkedToEntities)
         {
-            List<ExtensionLine> orphanedModifiedExtensionLines = _extensionLineRepository.FindSet(x => x.ProjectId == projectIdRefresh)
+            List<ExtensionLine> orphanedModifiedExtensionLines = _extensionLineRepository.FindSet(x => x.ProjectId == projectIdRefresh && x.LastModified < lastModifiedBefore)
                 .ToList()
                 .Where(x => linkedToEntities
                     .All(e => e.EntityId != x.PlotId))
