@@ -107,6 +107,15 @@ namespace Veldatix.Torvalix.App.Tests
 
                 var restarted = new App(new PlatformInitializer(appData));
                 Assert.Contains("P1002", restarted.Container.Resolve<IProjectRepository>().FindAll().Select(x => x.No));
+
+                await signedIn.Backend.DisposeAsync();
+                var restartedMenu = (MainPageViewModel)restarted.MainPage.BindingContext;
+                restartedMenu.MenuItems.ElementAt(1).Command.Execute(restartedMenu.MenuItems.ElementAt(1).CommandParameter);
+                var restartedSettings = Screen.Shows<TorvalixAppSettingsPageViewModel>(restarted);
+                Screen.WaitUntil(() => !File.Exists(Path.Combine(backups, $"DbBackup.SQLite.{DateTime.Now:yyyy-MM-dd_HH-mm-ss}.anna.zip")), "a second after the export, whose archive is named as the one sent");
+                Page.DialogAnswers.Enqueue("OK");
+                restartedSettings.SendDbToServerCommand.Execute();
+                Screen.WaitUntil(() => Page.DialogAnswers.IsEmpty && Screen.Top(restarted).BindingContext == restartedSettings, "the progress closed and why told while the backend is unreachable");
             }
             finally
             {

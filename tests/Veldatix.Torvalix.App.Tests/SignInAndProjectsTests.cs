@@ -13,6 +13,7 @@ using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.Interface.Replicators;
 using Veldatix.Torvalix.App.Interface.Repositories;
 using Veldatix.Torvalix.App.Model.Models;
+using Veldatix.Torvalix.App.ViewModel.EntityViewModels;
 using Veldatix.Torvalix.App.ViewModel.PageViewModels;
 using Veldatix.Torvalix.App.ViewModel.Pickers;
 using SkiaSharp;
@@ -318,12 +319,7 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.DoesNotContain(local, x => x.Entity.FileName.EndsWith(".txt"));
             var photo = local.Single(x => x.Entity.FileName.EndsWith(".png") || x.Entity.FileName.EndsWith(".jpg"));
             photo.Description = "Site entrance";
-            Page.DialogAnswers.Enqueue("Plots");
-            photo.LinkCommand.Execute();
-            var plots = Screen.Shows<PlotsPickerPopupPageViewModel>(_signedIn.App);
-            Screen.WaitUntil(() => plots.ItemPickerItems.Count == 2, "the plots");
-            plots.ItemPickerItems.ToList().ForEach(x => plots.SelectedPickerItem = x);
-            plots.ReadyCommand.Execute();
+            linkToBothPlots(photo);
             Page.DialogAnswers.Enqueue("Delete");
             local.Single(x => x.Entity.FileName == "snags.pdf").DeleteCommand.Execute();
             Screen.WaitUntil(() => local.Count == 2, "the PDF deleted");
@@ -338,6 +334,27 @@ namespace Veldatix.Torvalix.App.Tests
             Assert.Equal(3, project.Split($"\"DocumentId\":\"{photo.Entity.SystemId}\"").Length - 1);
             Assert.DoesNotContain("snags.pdf", project);
             Assert.Equal(400000, Convert.FromBase64String(await backendContent(documents.Get(x => x.FileName == "drawings.pdf").DocumentNo)).Length);
+
+            CameraTakes("gate.png");
+            page.TakePhotoCommand.Execute();
+            Screen.WaitUntil(() => local.Count == 3, "the second photo");
+            var gate = local.Single(x => string.IsNullOrEmpty(documents.GetById(x.Entity.SystemId).DocumentNo));
+            linkToBothPlots(gate);
+            var plotDocuments = openPlot("P1001", "1").PlotDocumentsTabViewModel.GroupedDocumentViewModels[1];
+            Page.DialogAnswers.Enqueue("Delete");
+            plotDocuments.Single(x => x.Entity.SystemId == gate.Entity.SystemId).DeleteCommand.Execute();
+            Screen.WaitUntil(() => plotDocuments.All(x => x.Entity.SystemId != gate.Entity.SystemId), "the second photo deleted from the plot");
+            Assert.Equal(2, _signedIn.Resolve<IDocumentLinkRepository>().FindSet(x => x.DocumentId == gate.Entity.SystemId).Count());
+
+            void linkToBothPlots(TorvalixDocumentViewModel document)
+            {
+                Page.DialogAnswers.Enqueue("Plots");
+                document.LinkCommand.Execute();
+                var plots = Screen.Shows<PlotsPickerPopupPageViewModel>(_signedIn.App);
+                Screen.WaitUntil(() => plots.ItemPickerItems.Count == 2, "the plots");
+                plots.ItemPickerItems.ToList().ForEach(x => plots.SelectedPickerItem = x);
+                plots.ReadyCommand.Execute();
+            }
         }
 
         [Fact]
@@ -584,6 +601,8 @@ namespace Veldatix.Torvalix.App.Tests
         {
             openTile("P1001", "GetOrdersPage");
             var getOrders = Screen.Shows<GetOrdersPageViewModel>(_signedIn.App);
+            getOrders.RefreshService.RefreshCommand.Execute();
+            Screen.WaitUntil(() => getOrders.GetOrderViewModels.Any(x => x.Entity.No == "G00001"), "the posted get order");
             getOrders.AddCommand.Execute();
             var vendors = Screen.Shows<VendorPickerPopupPageViewModel>(_signedIn.App);
             Screen.WaitUntil(() => vendors.ItemPickerItems.Count == 2, "the vendors");
@@ -616,7 +635,11 @@ namespace Veldatix.Torvalix.App.Tests
             var getOrderId = details.GetOrderViewModel.Entity.SystemId;
             Assert.Equal(new decimal?[] { 3, 1 }, _signedIn.Resolve<IGetOrderLineRepository>().FindSet(x => x.GetOrderId == getOrderId).Select(x => x.Quantity).OrderByDescending(x => x));
             details.PostCommand.Execute();
+            await goBack();
+            getOrders.GetOrderViewModels.Single(x => x.Entity.No == "G00001").NavigateToDetailsCommand.Execute();
+            var other = Screen.Shows<GetOrderDetailsTabbedPageViewModel>(_signedIn.App);
             await flushQueues();
+            Assert.EndsWith("G00001", other.Title);
 
             var posted = _signedIn.Resolve<IGetOrderRepository>().GetById(getOrderId);
             Assert.Equal(GetOrderStatusType.Posted, posted.Status);
