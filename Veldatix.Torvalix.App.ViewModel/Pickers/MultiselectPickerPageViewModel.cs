@@ -53,7 +53,7 @@ namespace Veldatix.Torvalix.App.ViewModel.Pickers
 		private void confirmSelection()
 		{
 			var selectedIds =
-				from item in ItemPickerItems
+				from item in AllItems
 				where item.IsSelected
 				select item.PickerItem.SystemId;
 

@@ -8,6 +8,7 @@ using Veldatix.Base.App.Interface.Repositories;
 using Veldatix.Base.App.Interface.Services;
 using Veldatix.Base.App.Model.Enums;
 using Veldatix.Base.App.ViewModel.PageViewModels;
+using Veldatix.Base.App.ViewModel.PickerBase;
 using Veldatix.Base.Shared.Model.Enums;
 using Veldatix.Torvalix.App.Droid.Services;
 using Veldatix.Torvalix.App.Interface.Replicators;
@@ -219,6 +220,7 @@ namespace Veldatix.Torvalix.App.Tests
             var quantities = Screen.Shows<SettlementQuantitiesPickerPopupPageViewModel>(_signedIn.App);
             Screen.WaitUntil(() => quantities.ItemPickerItems.Count == 2);
             quantities.ItemPickerItems.ToList().ForEach(x => quantities.SelectedPickerItem = x);
+            quantities.ItemFilter = "tiles";
             quantities.ReadyCommand.Execute();
             var settlementLines = Screen.Shows<SettlementLinesPageViewModel>(_signedIn.App);
             Screen.WaitUntil(() => settlementLines.SettlementLineViewModels.Count == 2);
@@ -256,6 +258,41 @@ namespace Veldatix.Torvalix.App.Tests
             signatures.Delete(signatures.Get(x => x.ParentId == plotId));
             await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(project);
             Assert.True(signatures.Exists(x => x.ParentId == plotId));
+        }
+
+        [Fact]
+        public async Task ThePlotsAreFilteredByTheBlockAndStatusPickedAlsoWhenTheSearchOfThePickerHidesThem()
+        {
+            await _signedIn.Resolve<IAppMainReplicator>().PullProjectAsync(_signedIn.Resolve<IProjectRepository>().FindAll().Single(x => x.No == "P1003"));
+            openTile("P1003", "PlotsPage");
+            var plots = Screen.Shows<PlotsPageViewModel>(_signedIn.App);
+            plots.FilterCommand.Execute();
+            var filter = Screen.Shows<PlotFilterPopupPageViewModel>(_signedIn.App);
+            filter.NavigateToBlockNoFilterCommand.Execute();
+            pickHidden(Screen.Shows<ItemsPickerPopupPageViewModel>(_signedIn.App), "B", "a", x => x.ApplyFilterCommand.Execute());
+            filter.NavigateToStatusFilterCommand.Execute();
+            pickHidden(Screen.Shows<EnumsPickerPopupPageViewModel>(_signedIn.App), "MMR status open", "finish", x => x.ApplyFilterCommand.Execute());
+            filter.SaveCommand.Execute();
+            try
+            {
+                Screen.WaitUntil(() => plots.PlotViewModelGroups.SelectMany(x => x).Select(x => x.Entity.No).SequenceEqual(new[] { "13" }), "plot 13 alone");
+            }
+            finally
+            {
+                Thread.Sleep(300); // the app ignores a second tap of the filter within 250 ms
+                plots.FilterCommand.Execute();
+                Screen.Shows<PlotFilterPopupPageViewModel>(_signedIn.App).ResetCommand.Execute();
+                Screen.Shows<PlotsPageViewModel>(_signedIn.App);
+            }
+
+            void pickHidden<T>(T picker, string item, string search, Action<T> apply) where T : MultiselectPickerBasePageViewModel
+            {
+                Screen.WaitUntil(() => picker.ItemPickerItems.Count == 2, "the items to pick");
+                picker.ItemPickerItems.Single(x => x.PickerItem.Description == item).IsSelected = true;
+                picker.ItemFilter = search;
+                apply(picker);
+                Screen.Shows<PlotFilterPopupPageViewModel>(_signedIn.App);
+            }
         }
 
         [Fact]

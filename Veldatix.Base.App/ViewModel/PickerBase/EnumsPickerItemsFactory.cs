@@ -42,12 +42,13 @@ namespace Veldatix.Base.App.ViewModel.PickerBase
             return PickerItemsFactoryHelper.AsTask(new List<PickerItem>());
         }
 
-        private static PickerItem FabricatePickerItem(Enum key, string description)
+        private PickerItem FabricatePickerItem(Enum key, string description)
         {
             return new PickerItem
             {
                 Idx = Convert.ToInt32(key),
-                Description = description
+                Description = description,
+                SearchDescription = this.CreateSearchDescription(description)
             };
         }
     }

@@ -58,7 +58,7 @@ namespace Veldatix.Base.App.ViewModel.PickerBase
 
         private void applyFilter()
         {
-            var selectedItems = ItemPickerItems
+            var selectedItems = AllItems
                 .Where(item => item.IsSelected)
                 .Select(item => item.PickerItem.Idx.Value)
                 .ToList();

@@ -33,12 +33,13 @@ namespace Veldatix.Base.App.ViewModel.PickerBase
             return PickerItemsFactoryHelper.AsTask(new List<PickerItem>());
         }
 
-        private static PickerItem FabricatePickerItem(Guid? key, string description)
+        private PickerItem FabricatePickerItem(Guid? key, string description)
         {
             return new PickerItem
             {
                 SystemId = key,
-                Description = description
+                Description = description,
+                SearchDescription = this.CreateSearchDescription(description)
             };
         }
     }

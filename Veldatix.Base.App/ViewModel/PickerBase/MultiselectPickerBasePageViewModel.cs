@@ -44,7 +44,7 @@ namespace Veldatix.Base.App.ViewModel.PickerBase
 
         public string Title => EmbeddedResources.Instance.SelectItem;
 
-        internal IList<SelectablePickerItemViewModel> AllItems
+        protected internal IList<SelectablePickerItemViewModel> AllItems
         {
             get => _allItems;
             set
